@@ -1,0 +1,18 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Evritro.Mobile.SppMobile.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ModalBackground : ContentView
+    {
+        /// <summary>
+        /// The overlay's full-screen bounds, white colour and half opacity all come from the XAML,
+        /// so this type adds nothing beyond loading it.
+        /// </summary>
+        public ModalBackground()
+        {
+            InitializeComponent();
+        }
+    }
+}
