@@ -208,7 +208,7 @@ namespace Evritro.Printing.Ipp
                     ? CreateAuthenticationErrorResponse(response, ippResponseMessage)
                     : ippResponseMessage;
             }
-            catch (TaskCanceledException tce)
+            catch (TaskCanceledException)
             {
                 //
                 // A task cancellation is treated as an HTTP timeout, since there is no
@@ -216,7 +216,6 @@ namespace Evritro.Printing.Ipp
                 //
                 return ippRequestMessage
                     .CreateResponse()
-                    .WithError(tce)
                     .SetStatus(IppStatusCode.ClientErrorTimeout, "Request cancelled due to timeout violation");
             }
             catch (Exception e)

@@ -1,11 +1,12 @@
 namespace Evritro.Printing.Ipp
 {
     /// <summary>
-    /// Where an attribute value was taken from; only two sources exist.
+    /// Where an attribute value was taken from; only InMemory attributes may be changed.
     /// </summary>
     public enum IppAttributeSource
     {
-        PersistentStorage = 0,
-        Profile = 1
+        InMemory = 0,
+        PersistentStorage = 1,
+        Profile = 2
     }
 }

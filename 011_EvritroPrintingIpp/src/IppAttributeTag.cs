@@ -11,14 +11,46 @@ namespace Evritro.Printing.Ipp
 
         /// <summary>Tag zero</summary>
 		Zero = 0x00,
+        /// <summary>No tag: a lookup given this group or tag matches any</summary>
+        Unsupported = Zero,
+        /// <summary>No tag</summary>
+        None = Zero,
+        /// <summary>No tag</summary>
+        Reserved = Zero,
         /// <summary>Operation Attributes</summary>
         Operation = 0x01,
+        /// <summary>Operation Attributes</summary>
+        OperationAttributes = Operation,
+        /// <summary>Operation Attributes</summary>
+        OperationAttributesTag = Operation,
+        /// <summary>Operation Attributes</summary>
+        OperationAttribute = Operation,
         /// <summary>Job Attributes</summary>
         Job = 0x02,
+        /// <summary>Job Attributes</summary>
+        JobAttributes = Job,
+        /// <summary>Job Attributes</summary>
+        JobStatusAttributeGroupTag = Job,
+        /// <summary>Job Attributes</summary>
+        JobTemplateAttributesTag = Job,
+        /// <summary>Job Attributes</summary>
+        JobTemplate = Job,
         /// <summary>End of Attributes</summary>
         End = 0x03,
+        /// <summary>End of Attributes</summary>
+        EndOfAttributes = End,
         /// <summary>Printer Attributes</summary>
         Printer = 0x04,
+        /// <summary>Printer Attributes</summary>
+        PrinterAttribute = Printer,
+        /// <summary>Printer Attributes</summary>
+        PrinterAttributes = Printer,
+        /// <summary>Printer Attributes</summary>
+        PrinterAttributesTag = Printer,
+        /// <summary>Printer Attributes</summary>
+        PrinterGroup = Printer,
+        /// <summary>Printer Attributes</summary>
+        DelimiterOtherThanEndOfAttributes = Printer,
         /// <summary>Unsupported Attributes</summary>
         UnsupportedGroup = 0x05,
 
@@ -53,6 +85,10 @@ namespace Evritro.Printing.Ipp
         NoValue = 0x13,
 
 
+        /// <summary>Reserved out-of-band value</summary>
+        ReservedA = 0x14,
+
+
         /// <summary>NotSettable value</summary>
         NotSettable = 0x15,
 
@@ -63,6 +99,10 @@ namespace Evritro.Printing.Ipp
 
         /// <summary>AdminDefined value</summary>
         AdminDefined = 0x17,
+
+
+        /// <summary>Reserved out-of-band value</summary>
+        ReservedB = 0x18,
         #endregion
 
         #region Simple Types
@@ -99,6 +139,9 @@ namespace Evritro.Printing.Ipp
         /// <summary>Beginning of a collection value</summary>
         BeginCollection = 0x34,
 
+        /// <summary>Beginning of a collection value</summary>
+        BegCollection = BeginCollection,
+
         /// <summary>Collection</summary>
         Collection = BeginCollection,
 
@@ -118,8 +161,14 @@ namespace Evritro.Printing.Ipp
 		/// <summary>Text</summary>
 		Text = 0x41,
 
+		/// <summary>Text without language</summary>
+		TextWithoutLanguage = Text,
+
 		/// <summary>Name</summary>
 		Name = 0x42,
+
+		/// <summary>Name without language</summary>
+		NameWithoutLanguage = Name,
 
 		/// <summary>Reserved string</summary>
 		ReservedString = 0x43,
@@ -150,6 +199,9 @@ namespace Evritro.Printing.Ipp
 
 		/// <summary>memberAttrName</summary>
 		MemberName = 0x4A,
+
+		/// <summary>memberAttrName</summary>
+		MemberAttrName = MemberName,
 
 		/// <summary>extended</summary>
 		Extension = 0x7F,

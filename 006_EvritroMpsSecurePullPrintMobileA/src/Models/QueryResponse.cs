@@ -9,6 +9,11 @@ namespace Evritro.Mps.SecurePullPrint.MobileApplication.DataService.Models
         {
         }
 
+        public QueryResponse(IEnumerable<TModel> items)
+            : this(items, null)
+        {
+        }
+
         public QueryResponse(IEnumerable<TModel> items, int? count)
         {
             Items = items;

@@ -39,9 +39,6 @@ namespace Evritro.Mobile.Forms.Core.Extensions
             // Dialog Service
             services.AddSingleton<IDialogService, DialogService>();
 
-            // Dialog Service
-            services.AddSingleton<IDialogService, DialogService>();
-
             // Messenger Service
             services.AddSingleton<IMessengerService, MessengerService>();
 

@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace Evritro.Mobile.Forms.Core.Interfaces
 {

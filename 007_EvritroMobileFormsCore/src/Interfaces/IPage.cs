@@ -16,7 +16,7 @@ namespace Evritro.Mobile.Forms.Core.Interfaces
         /// Gets the navigation.
         /// </summary>
         /// <value>The navigation.</value>
-        Xamarin.Forms.INavigation Navigation { get; }
+        Microsoft.Maui.Controls.INavigation Navigation { get; }
         /// <summary>
         /// Cleans up the page. IViewModel has its own Cleanup, so the page and its binding context
         /// are released separately.

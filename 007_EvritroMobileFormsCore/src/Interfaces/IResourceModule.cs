@@ -1,9 +1,9 @@
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace Evritro.Mobile.Forms.Core.Interfaces
 {
     /// <summary>
-    /// Supplies a Xamarin.Forms ResourceDictionary from a module.
+    /// Supplies a MAUI ResourceDictionary from a module.
     /// </summary>
     public interface IResourceModule
     {

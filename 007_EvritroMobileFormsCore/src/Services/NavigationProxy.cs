@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using Evritro.Mobile.Forms.Core.Exceptions;
 using Evritro.Mobile.Forms.Core.Extensions;
 using Evritro.Mobile.Forms.Core.Interfaces;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace Evritro.Mobile.Forms.Core.Services {
     /// <summary>
@@ -48,7 +48,7 @@ namespace Evritro.Mobile.Forms.Core.Services {
         
         /// <inheritdoc />
         public void RemovePage(IPage page) {
-            // Xamarin.Forms navigation takes only Page objects, so an IPage that is not also a
+            // MAUI navigation takes only Page objects, so an IPage that is not also a
             // Page is rejected before anything changes.
             if (page is not Page xPage) {
                 throw new ViewCorruptionException("Attempt to remove a view from the view hierarchy which is not a Page");

@@ -41,9 +41,9 @@ namespace Evritro.Mobile.Forms.Core.Services {
 
         /// <inheritdoc />
         public async Task<IViewModel> PopAsync(bool animated = true) {
-            // Cleanup runs on the popped page before its view model is handed back to the caller.
+            // Cleanup runs on the popped page before its view model is handed back to the caller:
+            // CustomNavigationPage's Popped handler runs it, so it is not called here a second time.
             var page = await _navigation.PopAsync(animated);
-            page.Cleanup();
             return page.BindingContext;
         }
 

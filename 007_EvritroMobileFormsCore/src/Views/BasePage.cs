@@ -1,8 +1,8 @@
 using Evritro.Mobile.Forms.Core.Interfaces;
 using Evritro.Mobile.Forms.Core.ViewModels;
 using System.Threading.Tasks;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace Evritro.Mobile.Forms.Core.Views
 {

@@ -1,6 +1,7 @@
 using System.Windows.Input;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace Evritro.Mobile.Forms.Core.Views
 {	
@@ -94,7 +95,7 @@ namespace Evritro.Mobile.Forms.Core.Views
             "ButtonBackgroundColor",
             typeof(Color),
             typeof(CustomImageButton),
-            Color.Transparent,
+            Colors.Transparent,
             BindingMode.TwoWay
         );
 
@@ -108,7 +109,7 @@ namespace Evritro.Mobile.Forms.Core.Views
             "TextColor",
             typeof(Color),
             typeof(CustomImageButton),
-            Color.White,
+            Colors.White,
             BindingMode.TwoWay,
             propertyChanged: (bindable, oldVal, newVal) =>
             {
@@ -171,7 +172,7 @@ namespace Evritro.Mobile.Forms.Core.Views
         /// Registered under the name "CommandParam", which the CommandParam property reads and
         /// writes.
         /// </summary>
-        public static readonly BindableProperty CommandPropertyParam = BindableProperty.Create(
+        public static readonly BindableProperty CommandParamProperty = BindableProperty.Create(
             "CommandParam",
             typeof(object),
             typeof(CustomImageButton),
@@ -180,8 +181,8 @@ namespace Evritro.Mobile.Forms.Core.Views
 
         public object CommandParam
         {
-            get { return GetValue(CommandPropertyParam); }
-            set { SetValue(CommandPropertyParam, value); }
+            get { return GetValue(CommandParamProperty); }
+            set { SetValue(CommandParamProperty, value); }
         }
 
         public CustomImageButton ()

@@ -1,6 +1,6 @@
 using Evritro.Mobile.Forms.Core.Interfaces;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace Evritro.Mobile.Forms.Core.Views
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace Evritro.Mobile.Forms.Core.Views
 {

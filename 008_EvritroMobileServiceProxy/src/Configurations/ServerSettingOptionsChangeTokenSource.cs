@@ -15,7 +15,7 @@ namespace Evritro.Mobile.ServiceProxy.Configurations
         private readonly ILogger<ServerSettingOptionsChangeTokenSource> _logger;
         private ConfigurationReloadToken _reloadToken = new();
 
-        public ServerSettingOptionsChangeTokenSource(IMobileSecureStorage secureStorage, ILogger<ServerSettingOptionsChangeTokenSource> logger)
+        public ServerSettingOptionsChangeTokenSource(ISecureStorage secureStorage, ILogger<ServerSettingOptionsChangeTokenSource> logger)
         {
             _logger = logger;
             secureStorage.OnPropertyChange(OnSecureStoragePropertyChange);

@@ -8,10 +8,10 @@ namespace Evritro.Mobile.ServiceProxy.Configurations
 {
     public class ServerSettingOptionsFactory : IOptionsFactory<ServerSettingOptions>
     {
-        private readonly IMobileSecureStorage _secureStorage;
+        private readonly ISecureStorage _secureStorage;
         private readonly ILogger<ServerSettingOptionsFactory> _logger;
 
-        public ServerSettingOptionsFactory(IMobileSecureStorage secureStorage, ILogger<ServerSettingOptionsFactory> logger)
+        public ServerSettingOptionsFactory(ISecureStorage secureStorage, ILogger<ServerSettingOptionsFactory> logger)
         {
             _secureStorage = secureStorage;
             _logger = logger;

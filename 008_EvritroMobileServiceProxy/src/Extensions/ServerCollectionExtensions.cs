@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Net.Security;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;
 using Evritro.Mobile.ServiceProxy.Cloud;
@@ -19,7 +20,7 @@ namespace Evritro.Mobile.ServiceProxy.Extensions
         public static IServiceCollection ConfigureServiceProxy(this IServiceCollection services)
         {
             // Named HttpClients
-            services.AddHttpClient("MobileRegistrationService");
+            services.AddHttpClient("MobileRegistrationService").ConfigurePrimaryHttpMessageHandler(CreateServerCertificateHandler);
             // Base addresses are read from CurrentValue each time a client is created, so a server
             // change in secure storage reaches clients created after it.
             services.AddHttpClient("IdentityServiceClient", (provider, client) =>
@@ -27,14 +28,14 @@ namespace Evritro.Mobile.ServiceProxy.Extensions
                     var serverSettings = provider.GetRequiredService<IOptionsMonitor<ServerSettingOptions>>().CurrentValue;
                     client.BaseAddress = serverSettings.IdentityServiceBaseUri;
                 }
-            );
+            ).ConfigurePrimaryHttpMessageHandler(CreateServerCertificateHandler);
 
             services.AddHttpClient("IppServiceClient", (provider, client) =>
                 {
                     var serverSettings = provider.GetRequiredService<IOptionsMonitor<ServerSettingOptions>>().CurrentValue;
                     client.BaseAddress = serverSettings.IppServiceBaseUri;
                 }
-            ).AddHttpMessageHandler<AuthenticationDelegatingHandler>();
+            ).ConfigurePrimaryHttpMessageHandler(CreateServerCertificateHandler).AddHttpMessageHandler<AuthenticationDelegatingHandler>();
 
             // This client uses the identity service base address, not a separate account address.
             services.AddHttpClient("UserAccountServiceClient", (provider, client) =>
@@ -42,7 +43,7 @@ namespace Evritro.Mobile.ServiceProxy.Extensions
                     var serverSettings = provider.GetRequiredService<IOptionsMonitor<ServerSettingOptions>>().CurrentValue;
                     client.BaseAddress = serverSettings.IdentityServiceBaseUri;
                 }
-            ).AddHttpMessageHandler<AuthenticationDelegatingHandler>();
+            ).ConfigurePrimaryHttpMessageHandler(CreateServerCertificateHandler).AddHttpMessageHandler<AuthenticationDelegatingHandler>();
 
             services.AddHttpClient("MobileDataApiService", (provider, client) =>
                 {
@@ -53,7 +54,7 @@ namespace Evritro.Mobile.ServiceProxy.Extensions
                     client.DefaultRequestHeaders.Add("Accept-Language", CultureInfo.CurrentUICulture.Name);
                     client.DefaultRequestHeaders.Add("User-Agent", ServerSettings.UserAgent);
                 }
-            ).AddHttpMessageHandler<AuthenticationDelegatingHandler>();
+            ).ConfigurePrimaryHttpMessageHandler(CreateServerCertificateHandler).AddHttpMessageHandler<AuthenticationDelegatingHandler>();
 
             // Message handlers must be transient, because the HTTP client factory builds a new
             // handler chain for each handler lifetime.
@@ -82,6 +83,28 @@ namespace Evritro.Mobile.ServiceProxy.Extensions
             services.AddSingleton<IOptionsFactory<ServerSettingOptions>, ServerSettingOptionsFactory>();
 
             return services;
+        }
+
+        /// <summary>
+        /// The primary handler of each client applies the stored ValidateSsl setting, read on every
+        /// check: when it is off, certificate chain and name errors are let through.
+        /// </summary>
+        private static HttpMessageHandler CreateServerCertificateHandler(IServiceProvider provider)
+        {
+            var serverSettings = provider.GetRequiredService<IServerSettings>();
+            var certificateValidation = new RemoteCertificateValidation(new RemoteCertificateValidationOptions
+            {
+                AllowUnstrustedCertificate = true,
+                AllowNameMismatchCertificate = true,
+                AllowCertificateChainErrors = true
+            });
+
+            return new HttpClientHandler
+            {
+                ServerCertificateCustomValidationCallback = (request, certificate, chain, errors) => serverSettings.ValidateSsl
+                    ? errors == SslPolicyErrors.None
+                    : certificateValidation.ValidateCertificate(request, certificate, chain, errors)
+            };
         }
     }
 }

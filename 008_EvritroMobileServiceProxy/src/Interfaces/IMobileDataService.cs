@@ -16,7 +16,7 @@ namespace Evritro.Mobile.ServiceProxy.Interfaces
         /// When includeRejectedJobs is null, the service's default decides whether rejected jobs
         /// are included.
         /// </summary>
-        Task<List<JobItem>> GetJobsAsync(bool? includeRejectedJobs);
+        Task<List<JobItem>> GetJobsAsync(bool? includeRejectedJobs = null);
         Task<int> GetJobCountAsync(bool? includeRejectedJobs);
         /// <summary>
         /// Returns a release whose id can be polled with ReleaseAllJobsStatusAsync.

@@ -1,4 +1,3 @@
-using Evritro.Printing.Ipp.Types;
 using System.ComponentModel;
 
 namespace Evritro.Mobile.ServiceProxy.Models
@@ -64,7 +63,7 @@ namespace Evritro.Mobile.ServiceProxy.Models
             get
             {
                 // Only the Aborted state counts. This never returns null.
-                return (this.JobState == Evritro.Printing.Ipp.Enums.JobState.Aborted);
+                return (this.JobState == (int)Evritro.Printing.Ipp.IppJobState.Aborted);
             }
         }
 

@@ -15,6 +15,7 @@ using System.IO;
 using System.Net.Http;
 using Polly;
 using Attribute = Evritro.Printing.Ipp.Attribute.IppAttribute;
+using JobId = Evritro.Printing.Ipp.Standard.Operation.JobId;
 
 namespace Evritro.Mobile.ServiceProxy.Services;
 
@@ -37,7 +38,12 @@ public class IppService : BaseDataService, IIppService
         IppConstants.PrinterStateReasons,
         IppConstants.PrinterMakeAndModel,
         IppConstants.PrinterGeoLocation,
-        IppConstants.PrinterLocation
+        IppConstants.PrinterLocation,
+        // The print capabilities are built from these.
+        "media-default", "media-supported", "media-left-margin-supported", "media-right-margin-supported",
+        "media-top-margin-supported", "media-bottom-margin-supported", "printer-resolution-default",
+        "printer-resolution-supported", "print-color-mode-default", "print-color-mode-supported",
+        "sides-default", "sides-supported"
     };
 
     /// <summary>
@@ -172,8 +178,8 @@ public class IppService : BaseDataService, IIppService
         };
 
         var response = await ExecuteWithRetryAsync(() => IppClient.GetJobAttributesAsync(request, cancellationToken: cancellationToken));
-        // The null-forgiving Value throws if the response has no job-state attribute.
-        return response.Attributes.GetJobState()!.Value;
+        // Reading State throws if the response has no job-state attribute.
+        return response.Attributes.GetJobState()!.State;
     }
 
     /// <inheritdoc />

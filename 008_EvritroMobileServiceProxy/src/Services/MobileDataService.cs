@@ -90,7 +90,7 @@ namespace Evritro.Mobile.ServiceProxy.Services
                         .SetQueryParam("includeRejectedJobs", includeRejectedJobs, NullValueHandling.Remove)
                         .GetJsonAsync<PagedQueryResponse>(),
                         InternalErrorCodes.GetJobOrScanError))?.Items ??
-                new List<Job>();
+                new List<Models.Job>();
 
             var jobList = new List<JobItem>();
             // Throws when CustomerId is not a GUID string, even if the server returned no jobs.
@@ -138,7 +138,7 @@ namespace Evritro.Mobile.ServiceProxy.Services
         {
             // Telemetry is started without awaiting, so it runs beside the release and never
             // delays or fails it; SentEventSink swallows its own errors.
-            SentEventSink(EventSinks.ReleaseAll);
+            SentEventSink(EventSinks.PrintAll);
 
             return ExecuteFlurlAsync(() => DataClient
                 .Request("jobs/Actions/ReleaseAll")
@@ -148,7 +148,7 @@ namespace Evritro.Mobile.ServiceProxy.Services
 
         public Task<JobRelease> ReleaseJobsAsync(ReleaseJobsRequest request)
         {
-            SentEventSink(EventSinks.Release);
+            SentEventSink(EventSinks.Print);
 
             return ExecuteFlurlAsync(() => DataClient
                 .Request("jobs/Actions/Release")
@@ -173,7 +173,7 @@ namespace Evritro.Mobile.ServiceProxy.Services
             // All deletes run at once; if any fails, WhenAll throws and the Delete event below is
             // not sent.
             jobs.ForEach(x => tasks.Add(ExecuteFlurlAsync(() => DataClient.Request($"jobs/{x.Identifier}")
-                    .DeleteAsync(), InternalErrorCodes.GetReleaseStatusError)));
+                    .DeleteAsync(), InternalErrorCodes.DocumentDeleteError)));
 
             await Task.WhenAll(tasks.ToArray());
 

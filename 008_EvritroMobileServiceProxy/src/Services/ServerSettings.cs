@@ -1,5 +1,4 @@
 using Microsoft.Extensions.Options;
-using Microsoft.Maui.Storage;
 using Evritro.Mobile.Forms.Core.Interfaces;
 using Evritro.Mobile.ServiceProxy.Interfaces;
 using System;
@@ -40,7 +39,7 @@ namespace Evritro.Mobile.ServiceProxy.Services
         public static readonly string PrinterNameKey = "printer_name";
         public static readonly string PrivacyConfirmVersionKey = "privacy_confirm_version";
 
-        private readonly IMobileSecureStorage _secureStorage;
+        private readonly ISecureStorage _secureStorage;
 
         private bool _validateSsl;
         private DateTime _lastUpdated;
@@ -97,20 +96,19 @@ namespace Evritro.Mobile.ServiceProxy.Services
             }
         }
         /// <summary>
-        /// Kept in Preferences, not secure storage, so it survives separately from the other
-        /// settings.
+        /// Kept in secure storage like the other settings, where the store migration puts it.
         /// </summary>
         public string PrivacyConfirmVersion
         {
             get
             {
-                _privacyConfirmVersion = Preferences.Get(PrivacyConfirmVersionKey, "");
+                _privacyConfirmVersion = _secureStorage.GetProperty(PrivacyConfirmVersionKey) ?? "";
                 return _privacyConfirmVersion;
             }
             set
             {
                 _privacyConfirmVersion = value;
-                Preferences.Set(PrivacyConfirmVersionKey, value);
+                _secureStorage.SetProperty(PrivacyConfirmVersionKey, value, false);
             }
         }
 
@@ -254,7 +252,7 @@ namespace Evritro.Mobile.ServiceProxy.Services
         /// <summary>
         /// Caches the few values whose getters read fields rather than storage.
         /// </summary>
-        public ServerSettings(IMobileSecureStorage secureStorage)
+        public ServerSettings(ISecureStorage secureStorage)
         {
             _secureStorage = secureStorage;
 
@@ -275,8 +273,7 @@ namespace Evritro.Mobile.ServiceProxy.Services
             _iOSPrinterUrl = _secureStorage.GetProperty(iOSPrinterUrlKey);
             _androidPrinterUrl = _secureStorage.GetProperty(AndroidPrinterUrlKey);
             _themeName = _secureStorage.GetProperty(ThemeNameKey);
-            // Reads secure storage although the property itself uses Preferences; the getter
-            // overwrites this field on each read anyway.
+            // The getter overwrites this field on each read anyway.
             _privacyConfirmVersion = _secureStorage.GetProperty(PrivacyConfirmVersionKey);
         }
 

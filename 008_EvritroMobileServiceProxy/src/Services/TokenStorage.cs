@@ -15,7 +15,7 @@ namespace Evritro.Mobile.ServiceProxy.Services
     public class TokenStorage : ITokenStorage
     {
         public static readonly string IssuedAtKey = "issued_at";
-        private readonly IMobileSecureStorage _secureStorage;
+        private readonly ISecureStorage _secureStorage;
         private readonly ILogger _logger;
 
         public Token Token
@@ -24,7 +24,7 @@ namespace Evritro.Mobile.ServiceProxy.Services
             set => SaveToken(value);
         }
 
-        public TokenStorage(IMobileSecureStorage secureStorage, ILogger<TokenStorage> logger)
+        public TokenStorage(ISecureStorage secureStorage, ILogger<TokenStorage> logger)
         {
             _secureStorage = secureStorage;
             _logger = logger;

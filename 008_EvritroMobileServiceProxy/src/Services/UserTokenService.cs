@@ -66,7 +66,7 @@ namespace Evritro.Mobile.ServiceProxy.Services
 
             var tokenResponse = await HttpClient.RequestRefreshTokenAsync(new RefreshTokenRequest
             {
-                Address = $"{_cloudEnvironmentResolver.Current.ServiceEndpoint("login", "https")}/{_serverSettings.CustomerId}/connect/token",
+                Address = $"{_cloudEnvironmentResolver.Current.ServiceEndpoint("login", "https")}/{_serverSettings.CustomerId ?? "common"}/connect/token",
                 ClientId = ClientId,
                 ClientSecret = ClientSecret,
                 RefreshToken = token.RefreshToken
@@ -101,7 +101,7 @@ namespace Evritro.Mobile.ServiceProxy.Services
         {
             var revokeResponse = await HttpClient.RevokeTokenAsync(new TokenRevocationRequest
             {
-                Address = $"{_cloudEnvironmentResolver.Current.ServiceEndpoint("login", "https")}/{_serverSettings.CustomerId}/connect/revocation",
+                Address = $"{_cloudEnvironmentResolver.Current.ServiceEndpoint("login", "https")}/{_serverSettings.CustomerId ?? "common"}/connect/revocation",
                 ClientId = ClientId,
                 ClientSecret = ClientSecret,
                 TokenTypeHint = tokenTypeHint,
@@ -118,7 +118,7 @@ namespace Evritro.Mobile.ServiceProxy.Services
             }
         }
 
-        public async Task<(Token Token, System.Security.Claims.ClaimsPrincipal User)> Authenticate(IBrowser browser, string emailAddress)
+        public async Task<(Token token, System.Security.Claims.ClaimsPrincipal claims)> Authenticate(IBrowser browser, string emailAddress)
         {
             var options = new OidcClientOptions
             {

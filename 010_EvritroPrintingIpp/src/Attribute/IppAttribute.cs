@@ -140,7 +140,7 @@ namespace Evritro.Printing.Ipp.Attribute
                 group,
                 tag.ThrowIfNotSupported(a => a == IppAttributeTag.Enum),
                 name,
-                values?.Select(a => new Enum(a)).ToArray())
+                values?.Select(a => (IIppAttributeValue)new Enum(a)).ToArray())
         {
         }
         
@@ -225,6 +225,15 @@ namespace Evritro.Printing.Ipp.Attribute
         {
         }
 
+        /// <summary>
+        /// Marks where a group starts when it holds no attributes; its Zero value tag keeps it off
+        /// the wire.
+        /// </summary>
+        public IppAttribute(IppAttributeTag group)
+            : this(group, IppAttributeTag.Zero, string.Empty)
+        {
+        }
+
         public IppAttribute(IppAttributeTag group, IppAttributeTag tag, string name, params IIppAttributeValue[] values)
         {
             // The group must be Zero or a group tag. Zero is allowed here even though SetGroupTag
@@ -265,7 +274,7 @@ namespace Evritro.Printing.Ipp.Attribute
                 _name = value == null ? value : String.Intern(value);
                 // Setting the name recomputes Is1SetOf from the known one-set-of list, which
                 // overwrites any value set earlier. Set Is1SetOf after Name to keep it.
-                Is1SetOf = Constants.AttributeNames.OneSetOf.Contains(_name, StringComparer.CurrentCultureIgnoreCase);
+                Is1SetOf = IppConstants.AttributeNames.OneSetOf.Contains(_name, StringComparer.CurrentCultureIgnoreCase);
             }
         }
 
@@ -415,7 +424,7 @@ namespace Evritro.Printing.Ipp.Attribute
         {
             if (Source != IppAttributeSource.InMemory)
             {
-                throw new NotSupportedException("Only attributes being saved in persisted storage can be change, copy attribute '" + Name + "' first `var x = a.CopyAttribute().SetSource(IppAttributeSource.PersistentStorage)...`");
+                throw new NotSupportedException("Only attributes held in memory can be changed, copy attribute '" + Name + "' first `var x = a.CopyAttribute().SetSource(IppAttributeSource.InMemory)...`");
             }
         }
 

@@ -44,7 +44,7 @@ namespace Evritro.Printing.Ipp.Attribute
         {
         }
 
-        public IppAttributeProperty(Func<T> valueProvider, Action<T> onChanged) : this(valueProvider, onChanged,
+        public IppAttributeProperty(Func<T> get, Action<T> set) : this(get, set,
             EqualityComparer<T>.Default)
         {
         }
@@ -53,14 +53,8 @@ namespace Evritro.Printing.Ipp.Attribute
         {
             _onChanged = onChanged ?? throw new ArgumentNullException(nameof(onChanged));
             _comparer = comparer ?? throw new ArgumentNullException(nameof(comparer));
-            // Reads come from the stored field from here on; the given provider is called only
-            // once, just below.
-            _valueProvider = ValueProvider;
-
-            _value = valueProvider();
-            // The callback fires once during construction with the first value, even though
-            // nothing has changed yet.
-            _onChanged(_value);
+            // Reads go through the given provider until a value is set.
+            _valueProvider = valueProvider;
         }
 
         internal void SetOnChanged(Action<T> onChanged)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Evritro.Printing.Ipp.Attribute.Value;
+using Range = Evritro.Printing.Ipp.Attribute.Value.Range;
 
 namespace Evritro.Printing.Ipp.Attribute
 {
@@ -34,7 +35,7 @@ namespace Evritro.Printing.Ipp.Attribute
                 {IppAttributeTag.Date, (a) => new Date(a)},
                 {IppAttributeTag.Resolution, (a) => new Resolution(a)},
                 {IppAttributeTag.RangeOfInteger, (a) => new Range(a)},
-                {IppAttributeTag.OctetStringUnspecified, (a) => new OctetString(a)},
+                {IppAttributeTag.OctetString, (a) => new OctetString(a)},
 
                 // Unsupported attribute tags we fall back to 'unknown'
 
@@ -63,8 +64,8 @@ namespace Evritro.Printing.Ipp.Attribute
                     (a) => new UnknownAttributeTag(IppAttributeTag.ReservedB, a)
                 },
                 {
-                    IppAttributeTag.NotSupported,
-                    (a) => new UnknownAttributeTag(IppAttributeTag.NotSupported, a)
+                    IppAttributeTag.UnsupportedValue,
+                    (a) => new UnknownAttributeTag(IppAttributeTag.UnsupportedValue, a)
                 }
             };
 

@@ -28,7 +28,7 @@ namespace Evritro.Printing.Ipp.Extensions
         private static readonly IppRequestMessageFormatter RequestMessageFormatter = new IppRequestMessageFormatter();
         private static readonly IppResponseMessageFormatter ResponseMessageFormatter = new IppResponseMessageFormatter();
 
-        public static async Task<Uri> GetPrinterConnectionUriAsync(this IppClient client, Request request, CancellationToken cancellationToken = default(CancellationToken))
+        public static async Task<System.Uri> GetPrinterConnectionUriAsync(this IppClient client, Request request, CancellationToken cancellationToken = default(CancellationToken))
         {            
             // Candidates are tried in this order, so plain ipp on 631 is asked first; the first
             // printer that answers decides the result.
@@ -39,7 +39,7 @@ namespace Evritro.Printing.Ipp.Extensions
                 new UriBuilder(request.PrinterUri) {Scheme = "ipps", Port = 443}.Uri
             };
 
-            foreach (Uri uri in uris)
+            foreach (System.Uri uri in uris)
             {
                 try
                 {
@@ -152,7 +152,7 @@ namespace Evritro.Printing.Ipp.Extensions
                 {
                     // Only operation attributes are copied here. Each operation adds its own job
                     // attributes where it needs them.
-                    r.Attributes.CopyAttributesFrom(request.AttributeCollection, includeTags: IppAttributeTag.OperationAttributes, action: (c, a) => c.Add(a));
+                    r.Attributes.CopyAttributesFrom(request.AttributeCollection, groupTag: IppAttributeTag.OperationAttributes, add: (c, a) => c.Add(a));
                 });
         }
 
@@ -182,15 +182,15 @@ namespace Evritro.Printing.Ipp.Extensions
                     {
                         return null;
                     }
-                    return await PostWithLoggingAsync(context, client, request.PrinterUri, request.AuthenticationProvider, client.Logger, cancellationToken: cancellationToken).ConfigureAwait(false);
-                }).ConfigureAwait(false);
+                    return await PostWithLoggingAsync(context, client, request.PrinterUri, request.AuthenticationProvider, client.Logger, cancellationToken: token).ConfigureAwait(false);
+                }, cancellationToken).ConfigureAwait(false);
             }
             catch (TimeoutRejectedException)
             {
                 // "request" stands in for the operation id in the message when no attempt got as
                 // far as building a message.
                 var id = context?.OperationId.ToString() ?? "request";
-                return context.CreateResponse().SetStatus(IppStatusCode.ClientErrorTimeout, $"Failed to complete IPP operation '{id}' within allowed time {request.RequestRetryPolicy.RetryPeriod}s.");
+                return (context?.CreateResponse() ?? new IppResponseMessage()).SetStatus(IppStatusCode.ClientErrorTimeout, $"Failed to complete IPP operation '{id}' within allowed time {request.RequestRetryPolicy.RetryPeriod}s.");
             }
         }
 
@@ -291,7 +291,7 @@ namespace Evritro.Printing.Ipp.Extensions
                 var msg = Create(IppOperation.ValidateJob, r)
                     .WithAttribute(r.AttributeFidelity);
 
-                msg.Attributes.CopyAttributesFrom(r.AttributeCollection, includeTags: IppAttributeTag.JobAttributes, action: (c, a) => c.Add(a));
+                msg.Attributes.CopyAttributesFrom(r.AttributeCollection, groupTag: IppAttributeTag.JobAttributes, add: (c, a) => c.Add(a));
 
                 return msg;
             }, cancellationToken).ConfigureAwait(false);
@@ -323,7 +323,7 @@ namespace Evritro.Printing.Ipp.Extensions
                     .WithAttribute(request.AttributeFidelity);
                 msg.Data = stream;
 
-                msg.Attributes.CopyAttributesFrom(r.AttributeCollection, includeTags: IppAttributeTag.JobAttributes, action: (c, a) => c.Add(a));
+                msg.Attributes.CopyAttributesFrom(r.AttributeCollection, groupTag: IppAttributeTag.JobAttributes, add: (c, a) => c.Add(a));
 
                 return msg;
             }, cancellationToken).ConfigureAwait(false);
@@ -344,7 +344,7 @@ namespace Evritro.Printing.Ipp.Extensions
                     .WithAttribute(r.AttributeFidelity)
                     .WithAttribute(r.DocumentUri);
 
-                msg.Attributes.CopyAttributesFrom(r.AttributeCollection, includeTags: IppAttributeTag.JobAttributes, action: (c, a) => c.Add(a));
+                msg.Attributes.CopyAttributesFrom(r.AttributeCollection, groupTag: IppAttributeTag.JobAttributes, add: (c, a) => c.Add(a));
 
                 return msg;
 
@@ -365,7 +365,7 @@ namespace Evritro.Printing.Ipp.Extensions
                 var msg = Create(IppOperation.CreateJob, r)
                     .WithAttribute(r.AttributeFidelity);
 
-                msg.Attributes.CopyAttributesFrom(r.AttributeCollection, includeTags: IppAttributeTag.JobAttributes, action: (c,a) => c.Add(a));
+                msg.Attributes.CopyAttributesFrom(r.AttributeCollection, groupTag: IppAttributeTag.JobAttributes, add: (c,a) => c.Add(a));
 
                 return msg;
 
@@ -392,7 +392,7 @@ namespace Evritro.Printing.Ipp.Extensions
                     .WithAttribute(r.LastDocument);
                 msg.Data = stream;
 
-                msg.Attributes.CopyAttributesFrom(r.AttributeCollection, includeTags: IppAttributeTag.JobAttributes, action: (c, a) => c.Add(a));
+                msg.Attributes.CopyAttributesFrom(r.AttributeCollection, groupTag: IppAttributeTag.JobAttributes, add: (c, a) => c.Add(a));
 
                 return msg;
             }, cancellationToken).ConfigureAwait(false);
@@ -504,11 +504,11 @@ namespace Evritro.Printing.Ipp.Extensions
                     }
                     // Document errors cannot recover, so the job is cancelled instead of waiting
                     // for the deadline.
-                    if (reasons.IsSet(IppJobStateReasons.DocumentAccessError) || reasons.IsSet(IppJobStateReasons.DocumentFormatError) || reasons.IsSet(IppJobStateReasons.DocumentUnprintable))
+                    if (reasons.IsSet(IppJobStateReasons.DocumentAccessError) || reasons.IsSet(IppJobStateReasons.DocumentFormatError) || reasons.IsSet(IppJobStateReasons.DocumentUnprintableError))
                     {
                         return await CancelJobAsync(response.RawResponse, (JobState)IppJobState.Canceled, (JobStateReasons)reasons, "Job document error").ConfigureAwait(false);
                     }
-                    if (reasons.IsSet(IppJobStateReasons.ProcessingToStoppedPoint) || reasons.IsSet(IppJobStateReasons.CanceledByUser))
+                    if (reasons.IsSet(IppJobStateReasons.ProcessingToStopPoint) || reasons.IsSet(IppJobStateReasons.JobCanceledByUser))
                     {
                         return await CancelJobAsync(response.RawResponse, (JobState)IppJobState.Canceled, (JobStateReasons)reasons, "Job cancel at printer or by user").ConfigureAwait(false);
                     }
@@ -517,7 +517,7 @@ namespace Evritro.Printing.Ipp.Extensions
                         return await CancelJobAsync(response.RawResponse, (JobState)IppJobState.Aborted, (JobStateReasons)reasons, "Job aborted by system").ConfigureAwait(false);
                     }
 
-                    client.Logger?.LogDebug($"[Job {request.JobId}] Retry monitoring operation in {delay}s");
+                    client.Logger?.LogDebug($"[Job {request.JobId}] Retry monitoring operation in {request.RequestRetryPolicy.RetryInterval}s");
                     // The pause between polls is RetryInterval. The caller's token is used here,
                     // so cancelling during the wait raises TaskCanceledException, which is handled
                     // below.

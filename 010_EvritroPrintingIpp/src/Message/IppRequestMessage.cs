@@ -11,7 +11,7 @@ namespace Evritro.Printing.Ipp.Message
     /// </summary>
     public class IppRequestMessage : IIppMessage
     {
-        public IppRequestMessage() : this(Constants.IppDefaultVersion, default(IppOperation))
+        public IppRequestMessage() : this(IppConstants.IppDefaultVersion, default(IppOperation))
         {
         }
         
@@ -36,7 +36,7 @@ namespace Evritro.Printing.Ipp.Message
 
         private IppRequestMessage(Version version, IppOperation operationId, int requestId = -1)
         {
-            Version = version ?? Constants.IppDefaultVersion;
+            Version = version ?? IppConstants.IppDefaultVersion;
             OperationId = operationId;
             // -1 means "assign automatically", so -1 itself can never be passed in as an explicit
             // id.

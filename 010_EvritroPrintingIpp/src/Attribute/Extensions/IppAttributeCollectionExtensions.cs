@@ -59,7 +59,7 @@ namespace Evritro.Printing.Ipp.Attribute.Extensions
         /// hides nothing. A group tag of 0 copies from every group.
         /// </summary>
         public static IppAttributeCollection CopyAttributesFrom(this IppAttributeCollection destination, IEnumerable<IppAttribute> source,
-            string[] requestedAttributes = null, string[] privateAttributes = null, IppAttributeTag groupTag = 0, Action<IppAttributeCollection, IppAttribute> copy = null)
+            string[] requestedAttributes = null, string[] privateAttributes = null, IppAttributeTag groupTag = 0, Action<IppAttributeCollection, IppAttribute> add = null)
         {
             if (destination == null)
                 throw new ArgumentNullException(nameof(destination));
@@ -73,7 +73,7 @@ namespace Evritro.Printing.Ipp.Attribute.Extensions
                 name => requestedAttributes.IsNullOrEmpty() || requestedAttributes.Contains(name),
                 name => !privateAttributes.IsNullOrEmpty() && privateAttributes.Contains(name),
                 groupTag,
-                copy);
+                add);
 
         }
 
@@ -137,7 +137,7 @@ namespace Evritro.Printing.Ipp.Attribute.Extensions
 
             foreach (IppAttributeValidation s in attributeValidationList)
             {
-                var value = source.FindAttribute(s.Name, IppAttributeTag.Unknown, IppAttributeTag.Unknown);
+                var value = source.FindAttribute(s.Name, IppAttributeTag.Unsupported, IppAttributeTag.Unsupported);
                 if (value == null)
                     continue;
                 // Only the first failing check counts, so each failing attribute is added once per
@@ -164,7 +164,7 @@ namespace Evritro.Printing.Ipp.Attribute.Extensions
                 throw new ArgumentNullException(nameof(source));
 
             var date = (time ?? DateTimeOffset.UtcNow).ToUniversalTime();
-            var attribute = source.FindAttribute(name, IppAttributeTag.Unknown);
+            var attribute = source.FindAttribute(name, IppAttributeTag.Unsupported);
             if (attribute != null)
             {
                 attribute.Tag = IppAttributeTag.Integer;
@@ -172,7 +172,7 @@ namespace Evritro.Printing.Ipp.Attribute.Extensions
                 attribute.Set(new[] {new Integer((int) date.ToUnixTimeSeconds())});
             }
 
-            attribute = source.FindAttribute("date-" + name, IppAttributeTag.Unknown);
+            attribute = source.FindAttribute("date-" + name, IppAttributeTag.Unsupported);
             if (attribute == null) 
                 return date.UtcDateTime;
 
@@ -227,7 +227,7 @@ namespace Evritro.Printing.Ipp.Attribute.Extensions
                 .Except(firstNames)
                 .ToArray();
 
-            return missing.IsNullOrEmpty() ? first : first.CopyAttributesFrom(second, missing, copy: copy);
+            return missing.IsNullOrEmpty() ? first : first.CopyAttributesFrom(second, missing, add: copy);
         }
 
         /// <summary>
@@ -250,7 +250,7 @@ namespace Evritro.Printing.Ipp.Attribute.Extensions
                 }
             });
 
-            return first.CopyAttributesFrom(second, copy: copy);
+            return first.CopyAttributesFrom(second, add: copy);
         }
 
         public static IppAttributeCollection StripCharset(this IppAttributeCollection collection)

@@ -24,7 +24,7 @@ namespace Evritro.Printing.Ipp.Attribute.Extensions
         {
             // Tags past the end of the name table map to "UNKNOWN"; the tag value itself indexes
             // the table.
-            return (int)tag >= Constants.IppAttributeTagNames.Length ? "UNKNOWN" : Constants.IppAttributeTagNames[(int)tag];
+            return (int)tag >= IppConstants.IppAttributeTagNames.Length ? "UNKNOWN" : IppConstants.IppAttributeTagNames[(int)tag];
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace Evritro.Printing.Ipp.Attribute.Extensions
         /// </summary>
         public static IppAttributeTag AttributeTagFrom(this string tag)
         {
-            var index = Array.FindIndex(Constants.IppAttributeTagNames, v => v == tag);
+            var index = Array.FindIndex(IppConstants.IppAttributeTagNames, v => v == tag);
             if (index != -1)
                 return (IppAttributeTag)index;
             if (StringComparer.OrdinalIgnoreCase.Equals("operation", tag))
@@ -45,7 +45,7 @@ namespace Evritro.Printing.Ipp.Attribute.Extensions
             if (StringComparer.OrdinalIgnoreCase.Equals("subscription", tag))
                 return IppAttributeTag.Subscription;
             if (StringComparer.OrdinalIgnoreCase.Equals("event", tag))
-                return IppAttributeTag.Event;
+                return IppAttributeTag.EventNotification;
             if (StringComparer.OrdinalIgnoreCase.Equals("language", tag))
                 return IppAttributeTag.NaturalLanguage;
             if (StringComparer.OrdinalIgnoreCase.Equals("mimetype", tag))

@@ -33,7 +33,7 @@ namespace Evritro.Printing.Ipp.Attribute.Extensions
                 case "job-collation-type-supported":
                     // These keyword tables begin at enum value 3, so value 3 maps to index 0. For
                     // example, 5 maps to index 2, and values outside the table print as numbers.
-                    return (i >= 3) && (i < (3 + Constants.IppJobCollationTypes.Length)) ? Constants.IppJobCollationTypes[i - 3] : Unknown(value.Value);
+                    return (i >= 3) && (i < (3 + IppConstants.IppJobCollationTypes.Length)) ? IppConstants.IppJobCollationTypes[i - 3] : Unknown(value.Value);
                 case "job-state":
                     return EnumString((IppJobState)i);
                 case "operations-supported":
@@ -43,12 +43,12 @@ namespace Evritro.Printing.Ipp.Attribute.Extensions
                 case "orientation-requested-actual":
                 case "orientation-requested-default":
                 case "orientation-requested-supported":
-                    return (i >= 3) && (i < (3 + Constants.IppOrientationRequested.Length)) ? Constants.IppOrientationRequested[i - 3] : Unknown(value.Value);
+                    return (i >= 3) && (i < (3 + IppConstants.IppOrientationRequested.Length)) ? IppConstants.IppOrientationRequested[i - 3] : Unknown(value.Value);
                 case "print-quality":
                 case "print-quality-actual":
                 case "print-quality-default":
                 case "print-quality-supported":
-                    return (i >= 3) && (i < (3 + Constants.IppPrintQualities.Length)) ? Constants.IppPrintQualities[i - 3] : Unknown(value.Value);
+                    return (i >= 3) && (i < (3 + IppConstants.IppPrintQualities.Length)) ? IppConstants.IppPrintQualities[i - 3] : Unknown(value.Value);
                 case "printer-state":
                     return EnumString((IppPrinterState)i);
                 case "resource-state":
@@ -87,7 +87,7 @@ namespace Evritro.Printing.Ipp.Attribute.Extensions
                 case "job-collation-type-actual":
                 case "job-collation-type-default":
                 case "job-collation-type-supported":
-                    var j = Array.FindIndex(Constants.IppJobCollationTypes, v => v == value);
+                    var j = Array.FindIndex(IppConstants.IppJobCollationTypes, v => v == value);
                     if (j != -1)
                         return $"{j + 3}";
                     break;
@@ -103,7 +103,7 @@ namespace Evritro.Printing.Ipp.Attribute.Extensions
                 case "orientation-requested-actual":
                 case "orientation-requested-default":
                 case "orientation-requested-supported":
-                    var o = Array.FindIndex(Constants.IppOrientationRequested, v => v == value);
+                    var o = Array.FindIndex(IppConstants.IppOrientationRequested, v => v == value);
                     if (o != -1)
                         return $"{o + 3}";
                     break;
@@ -111,7 +111,7 @@ namespace Evritro.Printing.Ipp.Attribute.Extensions
                 case "print-quality-actual":
                 case "print-quality-default":
                 case "print-quality-supported":
-                    var p = Array.FindIndex(Constants.IppPrintQualities, v => v == value);
+                    var p = Array.FindIndex(IppConstants.IppPrintQualities, v => v == value);
                     if (p != -1)
                         return $"{p + 3}";
                     break;

@@ -26,7 +26,7 @@ namespace Evritro.Printing.Ipp.Attribute.Value
 		/// <summary>
 		/// The value of the attribute tag, 0x30
 		/// </summary>
-		public virtual IppAttributeTag Tag { get; } = IppAttributeTag.OctetStringUnspecified;
+		public virtual IppAttributeTag Tag { get; } = IppAttributeTag.OctetString;
 
 		/// <summary>
 		/// Copies the input so later changes by the caller do not affect this value; null input

@@ -1,5 +1,6 @@
 using Evritro.Printing.Ipp.Attribute.Extensions;
 using Evritro.Printing.Ipp.Attribute.Value;
+using Range = Evritro.Printing.Ipp.Attribute.Value.Range;
 using Evritro.Printing.Ipp.Formatters.Extensions;
 using System;
 using System.Collections.Generic;

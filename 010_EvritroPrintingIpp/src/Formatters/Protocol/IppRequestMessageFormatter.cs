@@ -170,9 +170,12 @@ namespace Evritro.Printing.Ipp.Formatters.Protocol
 
 			if(message.Data != null)
 			{
+				// The document stays open and, where it can seek, goes back to where it started,
+				// so a retried request sends it again.
+				var position = message.Data.CanSeek ? message.Data.Position : 0;
 				await message.Data.CopyToAsync(stream);
-				message.Data.Close();
-				message.Data = null;
+				if(message.Data.CanSeek)
+					message.Data.Position = position;
 			}
 		}
 

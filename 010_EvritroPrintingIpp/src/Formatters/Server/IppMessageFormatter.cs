@@ -229,7 +229,7 @@ namespace Evritro.Printing.Ipp.Formatters.Server
 
                     // Tags ordered below Unsupported (group delimiters and unknown names) are not
                     // valid value tags.
-                    if (tag < IppAttributeTag.Unsupported)
+                    if (tag < IppAttributeTag.UnsupportedValue)
                         throw new IppException($"Bad MEMBER tag '{tagName}' on line {streamContext.LineNumber}");
 
                     string name;

@@ -81,7 +81,7 @@ namespace Evritro.Printing.Ipp.Formatters.Server
                         throw new IppException($"Missing ATTR tag on line {streamContext.LineNumber}");
 
                     IppAttributeTag tag = tagValue.AttributeTagFrom();
-                    if (tag < IppAttributeTag.Unsupported)
+                    if (tag < IppAttributeTag.UnsupportedValue)
                         throw new IppException($"Bad ATTR tag '{tagValue}' on line {streamContext.LineNumber}");
 
                     string attrName;

@@ -30,7 +30,7 @@ namespace Evritro.Printing.Ipp.Standard.JobStatus
         /// the job status group.
         /// </summary>
         public JobId(Int32 value)
-        : this(new IppAttribute(IppAttributeTag.JobAttributesTag,IppAttributeTag.Integer, AttributeName, value))
+        : this(new IppAttribute(IppAttributeTag.JobAttributes,IppAttributeTag.Integer, AttributeName, value))
         {
         }
 

@@ -2,6 +2,7 @@ using System;
 using Evritro.Printing.Ipp.Attribute;
 using Evritro.Printing.Ipp.Attribute.Extensions;
 using Evritro.Printing.Ipp.Attribute.Value;
+using Range = Evritro.Printing.Ipp.Attribute.Value.Range;
 
 namespace Evritro.Printing.Ipp.Standard.PrinterDescription
 {
@@ -67,7 +68,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         public static implicit operator CopiesSupported(
             IppAttributeCollection collection)
             => (CopiesSupported)collection
-                .FindAttributeOrAdd(AttributeName, kt: IppAttributeTag.RangeOfInteger)
+                .FindAttributeOrAdd(AttributeName, tag: IppAttributeTag.RangeOfInteger)
                 .SetGroupTag(IppAttributeTag.Printer);
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
             _collection = collection ?? throw new ArgumentNullException(nameof(collection));
             // A 1setOf wrapper is unwrapped to its first collection, so members are looked up on
             // the inner collection and not on the outer set.
-            if (Is1SetOf(_collection)) _collection = _collection.GetValueAt<Collection>(0);
+            if (_collection.Is1SetOf()) _collection = _collection.GetValueAt<Collection>(0);
         }
 
         public PrintJobDisposition(SaveDisposition saveDisposition) :

@@ -21,7 +21,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
             _collection = collection ?? throw new ArgumentNullException(nameof(collection));
             // A 1setOf value is unwrapped to its first collection so that the member lookups below
             // read the real members.
-            if (Is1SetOf(_collection)) _collection = _collection.GetValueAt<Collection>(0);
+            if (_collection.Is1SetOf()) _collection = _collection.GetValueAt<Collection>(0);
         }
 
         /// <summary>

@@ -33,7 +33,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         /// The attribute is created in the job-attribute group, not the printer group.
         /// </summary>
         public PrinterId(int value) :
-            this(new IppAttribute(IppAttributeTag.JobAttribute, IppAttributeTag.Integer, AttributeName, value))
+            this(new IppAttribute(IppAttributeTag.JobAttributes, IppAttributeTag.Integer, AttributeName, value))
         {
         }
         
@@ -54,7 +54,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         {
             // Finds or adds the attribute and sets the job-attribute group tag; an added empty one
             // gets a random id from the constructor.
-            return (PrinterId) collection.FindAttributeOrAdd(AttributeName, IppAttributeTag.Unsupported, IppAttributeTag.Integer).SetGroupTag(IppAttributeTag.JobAttribute);
+            return (PrinterId) collection.FindAttributeOrAdd(AttributeName, IppAttributeTag.Unsupported, IppAttributeTag.Integer).SetGroupTag(IppAttributeTag.JobAttributes);
         }
 
         public static implicit operator PrinterId(IppAttribute attribute)

@@ -21,7 +21,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
             _attribute = attribute ?? throw new ArgumentNullException(nameof(attribute));
             // An empty attribute is filled with "Unknown" before the getter is built, so reading
             // value 0 never sees an empty value list.
-            if (ValueCount(_attribute) == 0) _attribute.Set(new string[] { "Unknown" });
+            if (_attribute.ValueCount() == 0) _attribute.Set(new string[] { "Unknown" });
             // The getter reads only value 0, and the setter replaces all values with exactly one.
             _property = new IppAttributeProperty<string>(() => _attribute.GetValueAt<IIppAttributeValue>(0).ToString(), v => _attribute.Set(new string[] { v }));
         }

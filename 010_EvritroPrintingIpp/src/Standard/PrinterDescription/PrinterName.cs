@@ -21,7 +21,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
             _attribute = attribute ?? throw new ArgumentNullException(nameof(attribute));
             // An empty attribute gets "Unknown" so that the getter's read of value 0 always has
             // something to return.
-            if (ValueCount(_attribute) == 0) _attribute.Set(new string[] { "Unknown" });
+            if (_attribute.ValueCount() == 0) _attribute.Set(new string[] { "Unknown" });
             // Setting replaces every existing value with one string.
             _property = new IppAttributeProperty<string>(() => _attribute.GetValueAt<IIppAttributeValue>(0).ToString(), v => _attribute.Set(new string[] { v }));
         }

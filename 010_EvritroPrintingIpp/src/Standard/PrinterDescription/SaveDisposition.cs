@@ -19,7 +19,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         private SaveDisposition(MemberName member)
         {
             _member = member ?? throw new ArgumentNullException(nameof(member));
-            if (ValueCount(member) == 0) _member.Set(new Keyword(Default));
+            if (member.ValueCount() == 0) _member.Set(new Keyword(Default));
             // TryGetValueAt makes a value of any type other than a keyword read as null rather
             // than throw. This differs from the sibling wrappers, which use GetValueAt.
             _property = new IppAttributeProperty<string>(() => _member.TryGetValueAt(0, out Keyword a) ? a.Value : null, v => { });

@@ -71,7 +71,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         /// </summary>
         /// <param name="collection"></param>
         public static implicit operator SidesSupported(IppAttributeCollection collection) =>
-            (SidesSupported)collection.FindAttributeOrAdd(AttributeName, IppAttributeTag.Unknown, IppAttributeTag.Keyword).
+            (SidesSupported)collection.FindAttributeOrAdd(AttributeName, IppAttributeTag.Unsupported, IppAttributeTag.Keyword).
               SetGroupTag(IppAttributeTag.PrinterAttribute);
 
         /// <summary>

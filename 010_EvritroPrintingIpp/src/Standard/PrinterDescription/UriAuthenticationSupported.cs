@@ -70,7 +70,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         /// </summary>
         /// <param name="collection"></param>
         public static implicit operator UriAuthenticationSupported(IppAttributeCollection collection) =>
-            (UriAuthenticationSupported)collection.FindAttribute(AttributeName, IppAttributeTag.Unknown, IppAttributeTag.Keyword).
+            (UriAuthenticationSupported)collection.FindAttribute(AttributeName, IppAttributeTag.Unsupported, IppAttributeTag.Keyword)?.
               SetGroupTag(IppAttributeTag.PrinterAttribute);
 
         /// <summary>

@@ -68,7 +68,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         /// </summary>
         /// <param name="collection"></param>
         public static implicit operator UriSecuritySupported(IppAttributeCollection collection) =>
-            (UriSecuritySupported)collection.FindAttribute(AttributeName, IppAttributeTag.Unknown, IppAttributeTag.Keyword).
+            (UriSecuritySupported)collection.FindAttribute(AttributeName, IppAttributeTag.Unsupported, IppAttributeTag.Keyword)?.
               SetGroupTag(IppAttributeTag.PrinterAttribute);
 
         /// <summary>

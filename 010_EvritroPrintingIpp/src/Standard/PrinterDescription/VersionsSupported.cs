@@ -76,7 +76,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         /// </summary>
         /// <param name="collection"></param>
         public static implicit operator VersionsSupported(IppAttributeCollection collection) =>
-            (VersionsSupported)collection.FindAttributeOrAdd(AttributeName, IppAttributeTag.Unknown, IppAttributeTag.Keyword).
+            (VersionsSupported)collection.FindAttributeOrAdd(AttributeName, IppAttributeTag.Unsupported, IppAttributeTag.Keyword).
               SetGroupTag(IppAttributeTag.PrinterAttribute);
 
         /// <summary>

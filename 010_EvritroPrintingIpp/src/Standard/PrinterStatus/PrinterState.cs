@@ -62,7 +62,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterStatus
         public static implicit operator PrinterState(
             IppAttributeCollection collection)
             => (PrinterState)collection
-                .FindAttributeOrAdd(AttributeName, kt: IppAttributeTag.Enum)
+                .FindAttributeOrAdd(AttributeName, tag: IppAttributeTag.Enum)
                 .SetGroupTag(IppAttributeTag.Printer);
 
         public static implicit operator PrinterState(

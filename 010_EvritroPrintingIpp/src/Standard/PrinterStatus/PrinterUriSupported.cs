@@ -55,7 +55,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterStatus
         public static implicit operator PrinterUriSupported(
             IppAttributeCollection collection)
             => (PrinterUriSupported)collection
-                .FindAttributeOrAdd(AttributeName, kt: IppAttributeTag.Uri)
+                .FindAttributeOrAdd(AttributeName, tag: IppAttributeTag.Uri)
                 .SetGroupTag(IppAttributeTag.Printer);
 
         /// <summary>

@@ -50,7 +50,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterStatus
         public static implicit operator PrinterUuid(
             IppAttributeCollection collection)
             => (PrinterUuid)collection
-                .FindAttribute(AttributeName, kt: IppAttributeTag.Uri)
+                .FindAttribute(AttributeName, tag: IppAttributeTag.Uri)
                 ?.SetGroupTag(IppAttributeTag.Printer);
 
         public static implicit operator PrinterUuid(

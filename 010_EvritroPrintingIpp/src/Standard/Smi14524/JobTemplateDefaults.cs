@@ -57,7 +57,7 @@ namespace Evritro.Printing.Ipp.Standard.Smi14524
         public static implicit operator JobTemplateDefaults(
             IppAttributeCollection collection)
             => (JobTemplateDefaults)collection
-                .FindAttribute(AttributeName, kt: IppAttributeTag.Keyword)
+                .FindAttribute(AttributeName, tag: IppAttributeTag.Keyword)
                 ?.SetGroupTag(IppAttributeTag.Printer);
 
         public static implicit operator JobTemplateDefaults(

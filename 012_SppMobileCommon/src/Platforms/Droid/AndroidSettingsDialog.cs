@@ -60,7 +60,7 @@ public class AndroidSettingsDialog : ISettingsDialog
         // These padding values are raw pixels, not dp.
         layout.SetPadding(50, 40, 50, 10);
 
-        var checkBox = new CheckBox(context);
+        var checkBox = new global::Android.Widget.CheckBox(context);
         checkBox.Text = AdminModeNote;
         checkBox.Checked = _settings.AdminModeEnabled;
 

@@ -27,7 +27,7 @@ namespace SppMobile.Common.Platforms.Droid
 {
     public abstract class BaseCupsService : PrintService, IPrintService
     {
-        private readonly Dictionary<Android.PrintServices.PrintJob, PrintJobTracking> _jobs;
+        private readonly Dictionary<global::Android.PrintServices.PrintJob, PrintJobTracking> _jobs;
         private IServiceProvider _container;
         private ILogger _logger;
         private ITokenProvider _accessTokenProvider;
@@ -42,7 +42,7 @@ namespace SppMobile.Common.Platforms.Droid
         /// <inheritdoc />
         protected BaseCupsService()
         {
-            _jobs = new Dictionary<Android.PrintServices.PrintJob, PrintJobTracking>();
+            _jobs = new Dictionary<global::Android.PrintServices.PrintJob, PrintJobTracking>();
         }
 
         protected abstract void ConfigLogging(ILoggingBuilder builder);
@@ -133,7 +133,7 @@ namespace SppMobile.Common.Platforms.Droid
             return _localizeService.GetString(key);
         }
 
-        private void HandleJobException(Android.PrintServices.PrintJob printJob, IppResponseException e)
+        private void HandleJobException(global::Android.PrintServices.PrintJob printJob, IppResponseException e)
         {
             if (e.IsUnAuthorizedException())
             {
@@ -158,12 +158,12 @@ namespace SppMobile.Common.Platforms.Droid
         }
 
         /// <inheritdoc />
-        protected override async void OnPrintJobQueued(Android.PrintServices.PrintJob printJob)
+        protected override async void OnPrintJobQueued(global::Android.PrintServices.PrintJob printJob)
         {
             _logger.LogDebug("OnPrintJobQueued:" + printJob.Info.PrinterId.LocalId);
 
             PrintJobInfo printJobInfo = printJob.Info;
-            Android.Print.PrinterId? printerId = printJobInfo.PrinterId;
+            global::Android.Print.PrinterId? printerId = printJobInfo.PrinterId;
             var printJobName = printJob.Document.Info.Name;
             ParcelFileDescriptor? fileDescriptor = printJob.Document.Data;
 
@@ -220,7 +220,7 @@ namespace SppMobile.Common.Platforms.Droid
         }
 
         /// <inheritdoc />
-        protected override async void OnRequestCancelPrintJob(Android.PrintServices.PrintJob printJob)
+        protected override async void OnRequestCancelPrintJob(global::Android.PrintServices.PrintJob printJob)
         {
             PrintJobId? printJobId = printJob.Id;
             if (printJobId == null)
@@ -276,7 +276,7 @@ namespace SppMobile.Common.Platforms.Droid
             return (int)response.JobId;
         }
 
-        private async Task StartPolling(Android.PrintServices.PrintJob printJob, CancellationToken token)
+        private async Task StartPolling(global::Android.PrintServices.PrintJob printJob, CancellationToken token)
         {
             bool pollingFlag = true;
 
@@ -291,7 +291,7 @@ namespace SppMobile.Common.Platforms.Droid
         }
 
         private async Task<bool> UpdateJobStatusAsync(
-            Android.PrintServices.PrintJob printJob,
+            global::Android.PrintServices.PrintJob printJob,
             int jobId,
             CancellationToken token)
         {
@@ -344,7 +344,7 @@ namespace SppMobile.Common.Platforms.Droid
             return _jobs.ContainsKey(printJob);
         }
 
-        Android.Print.PrinterId IPrintService.GeneratePrinterId(string localId)
+        global::Android.Print.PrinterId IPrintService.GeneratePrinterId(string localId)
         {
             return GeneratePrinterId(localId);
         }

@@ -39,9 +39,9 @@ namespace SppMobile.Common.Platforms.Droid
         /// The printer's local id is expected to hold an absolute URI string. Otherwise the Uri
         /// constructor throws.
         /// </summary>
-        public static Uri PrinterUri(this PrintJobInfo printJobInfo)
+        public static System.Uri PrinterUri(this PrintJobInfo printJobInfo)
         {
-            return new Uri(printJobInfo.PrinterId.LocalId);
+            return new System.Uri(printJobInfo.PrinterId.LocalId);
         }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace SppMobile.Common.Platforms.Droid
             // The custom icon flag is only set on API 24 and later.
             if (Build.VERSION.SdkInt >= BuildVersionCodes.N)
             {
-                builder.SetIconResourceId(Resource.Drawable.printer).SetHasCustomPrinterIcon(true);
+                builder.SetIconResourceId(SppMobile.Common.Android.Resource.Drawable.printer).SetHasCustomPrinterIcon(true);
             }
 
             if (capabilitiesInfo != null)
@@ -108,15 +108,15 @@ namespace SppMobile.Common.Platforms.Droid
                         {
                             if (string.Equals("color", color.Value, StringComparison.OrdinalIgnoreCase)) //monochrome,color,processmonochrome,processmonochrome
                             {
-                                attributes.ColorModeSupported |= (int)(ColorMode.Color);
+                                attributes.ColorModeSupported |= (int)(PrintColorMode.Color);
                             }
                             else if (string.Equals("auto", color.Value, StringComparison.OrdinalIgnoreCase)) //monochrome,color,processmonochrome,processmonochrome
                             {
-                                attributes.ColorModeSupported |= (int)(ColorMode.Color);
+                                attributes.ColorModeSupported |= (int)(PrintColorMode.Color);
                             }
                             else if (color.Value.EndsWith("monochrome", StringComparison.OrdinalIgnoreCase))
                             {
-                                attributes.ColorModeSupported |= (int)(ColorMode.Monochrome);
+                                attributes.ColorModeSupported |= (int)(PrintColorMode.Monochrome);
                             }
                         }
                         break;
@@ -128,11 +128,11 @@ namespace SppMobile.Common.Platforms.Droid
                             // default.
                             if (string.Equals("color", value))
                             {
-                                attributes.ColorModeDefault = (int)ColorMode.Color;
+                                attributes.ColorModeDefault = (int)PrintColorMode.Color;
                             }
                             else
                             {
-                                attributes.ColorModeDefault = (int)ColorMode.Monochrome;
+                                attributes.ColorModeDefault = (int)PrintColorMode.Monochrome;
                             }
                         }
                         break;
@@ -192,22 +192,22 @@ namespace SppMobile.Common.Platforms.Droid
             }
 
             //try to fix for Android 19
-            if (Build.VERSION.SdkInt == BuildVersionCodes.Kitkat && attributes.ColorModeSupported == (int)ColorMode.Monochrome)
+            if (Build.VERSION.SdkInt == BuildVersionCodes.Kitkat && attributes.ColorModeSupported == (int)PrintColorMode.Monochrome)
             {
-                attributes.ColorModeSupported = (int)ColorMode.Monochrome | (int)ColorMode.Color;
+                attributes.ColorModeSupported = (int)PrintColorMode.Monochrome | (int)PrintColorMode.Color;
             }
 
             // Color mode values are bit flags. If no known flag was set, monochrome is used so the
             // builder always receives at least one mode.
-            if ((attributes.ColorModeSupported & ((int)ColorMode.Monochrome | (int)ColorMode.Color)) == 0)
+            if ((attributes.ColorModeSupported & ((int)PrintColorMode.Monochrome | (int)PrintColorMode.Color)) == 0)
             {
-                attributes.ColorModeSupported = (int)ColorMode.Monochrome;
+                attributes.ColorModeSupported = (int)PrintColorMode.Monochrome;
             }
             // Defaults with no known flag, including a missing attribute, also fall back to
             // monochrome.
-            if ((attributes.ColorModeDefault & ((int)ColorMode.Monochrome | (int)ColorMode.Color)) == 0)
+            if ((attributes.ColorModeDefault & ((int)PrintColorMode.Monochrome | (int)PrintColorMode.Color)) == 0)
             {
-                attributes.ColorModeDefault = (int)ColorMode.Monochrome;
+                attributes.ColorModeDefault = (int)PrintColorMode.Monochrome;
             }
 
             // Duplex values are bit flags. An empty or unrecognised set falls back to one-sided

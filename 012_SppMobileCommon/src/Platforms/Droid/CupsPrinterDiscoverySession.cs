@@ -1,5 +1,6 @@
 using Android.PrintServices;
 using Android.Print;
+using Android.Widget;
 using Microsoft.Extensions.Logging;
 using Evritro.Mobile.SppMobile.Constant;
 using Evritro.Printing.Ipp.Attribute;

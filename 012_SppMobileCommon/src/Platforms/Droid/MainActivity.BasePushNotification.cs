@@ -29,8 +29,8 @@ namespace SppMobile.Common.Platforms.Droid
     [Activity( LaunchMode = LaunchMode.SingleTop,
      Theme = "@style/BaseTheme",
      MainLauncher = true,
-     ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait,
-     ConfigurationChanges = Android.Content.PM.ConfigChanges.ScreenSize | Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.UiMode | Android.Content.PM.ConfigChanges.ScreenLayout | Android.Content.PM.ConfigChanges.SmallestScreenSize | Android.Content.PM.ConfigChanges.Density)]
+     ScreenOrientation = global::Android.Content.PM.ScreenOrientation.Portrait,
+     ConfigurationChanges = global::Android.Content.PM.ConfigChanges.ScreenSize | global::Android.Content.PM.ConfigChanges.Orientation | global::Android.Content.PM.ConfigChanges.UiMode | global::Android.Content.PM.ConfigChanges.ScreenLayout | global::Android.Content.PM.ConfigChanges.SmallestScreenSize | global::Android.Content.PM.ConfigChanges.Density)]
     public abstract class BaseMainActivity : MauiAppCompatActivity
     {
         public IServiceProvider Container { get; protected set; }

@@ -66,7 +66,7 @@ namespace Evritro.Printing.Ipp.Formatters.Json.Internals
 
                         writer.WriteEnd();
                         break;
-                    case IppAttributeTag.UnsupportedAttributes:
+                    case IppAttributeTag.UnsupportedGroup:
                         writer.WritePropertyName("UnsupportedGroup");
                         WriteObject(enumerator.Current, writer, serializer);
                         moveNext = enumerator.MoveNext();
