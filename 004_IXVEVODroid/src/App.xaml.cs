@@ -7,10 +7,12 @@ using Evritro.Mobile.SppMobile.Interfaces;
 using Evritro.Mobile.SppMobile.ViewModels;
 
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
 
 using Microsoft.Maui;
 using Microsoft.Maui.Controls.Compatibility.Platform.Android;
 using Microsoft.Maui.Handlers;
+using ISecureStorage = Evritro.Mobile.Forms.Core.Interfaces.ISecureStorage;
 
 namespace IXVEVO.Droid;
 
@@ -23,13 +25,24 @@ public partial class App
     private readonly ILocalize _localizeService;
     private readonly ICustomerSettingsService _customerSettingsService;
     private readonly IServerSettings _serverSettings;
-    private readonly IMobileSecureStorage _secureStorage;
+    private readonly ISecureStorage _secureStorage;
     private readonly IBranding _brandingService;
     private readonly string MinimumRegistrationVersion = "1.0.71";
     private readonly string MinimumRegistrationVersionKey = "minimum_registration_version";
     private IViewModel? _mainPageViewModel;
 
     public App(IServiceProvider serviceProvider)
+        : base(serviceProvider.GetService<INavigator>()!,
+               serviceProvider.GetService<IMessengerService>()!,
+               serviceProvider.GetService<ILogger<SppMobileApp>>()!,
+               serviceProvider.GetService<IResourceModule>()!,
+               serviceProvider.GetService<IVersionTracking>()!,
+               serviceProvider.GetService<ISecureStorage>()!,
+               serviceProvider.GetService<IRegistrationService>()!,
+               serviceProvider.GetService<IVibration>()!,
+               serviceProvider.GetService<ILocalize>()!,
+               serviceProvider.GetService<ICustomerSettingsService>()!,
+               serviceProvider.GetService<IServerSettings>()!)
     {
         try
         {
@@ -61,48 +74,30 @@ public partial class App
                 Resources = new ResourceDictionary();
             }
 
-            // Width is in physical pixels and exactly one size dictionary is merged: 720 gets the
-            // small style, 750 is still small, 1080 gets the general style, 1530 is still general,
-            // and 1600 gets the large style.
-            if (DeviceDisplay.MainDisplayInfo.Width <= 750)
-            {
-                Resources.MergedDictionaries.Add(SmallDeviceStyle.SharedInstance);
-            }
-            else if(DeviceDisplay.MainDisplayInfo.Width > 1530)
-            {
-                Resources.MergedDictionaries.Add(LargeDevicesStyle.SharedInstance);
-            } else
-            {
-              Resources.MergedDictionaries.Add(GeneralDevicesStyle.SharedInstance);
-            }
-
             // Migration runs before the start-page checks below read any settings. It is skipped
             // when no migration service is registered.
             if (secureStorageMigration != null)
             {
                 secureStorageMigration.Migrate();
             }
-            // The version is joined with the build, e.g. version "2.3" and build "45" give
-            // "2.3.45".
-            string currentVersionIdentifier = string.Format($"{VersionTracking.CurrentVersion}.{VersionTracking.CurrentBuild}");
-
-            // The privacy check comes first, so every new version or build shows the privacy
-            // screen again, even on a registered device.
-            if (_brandingService.EnabledPrivacyDialog && _serverSettings.PrivacyConfirmVersion != currentVersionIdentifier)
-            {
-                _mainPageViewModel = _navigator.StartNavigation<PrivacyViewModel>();
-            }
-            else if (_registrationService.IsRegistered)
-            {
-                _mainPageViewModel = _navigator.StartNavigation<MainViewModel>();
-            }
-            else
-            {
-                _mainPageViewModel = _navigator.StartNavigation<UnregisteredViewModel>();
-            }
         }
         catch (Exception ex)
         {
+        }
+    }
+
+    /// <summary>
+    /// The privacy check comes first, so every new version or build shows the privacy screen
+    /// again, even on a registered device.
+    /// </summary>
+    protected override bool PrivacyConfirmationDue
+    {
+        get
+        {
+            // The version is joined with the build, e.g. version "2.3" and build "45" give
+            // "2.3.45".
+            string currentVersionIdentifier = string.Format($"{VersionTracking.CurrentVersion}.{VersionTracking.CurrentBuild}");
+            return _brandingService.EnabledPrivacyDialog && _serverSettings.PrivacyConfirmVersion != currentVersionIdentifier;
         }
     }
 }

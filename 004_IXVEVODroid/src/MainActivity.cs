@@ -8,7 +8,6 @@ using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
 using Evritro.Mobile.Forms.Core.Interfaces;
-using Evritro.Mobile.SppMobile.Platforms.Droid;
 using SppMobile.Common.Platforms.Droid;
 
 using AndroidX.AppCompat.App;

@@ -66,7 +66,7 @@ namespace IXVEVO.Droid
             }
             catch (Exception ex)
             {
-                System.Console.WriteLine("error: $" + ex.Message);
+                System.Console.WriteLine("error: " + ex);
             }
 
             return null;

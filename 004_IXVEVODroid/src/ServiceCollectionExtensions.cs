@@ -22,6 +22,8 @@ public static class ServiceCollectionExtensions
         services.AddSingleton<IResourceModule, HpDroidResources>();
         services.AddSingleton<IBranding, HpBranding>();
         services.AddSingleton<ISettingsDialog, AndroidSettingsDialog>();
+        // The activity starts and resumes the app through it.
+        services.AddSingleton(sp => (IEvritroApplication)sp.GetRequiredService<Microsoft.Maui.IApplication>());
 
         // This factory always returns the same HpInsights collection.
         services.AddSingleton<IReadOnlyCollection<ICloudEnvironment>>(_ =>

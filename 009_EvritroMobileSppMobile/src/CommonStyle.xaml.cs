@@ -1,3 +1,5 @@
+using Microsoft.Maui.Controls;
+
 namespace Evritro.Mobile.SppMobile;
 
 public partial class CommonStyle : ResourceDictionary

@@ -2,9 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Evritro.Mobile.Forms.Core.Views;
-using Xamarin.Forms;
-using Xamarin.Forms.Internals;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Internals;
+using Microsoft.Maui.Controls.Xaml;
+using Microsoft.Maui.Devices;
+using Microsoft.Maui.Graphics;
+using RelativeLayout = Microsoft.Maui.Controls.Compatibility.RelativeLayout;
 
 namespace Evritro.Mobile.SppMobile
 {
@@ -93,7 +97,7 @@ namespace Evritro.Mobile.SppMobile
             releaseButtonGlyph.SetDynamicResource(FontImageSource.FontFamilyProperty, "IcoMoonFontFamily");
             releaseButtonGlyph.SetDynamicResource(FontImageSource.GlyphProperty, "CheckBold");
             releaseButtonGlyph.SetValue(FontImageSource.SizeProperty, 30d);
-            releaseButtonGlyph.SetValue(FontImageSource.ColorProperty, Color.DimGray);
+            releaseButtonGlyph.SetValue(FontImageSource.ColorProperty, Colors.DimGray);
             Add("ReleaseButton", new Style(typeof(Button))
             {
                 BasedOn = FindStyle("DocumentCounterPanelButtonParent"),
@@ -107,7 +111,7 @@ namespace Evritro.Mobile.SppMobile
             resetAppCodeButtonGlyph.SetDynamicResource(FontImageSource.FontFamilyProperty, "IcoMoonFontFamily");
             resetAppCodeButtonGlyph.SetDynamicResource(FontImageSource.GlyphProperty, "RefreshIcon");
             resetAppCodeButtonGlyph.SetValue(FontImageSource.SizeProperty, 30d);
-            resetAppCodeButtonGlyph.SetValue(FontImageSource.ColorProperty, Color.Black);
+            resetAppCodeButtonGlyph.SetValue(FontImageSource.ColorProperty, Colors.Black);
             Add("ResetAppCodeButton", new Style(typeof(ImageButton))
             {
                 Setters =
@@ -135,6 +139,14 @@ namespace Evritro.Mobile.SppMobile
                 Setters =
                 {
                     new Setter { Property = Span.FontSizeProperty, Value = Device.GetNamedSize(NamedSize.Medium, typeof(Span)) },
+                },
+            });
+
+            Add("ScanInstructions", new Style(typeof(Label))
+            {
+                Setters =
+                {
+                    new Setter { Property = Label.FontSizeProperty, Value = Device.GetNamedSize(NamedSize.Medium, typeof(Label)) },
                 },
             });
 
@@ -238,7 +250,7 @@ namespace Evritro.Mobile.SppMobile
                 Setters =
                 {
                     new Setter { Property = Label.FontSizeProperty, Value = Device.GetNamedSize(NamedSize.Small, typeof(Label)) },
-                    new Setter { Property = Label.TextColorProperty, Value = Color.White },
+                    new Setter { Property = Label.TextColorProperty, Value = Colors.White },
                 },
             });
 
@@ -259,9 +271,9 @@ namespace Evritro.Mobile.SppMobile
             });
 
             object activityIndicatorMargin;
-            if (Device.RuntimePlatform == Device.iOS)
+            if (DeviceInfo.Platform == DevicePlatform.iOS)
                 activityIndicatorMargin = new Thickness(0d, 40d, 0d, 0d);
-            else if (Device.RuntimePlatform == Device.Android)
+            else if (DeviceInfo.Platform == DevicePlatform.Android)
                 activityIndicatorMargin = new Thickness(0d, 30d, 0d, 0d);
             else
                 activityIndicatorMargin = default(Thickness);

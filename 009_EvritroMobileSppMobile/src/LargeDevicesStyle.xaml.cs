@@ -1,15 +1,24 @@
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace Evritro.Mobile.SppMobile;
 
+[XamlFilePath("LargeDevicesStyle.xaml")]
 public partial class LargeDevicesStyle : ResourceDictionary
 {
 	/// <summary>
-	/// Code-behind for a XAML resource dictionary; the styles live in the paired XAML file.
+	/// Created once on first use of the type; every consumer gets this same dictionary rather
+	/// than a fresh copy.
+	/// </summary>
+	public static LargeDevicesStyle SharedInstance { get; } = new LargeDevicesStyle();
+
+	/// <summary>
+	/// Code-behind for a resource dictionary; there is no XAML file, the styles are built in code
+	/// by InitializeComponent in LargeDevicesStyle.2.xaml.cs.
 	/// </summary>
 	public LargeDevicesStyle()
 	{
-		// Loads the XAML-defined styles; without it the dictionary stays empty.
+		// Adds the styles; without it the dictionary stays empty.
 		InitializeComponent();
 	}
 }

@@ -4,8 +4,9 @@ using Microsoft.Extensions.Logging;
 using Evritro.Mobile.Forms.Core.Interfaces;
 using Evritro.Mobile.SppMobile.Extensions;
 using Evritro.Mobile.SppMobile.Interfaces;
-using Xamarin.Forms;
-using Xamarin.Essentials.Interfaces;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Devices;
 using Evritro.Mobile.SppMobile.ViewModels;
 using Evritro.Mobile.SppMobile.Messages;
 using System.Globalization;
@@ -13,7 +14,10 @@ using ISecureStorage = Evritro.Mobile.Forms.Core.Interfaces.ISecureStorage;
 
 namespace Evritro.Mobile.SppMobile
 {
-    public partial class SppMobileApp : IEvritroApplication
+    /// <summary>
+    /// Defines the <see cref="SppMobileApp" />.
+    /// </summary>
+    public partial class SppMobileApp : Application, IEvritroApplication
     {
         private readonly IMessengerService _messenger;
         private readonly INavigator _navigator;
@@ -58,7 +62,7 @@ namespace Evritro.Mobile.SppMobile
                 _logger.LogDebug("First launch of SppMobileApp detected. Cleaning secure storage.");
                 RemoveSecureStore();
             }
-            if (Device.RuntimePlatform == Device.iOS || Device.RuntimePlatform == Device.Android)
+            if (DeviceInfo.Platform == DevicePlatform.iOS || DeviceInfo.Platform == DevicePlatform.Android)
             {                
                 CultureInfo ci = _localizeService.GetCurrentCultureInfo();
                 _localizeService.SetLocale(ci);
@@ -103,11 +107,11 @@ namespace Evritro.Mobile.SppMobile
                 // Width is in physical pixels. Widths up to 750 get the small style, widths above
                 // 1530 get the large style, and everything in between gets the general style. For
                 // example, 1080 selects the general style.
-                if (Xamarin.Essentials.DeviceDisplay.MainDisplayInfo.Width <= 750)
+                if (DeviceDisplay.MainDisplayInfo.Width <= 750)
                 {
                     Resources.MergedDictionaries.Add(SmallDeviceStyle.SharedInstance);
                 }
-                else if (Xamarin.Essentials.DeviceDisplay.MainDisplayInfo.Width > 1530)
+                else if (DeviceDisplay.MainDisplayInfo.Width > 1530)
                 {
                     Resources.MergedDictionaries.Add(LargeDevicesStyle.SharedInstance);
                 }
@@ -127,7 +131,11 @@ namespace Evritro.Mobile.SppMobile
 
             // A registered device applies the cached theme before navigating, so the first page is
             // drawn with branding. Unregistered devices keep the default resources.
-            if (_registrationService.IsRegistered)
+            if (PrivacyConfirmationDue)
+            {
+                _mainPageViewModel = _navigator.StartNavigation<PrivacyViewModel>();
+            }
+            else if (_registrationService.IsRegistered)
             {
                 _logger.LogDebug("Device is already registered. Beginning main workflow");
                 UpdateTheme(true);
@@ -139,6 +147,14 @@ namespace Evritro.Mobile.SppMobile
                 _mainPageViewModel = _navigator.StartNavigation<UnregisteredViewModel>();
             }
         }
+
+        /// <summary>
+        /// Whether the privacy notice must be confirmed before anything else; the platform
+        /// application decides, as only it knows whether its brand shows the notice.
+        /// </summary>
+        protected virtual bool PrivacyConfirmationDue => false;
+
+        void IEvritroApplication.OnResume() => OnResume();
 
         public void StopApplication()
         {

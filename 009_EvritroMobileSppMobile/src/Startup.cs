@@ -8,7 +8,7 @@ using Microsoft.Extensions.Logging;
 using Evritro.Mobile.Forms.Core.Extensions;
 using Evritro.Mobile.ServiceProxy.Extensions;
 using Evritro.Mobile.SppMobile.Extensions;
-using Xamarin.Essentials;
+using Microsoft.Maui.Storage;
 
 namespace Evritro.Mobile.SppMobile
 {

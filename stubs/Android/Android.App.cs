@@ -1,5 +1,6 @@
 // Stands in for the Android host: Android.App of Mono.Android (manifest attributes, application,
-// activities and services with their lifecycle callbacks, notifications, dialogs).
+// activities and services with their lifecycle callbacks, the instrumentation through which the host
+// calls an activity's callbacks, notifications, dialogs and their buttons).
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -117,6 +118,11 @@ namespace Android.App
 
         public bool IsFinishing { get; private set; }
 
+        /// <summary>
+        /// The intent that started the activity.
+        /// </summary>
+        public Intent Intent { get; set; }
+
         public virtual void Finish()
         {
             IsFinishing = true;
@@ -134,6 +140,10 @@ namespace Android.App
         }
 
         protected virtual void OnNewIntent(Intent intent)
+        {
+        }
+
+        protected virtual void OnPause()
         {
         }
 
@@ -160,6 +170,52 @@ namespace Android.App
             {
                 _task.Remove(this);
             }
+        }
+
+        internal void PerformCreate(Bundle icicle) => OnCreate(icicle);
+
+        internal void PerformResume() => OnResume();
+
+        internal void PerformPause() => OnPause();
+
+        internal void PerformNewIntent(Intent intent) => OnNewIntent(intent);
+
+        internal void PerformDestroy() => OnDestroy();
+    }
+
+    /// <summary>
+    /// How the host (the launcher that plays Android) calls an activity's lifecycle callbacks, as
+    /// Android's instrumentation does.
+    /// </summary>
+    public static class Instrumentation
+    {
+        public static void CallActivityOnCreate(Activity activity, Bundle icicle)
+        {
+            activity.PerformCreate(icicle);
+        }
+
+        public static void CallActivityOnResume(Activity activity)
+        {
+            activity.PerformResume();
+        }
+
+        public static void CallActivityOnPause(Activity activity)
+        {
+            activity.PerformPause();
+        }
+
+        /// <summary>
+        /// Hands a new intent to a running activity, e.g. the content intent of a tapped
+        /// notification to a SingleTop activity.
+        /// </summary>
+        public static void CallActivityOnNewIntent(Activity activity, Intent intent)
+        {
+            activity.PerformNewIntent(intent);
+        }
+
+        public static void CallActivityOnDestroy(Activity activity)
+        {
+            activity.PerformDestroy();
         }
     }
 
@@ -282,12 +338,20 @@ namespace Android.App
 
         public Context Context { get; }
 
+        public bool IsShowing { get; private set; }
+
         /// <summary>
         /// Shows the dialog on the device stand-in's screen.
         /// </summary>
         public void Show()
         {
+            IsShowing = true;
             DeviceScreen.Show("dialog", Describe(), this);
+        }
+
+        public void Dismiss()
+        {
+            IsShowing = false;
         }
 
         internal virtual string Describe()
@@ -312,6 +376,26 @@ namespace Android.App
         internal View View { get; }
         internal string PositiveButtonText { get; }
         internal EventHandler<DialogClickEventArgs> PositiveButtonHandler { get; }
+
+        /// <summary>
+        /// The dialog's button: a click runs its handler and dismisses the dialog. Null when the
+        /// dialog has no such button.
+        /// </summary>
+        public Android.Widget.Button GetButton(int whichButton)
+        {
+            if (whichButton != (int)DialogButtonType.Positive || PositiveButtonText == null)
+            {
+                return null;
+            }
+
+            var button = new Android.Widget.Button(Context) { Text = PositiveButtonText };
+            button.Click += (sender, args) =>
+            {
+                PositiveButtonHandler?.Invoke(this, new DialogClickEventArgs(whichButton));
+                Dismiss();
+            };
+            return button;
+        }
 
         internal override string Describe()
         {

@@ -1,5 +1,6 @@
-// Stands in for the Android host: Android.Content (+ .PM, .Res) and Android.Graphics of
-// Mono.Android: contexts, intents and their extras, the installed package's identity, colours.
+// Stands in for the Android host: Android.Content (+ .PM, .Res), Android.Net and Android.Graphics
+// of Mono.Android: contexts, intents with their data and extras, the installed package's identity,
+// colours.
 using System;
 using System.Reflection;
 using Android.App;
@@ -84,6 +85,14 @@ namespace Android.Content
 
         public ActivityFlags Flags { get; set; }
 
+        public Android.Net.Uri Data { get; private set; }
+
+        public Intent SetData(Android.Net.Uri data)
+        {
+            Data = data;
+            return this;
+        }
+
         /// <summary>
         /// A copy of the extras, or null when none were put.
         /// </summary>
@@ -115,6 +124,11 @@ namespace Android.Content
         SingleTop = 0x20000000,
     }
 
+    public enum DialogButtonType
+    {
+        Positive = -1,
+    }
+
     public class DialogClickEventArgs : EventArgs
     {
         public DialogClickEventArgs(int which)
@@ -143,6 +157,32 @@ namespace Android.Content
         public static string VersionName =>
             Assembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion.Split('+')[0]
             ?? Assembly.GetName().Version?.ToString(3);
+    }
+}
+
+namespace Android.Net
+{
+    /// <summary>
+    /// An address, e.g. the data of an intent that a browser redirect starts.
+    /// </summary>
+    public sealed class Uri : Java.Lang.Object
+    {
+        private readonly string _uriString;
+
+        private Uri(string uriString)
+        {
+            _uriString = uriString;
+        }
+
+        public static Uri Parse(string uriString)
+        {
+            return new Uri(uriString);
+        }
+
+        public override string ToString()
+        {
+            return _uriString;
+        }
     }
 }
 

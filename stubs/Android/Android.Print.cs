@@ -1,6 +1,7 @@
 // Stands in for the Android host: Android.Print and Android.PrintServices of Mono.Android (the
 // system print framework side of a print service: printers, their capabilities, print jobs and the
-// discovery session). A print job's state change is shown on the device stand-in's screen.
+// discovery session), and the print spooler through which the host calls a print service. A print
+// job's state change is shown on the device stand-in's screen.
 using System;
 using System.Collections.Generic;
 using Android.App;
@@ -582,6 +583,12 @@ namespace Android.PrintServices
         {
             return new PrinterId(GetType().FullName, localId);
         }
+
+        internal PrinterDiscoverySession PerformCreatePrinterDiscoverySession() => OnCreatePrinterDiscoverySession();
+
+        internal void PerformPrintJobQueued(PrintJob printJob) => OnPrintJobQueued(printJob);
+
+        internal void PerformRequestCancelPrintJob(PrintJob printJob) => OnRequestCancelPrintJob(printJob);
     }
 
     /// <summary>
@@ -644,5 +651,32 @@ namespace Android.PrintServices
         public abstract void OnStopPrinterStateTracking(PrinterId printerId);
 
         public abstract void OnValidatePrinters(IList<PrinterId> printerIds);
+    }
+}
+
+namespace Android.Host.Stubs
+{
+    using Android.PrintServices;
+
+    /// <summary>
+    /// How the host (the launcher that plays Android's print spooler) calls a print service's
+    /// callbacks. The discovery session's own callbacks are public.
+    /// </summary>
+    public static class PrintSpooler
+    {
+        public static PrinterDiscoverySession CreatePrinterDiscoverySession(PrintService service)
+        {
+            return service.PerformCreatePrinterDiscoverySession();
+        }
+
+        public static void QueuePrintJob(PrintService service, PrintJob printJob)
+        {
+            service.PerformPrintJobQueued(printJob);
+        }
+
+        public static void RequestCancelPrintJob(PrintService service, PrintJob printJob)
+        {
+            service.PerformRequestCancelPrintJob(printJob);
+        }
     }
 }

@@ -1,5 +1,5 @@
-// Stands in for the Android host: Android.Runtime of Mono.Android (JNI handle ownership, the
-// generated-enum marker and the stream adapter over a Java input stream).
+// Stands in for the Android host: Android.Runtime of Mono.Android (JNI handle ownership, Java peers
+// and their casts, the generated-enum marker and the stream adapter over a Java input stream).
 using System;
 using System.IO;
 
@@ -10,6 +10,24 @@ namespace Android.Runtime
         DoNotTransfer = 0,
         TransferLocalRef = 1,
         TransferGlobalRef = 2,
+    }
+
+    /// <summary>
+    /// A Java peer: Java.Lang.Object and the interfaces of Java types.
+    /// </summary>
+    public interface IJavaObject
+    {
+    }
+
+    public static class Extensions
+    {
+        /// <summary>
+        /// Casts a Java peer to one of its Java types; null stays null.
+        /// </summary>
+        public static TResult JavaCast<TResult>(this IJavaObject instance) where TResult : class, IJavaObject
+        {
+            return instance == null ? null : (TResult)instance;
+        }
     }
 
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]

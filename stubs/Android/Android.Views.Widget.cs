@@ -1,5 +1,5 @@
-// Stands in for the Android host: Android.Views and Android.Widget of Mono.Android (views, layouts,
-// check boxes and toasts). A toast is shown on the device stand-in's screen.
+// Stands in for the Android host: Android.Views and Android.Widget of Mono.Android (views and their
+// clicks, layouts, check boxes and toasts). A toast is shown on the device stand-in's screen.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,6 +19,18 @@ namespace Android.Views
         public Context Context { get; }
 
         public ColorStateList BackgroundTintList { get; set; }
+
+        public event EventHandler Click;
+
+        /// <summary>
+        /// Clicks the view as a touch would: raises Click. Returns whether a handler was called.
+        /// </summary>
+        public virtual bool PerformClick()
+        {
+            var click = Click;
+            click?.Invoke(this, EventArgs.Empty);
+            return click != null;
+        }
 
         public int PaddingLeft { get; private set; }
         public int PaddingTop { get; private set; }
@@ -50,9 +62,16 @@ namespace Android.Views
         {
         }
 
+        public int ChildCount => _children.Count;
+
         public void AddView(View child)
         {
             _children.Add(child);
+        }
+
+        public View GetChildAt(int index)
+        {
+            return index >= 0 && index < _children.Count ? _children[index] : null;
         }
 
         internal override string Describe()
@@ -109,6 +128,15 @@ namespace Android.Widget
         }
 
         public bool Checked { get; set; }
+
+        /// <summary>
+        /// A click toggles the check mark before the Click handlers run.
+        /// </summary>
+        public override bool PerformClick()
+        {
+            Checked = !Checked;
+            return base.PerformClick();
+        }
 
         internal override string Describe()
         {

@@ -1,5 +1,6 @@
 // Stands in for the Android host: the Java.* part of Mono.Android (java.lang, java.io, java.net,
-// java.security) that 004_IXVEVODroid and 012_SppMobileCommon use.
+// java.security) that 004_IXVEVODroid and 012_SppMobileCommon use. The key store and the ciphers
+// are in Javax.Crypto.cs.
 using System;
 using System.Collections.Generic;
 
@@ -8,8 +9,22 @@ namespace Java.Lang
     /// <summary>
     /// Base of every Java peer. Here a peer is a plain .NET object.
     /// </summary>
-    public class Object
+    public class Object : Android.Runtime.IJavaObject
     {
+    }
+
+    /// <summary>
+    /// Base of the Java exceptions.
+    /// </summary>
+    public class Exception : System.Exception
+    {
+        public Exception(string message) : base(message)
+        {
+        }
+
+        public Exception(string message, System.Exception innerException) : base(message, innerException)
+        {
+        }
     }
 
     public interface ICharSequence

@@ -18,6 +18,8 @@ namespace Evritro.BillingAccounts.Models {
         public int? HardLimit { get; set; }
         /// <summary>Identifier for a billing account.</summary>
         public Guid? Id { get; set; }
+        /// <summary>Whether the user may not charge jobs to this account.</summary>
+        public bool? Restricted { get; set; }
         /// <summary>The warning monetary limit in US cents)</summary>
         public int? SoftLimit { get; set; }
         /// <summary>The UTC DateTimeOffset of the left boundary of the billing account.</summary>
@@ -47,6 +49,7 @@ namespace Evritro.BillingAccounts.Models {
                 {"endDate", n => { EndDate = n.GetDateTimeOffsetValue(); } },
                 {"hardLimit", n => { HardLimit = n.GetIntValue(); } },
                 {"id", n => { Id = n.GetGuidValue(); } },
+                {"restricted", n => { Restricted = n.GetBoolValue(); } },
                 {"softLimit", n => { SoftLimit = n.GetIntValue(); } },
                 {"startDate", n => { StartDate = n.GetDateTimeOffsetValue(); } },
             };
@@ -62,6 +65,7 @@ namespace Evritro.BillingAccounts.Models {
             writer.WriteDateTimeOffsetValue("endDate", EndDate);
             writer.WriteIntValue("hardLimit", HardLimit);
             writer.WriteGuidValue("id", Id);
+            writer.WriteBoolValue("restricted", Restricted);
             writer.WriteIntValue("softLimit", SoftLimit);
             writer.WriteDateTimeOffsetValue("startDate", StartDate);
         }

@@ -7,5 +7,10 @@ namespace Evritro.Mobile.Forms.Core.Interfaces
     {
         void StartApplication();
         void StopApplication();
+
+        /// <summary>
+        /// Called when the platform resumes the app's activity.
+        /// </summary>
+        void OnResume();
     }
 }

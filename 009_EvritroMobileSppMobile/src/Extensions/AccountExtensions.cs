@@ -39,6 +39,7 @@ namespace Evritro.Mobile.SppMobile.Extensions
                 UsedBalance = account.UsedBalance,
                 StartDate = account.StartDate,
                 EndDate = account.EndDate,
+                Restricted = account.Restricted,
                 Selected = false
             };
         }

@@ -1,4 +1,5 @@
-using Xamarin.Forms;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
 
 namespace Evritro.Mobile.SppMobile.Extensions
 {

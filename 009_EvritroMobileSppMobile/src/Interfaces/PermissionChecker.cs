@@ -1,8 +1,7 @@
 using Microsoft.Extensions.Logging;
 using Evritro.Mobile.Forms.Core.Interfaces;
 using System.Threading.Tasks;
-using Xamarin.Essentials;
-using Xamarin.Essentials.Interfaces;
+using Microsoft.Maui.ApplicationModel;
 
 namespace Evritro.Mobile.SppMobile.Interfaces
 {

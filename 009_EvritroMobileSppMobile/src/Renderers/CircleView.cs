@@ -1,4 +1,4 @@
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace Evritro.Mobile.SppMobile.Renderers
 {

@@ -1,4 +1,4 @@
-using Xamarin.Essentials.Interfaces;
+using Microsoft.Maui.Storage;
 
 namespace Evritro.Mobile.SppMobile.Services
 {

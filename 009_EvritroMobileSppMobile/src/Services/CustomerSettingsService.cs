@@ -5,7 +5,6 @@ using Evritro.Mobile.SppMobile.Interfaces;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Threading.Tasks;
-using Xamarin.Essentials;
 using Evritro.Mps.SecurePullPrint.MobileApplication.DataService.Models;
 using Newtonsoft.Json;
 

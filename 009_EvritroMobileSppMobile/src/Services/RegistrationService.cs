@@ -7,7 +7,7 @@ using Evritro.Mobile.SppMobile.Models;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Threading.Tasks;
-using Xamarin.Forms;
+using Microsoft.Maui.Devices;
 
 namespace Evritro.Mobile.SppMobile.Services
 {
@@ -75,6 +75,11 @@ namespace Evritro.Mobile.SppMobile.Services
                     SaveRegistrationSettings(mobileRegistration);
                     break;
                 }
+                case 10:
+                {
+                    // E-mail sign-in has already stored the token and the customer id.
+                    break;
+                }
                 default:
                 {
                     return false;
@@ -87,10 +92,10 @@ namespace Evritro.Mobile.SppMobile.Services
         }
 
         public bool MobilePrintReady =>
-            (Device.RuntimePlatform == Device.iOS
+            (DeviceInfo.Platform == DevicePlatform.iOS
              && !string.IsNullOrEmpty(_serverSettings.iOSPrinterUrl)
              && _serverSettings.MobileSubmissionEnabled)
-            || (Device.RuntimePlatform == Device.Android
+            || (DeviceInfo.Platform == DevicePlatform.Android
                 && !string.IsNullOrEmpty(_serverSettings.AndroidPrinterUrl)
                 && _serverSettings.MobileSubmissionEnabled);
 

@@ -1,7 +1,7 @@
 using Evritro.Mobile.SppMobile.Interfaces;
 using System.Net.Http;
 using System.Threading.Tasks;
-using Xamarin.Essentials;
+using Microsoft.Maui.Networking;
 
 namespace Evritro.Mobile.SppMobile.Services
 {

@@ -3,7 +3,7 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Xamarin.Essentials;
+using Microsoft.Maui.Authentication;
 
 namespace Evritro.Mobile.SppMobile.Services
 {

@@ -1,5 +1,5 @@
 using Evritro.Mobile.SppMobile.Models;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace Evritro.Mobile.SppMobile.Templates
 {

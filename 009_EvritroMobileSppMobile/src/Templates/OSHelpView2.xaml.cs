@@ -1,9 +1,9 @@
 using System;
 using Evritro.Mobile.SppMobile.Extensions;
 using Evritro.Mobile.SppMobile.Views;
-using Xamarin.CommunityToolkit.Extensions;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
 
 
 namespace Evritro.Mobile.SppMobile.Templates

@@ -1,7 +1,8 @@
 using System;
 
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
 
 using Evritro.Mobile.SppMobile.Extensions;
 using Evritro.Mobile.SppMobile.Views;

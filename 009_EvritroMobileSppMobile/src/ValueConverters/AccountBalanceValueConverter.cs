@@ -1,7 +1,7 @@
 using Evritro.Mobile.SppMobile.Models;
 using System;
 using System.Globalization;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace Evritro.Mobile.SppMobile.ValueConverters
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
 
 namespace Evritro.Mobile.SppMobile.ValueConverters
 {
@@ -8,16 +9,16 @@ namespace Evritro.Mobile.SppMobile.ValueConverters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            var status = Color.Black;
+            var status = Colors.Black;
             // Only Failed (red) and Succeeded (green) are coloured. Every other status stays
             // black. A value that is not this enum throws.
             switch((Models.StatusIndicator.StatusIndication)value)
             {
                 case Models.StatusIndicator.StatusIndication.Failed:
-                    status = Color.Red;
+                    status = Colors.Red;
                     break;
                 case Models.StatusIndicator.StatusIndication.Succeeded:
-                    status = Color.Green;
+                    status = Colors.Green;
                     break;
             }
 

@@ -1,10 +1,10 @@
 using System;
 using System.Globalization;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace Evritro.Mobile.SppMobile.ValueConverters
 {
-    class SubmittedTimeConverter : IValueConverter
+    public class SubmittedTimeConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {

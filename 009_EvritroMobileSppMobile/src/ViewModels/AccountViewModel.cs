@@ -11,7 +11,7 @@ using Evritro.Mobile.SppMobile.Interfaces;
 using Evritro.Mobile.SppMobile.Models;
 using Evritro.Mps.SecurePullPrint.MobileApplication.DataService;
 using Xamarin.CommunityToolkit.ObjectModel;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace Evritro.Mobile.SppMobile.ViewModels
 {
@@ -304,7 +304,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             try
             {
                 var accountResponse = await _mobileDataService.GetAccountsAsync();
-                var responseActiveAccount = accountResponse.ActiveAccount.ToUserAccount();
+                var responseActiveAccount = accountResponse.ActiveAccount?.ToUserAccount();
                 var accounts = MergeAccounts(responseActiveAccount, accountResponse.Accounts.ToUserAccounts());
                 AccountModalValue = new AccountModal { Accounts = accounts };
                 ResetAccountListSelection(responseActiveAccount);
@@ -358,7 +358,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
         /// </summary>
         internal void ResetAccountListSelection(UserAccount selectedItem)
         {
-            _accountModalValue.Accounts.ForEach(x => x.Selected = x.Id == selectedItem.Id);
+            _accountModalValue.Accounts.ForEach(x => x.Selected = x.Id == selectedItem?.Id);
             // Assigning the same instance is stopped by the setter's Equals guard, so no
             // notification is raised here. Callers that need a refresh assign a new AccountModal.
             this.AccountModalValue = _accountModalValue;

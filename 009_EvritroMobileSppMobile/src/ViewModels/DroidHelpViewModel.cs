@@ -6,8 +6,7 @@ using Evritro.Mobile.Forms.Core.Attributes;
 using Evritro.Mobile.Forms.Core.Interfaces;
 using Evritro.Mobile.Forms.Core.ViewModels;
 using Evritro.Mobile.SppMobile.Interfaces;
-using Xamarin.Essentials;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace Evritro.Mobile.SppMobile.ViewModels
 {

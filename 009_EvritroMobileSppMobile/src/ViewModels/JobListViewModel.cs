@@ -16,11 +16,10 @@ using Evritro.Mobile.SppMobile.Interfaces;
 using Evritro.Mobile.SppMobile.Messages;
 using Evritro.Mobile.SppMobile.Models;
 using Evritro.Mps.SecurePullPrint.MobileApplication.DataService;
-using Evritro.Mps.SecurePullPrint.MobileApplication.DataService.Interfaces;
 using Evritro.Mps.SecurePullPrint.MobileApplication.DataService.Models;
 using Xamarin.CommunityToolkit.ObjectModel;
-using Xamarin.Forms;
-using ErrorResponse = Evritro.Mobile.ServiceProxy.Models.ErrorResponse;
+using Microsoft.Maui.Controls;
+using ErrorResponse = Evritro.Mobile.ServiceProxy.Models.HttpErrorResponse;
 
 namespace Evritro.Mobile.SppMobile.ViewModels
 {
@@ -352,15 +351,15 @@ namespace Evritro.Mobile.SppMobile.ViewModels
 
         public override void Start()
         {
-            // Start uses the base appearing logic and then subscribes to scans; Cleanup removes
-            // that subscription.
-            base.OnAppearing();
+            // Start runs the base start logic and then subscribes to scans; Cleanup removes that
+            // subscription.
+            base.Start();
             _logger.LogDebug("On Appearing - Job List");
             // Unsubscribing first stops a repeated Start from adding a second handler, which would
             // release the jobs twice for one scan.
             _messenger.Unsubscribe<BarcodeScannedMessage>(this, BarcodeScannedMessage.MessageId);
             _messenger.Subscribe<BarcodeScannedMessage>(this, BarcodeScannedMessage.MessageId, BarcodeScanned);
-            _mobileDataService.SentEventSink(EventSinks.JobListPage);
+            _mobileDataService.SentEventSink(EventSinks.Review);
         }
 
         //Disable all button if busy state
@@ -513,7 +512,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
         {
             // DeleteJobs() starts before the try block in ExecuteWithErrorHandling; exceptions
             // still surface on await because an async method stores them in its task.
-            await ExecuteWithErrorHandling(DeleteJobs(), InternalErrorCodes.J130_FAILED_TO_DELETE_SELECTED_JOBS);
+            await ExecuteWithErrorHandling(DeleteJobs(), InternalErrorCodes.DocumentDeleteError);
         }
 
         private async Task DeleteJobs()
@@ -534,7 +533,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
 
         private async Task DeleteJobCommand(JobItem job)
         {
-            await ExecuteWithErrorHandling(DeleteSingleJob(job), InternalErrorCodes.J130_FAILED_TO_DELETE_SELECTED_JOBS);
+            await ExecuteWithErrorHandling(DeleteSingleJob(job), InternalErrorCodes.DocumentDeleteError);
         }
 
         private async Task DeleteSingleJob(JobItem job)
@@ -597,7 +596,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
 
         private async Task RefreshJobListCommand()
         {
-            await ExecuteWithErrorHandling(RefreshData(), InternalErrorCodes.J131_FAILED_REFRESH_JOBS);
+            await ExecuteWithErrorHandling(RefreshData(), InternalErrorCodes.DocumentRefreshError);
         }
 
         /// <summary>
@@ -680,7 +679,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
 
             // Any release failure, including a failed status poll, is reported under the
             // refresh-jobs error code.
-            await ExecuteWithErrorHandling(Release(message.Barcode), InternalErrorCodes.J131_FAILED_REFRESH_JOBS);
+            await ExecuteWithErrorHandling(Release(message.Barcode), InternalErrorCodes.DocumentRefreshError);
 
         }
 
@@ -721,7 +720,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
                             done = true;
                             break;
 
-                        case SecureJobReleaseStatusEnum.Completed:
+                        case SecureJobReleaseStatusEnum.Released:
                             _logger.LogDebug($"All documents releaed to printer");
                             done = true;
                             break;
@@ -730,7 +729,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
                 } while (!done && timer.ElapsedMilliseconds < maxWaitTime);
 
                 // A timeout is only logged; no dialog is shown for it, and the flow falls through
-                // to the refresh path as if the release had completed.
+                // to the refresh below as if the release had completed.
                 if (!done)
                 {
                     _logger.LogWarning($"Waited {timer.ElapsedMilliseconds} ms and never got released state.");
@@ -741,14 +740,10 @@ namespace Evritro.Mobile.SppMobile.ViewModels
                 {
                     await _dialogService.DisplayAlert(_stringService.GetString("Dialog_Title_Information"), status, _stringService.GetString("Close"));
                 }
-                else
-                {
-                    await RefreshData();
-                }
             }
 
-            // Runs even when the release call returned null, and after the inner refresh, so a
-            // successful release refreshes twice.
+            // Runs once whatever the outcome, also when the release call returned null, so the
+            // list shows which jobs are left.
             await RefreshData();
             // Busy is cleared here, but RefreshData has already set it false, so this only matters
             // when refresh throws and the error handler takes over.
@@ -862,12 +857,12 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             {
                 // The error code is passed to GetString, not to string.Format, so Format receives
                 // the resulting text alone.
-                error = string.Format(_stringService.GetString("Main_AuthenticationError", InternalErrorCodes.J128_GET_AUTH_ERROR_ALERT));
+                error = string.Format(_stringService.GetString("Main_AuthenticationError", InternalErrorCodes.Unauthorized));
             }
             catch (CommunicationsException e)
             {
                 _logger.LogWarning("Communications exception: " + e.InnerException?.Message);
-                error = string.Format(_stringService.GetString("Main_CommunicationsError", InternalErrorCodes.J127_UNABLE_TO_CONTACT));
+                error = string.Format(_stringService.GetString("Main_CommunicationsError", InternalErrorCodes.Communication));
             }
             catch (ErrorResponseException apiResponse)
             {

@@ -19,10 +19,10 @@ using Microsoft.Extensions.Logging;
 using Evritro.Mps.SecurePullPrint.MobileApplication.DataService;
 using Evritro.Mps.SecurePullPrint.MobileApplication.DataService.Models;
 using Evritro.Mobile.SppMobile.Models;
-using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.CommunityToolkit.ObjectModel;
-using Xamarin.Forms;
-using Xamarin.Essentials;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Devices;
 
 namespace Evritro.Mobile.SppMobile.ViewModels
 {
@@ -492,9 +492,9 @@ namespace Evritro.Mobile.SppMobile.ViewModels
         public double HelpTextOpacity =>  MobilePrintReady ? (IsBusy ? 0.3 : 1) : 0;
 
         public bool ShowProfileDownload => 
-            Device.RuntimePlatform == "iOS" && MobilePrintReady && _serverSettings.ManualiOSProfileDownloadEnabled;
+            DeviceInfo.Platform == DevicePlatform.iOS && MobilePrintReady && _serverSettings.ManualiOSProfileDownloadEnabled;
 
-        public bool ShowSettingButton => Device.RuntimePlatform == "Android";
+        public bool ShowSettingButton => DeviceInfo.Platform == DevicePlatform.Android;
 
         public bool ButtonEnabled => !IsBusy;
 
@@ -593,7 +593,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             SettingsButtonTitle = _stringService.GetString("Main_SettingsButtonTitle");
             AuthenticationError = _stringService.GetString("Main_AuthenticationError");
             CommunicationsError = _stringService.GetString("Main_CommunicationsError");
-            PrintWithMobileText = Device.RuntimePlatform == "iOS"
+            PrintWithMobileText = DeviceInfo.Platform == DevicePlatform.iOS
                 ? _stringService.GetString("Main_MobilePrintHelpText_iOS")
                 : _stringService.GetString("Main_MobilePrintHelpText_Android");
             AppCodeText = _stringService.GetString("AppCode_RetrieveAppCode");
@@ -622,9 +622,8 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             ButtonCommand = new AsyncCommand(async () => await OnRefresh(), CanExecute);
             ShowSettingsCommand = new Command(_settingsDialog.Show);
             HelpCommand = new AsyncCommand(async () => await ShowMobilePrintInstruction(), CanExecute);
-            // The bool parameter selects the confirmation wording. true uses the logout
-            // confirmation text.
-            ResetApplicationCommand = new AsyncCommand<bool>(ResetApplication, CanExecute);
+            // The logout button asks with the logout confirmation text.
+            ResetApplicationCommand = new AsyncCommand(() => ResetApplication(true), CanExecute);
             DownloadProfileCommand = new AsyncCommand(async () => await ShowProfileDownloadPage(), CanExecute);
             JobListButtonCommand = new AsyncCommand(async () => await OnShowJobList());
             CloseModalCommand = new Command(OnShowPrivacyModal);
@@ -669,7 +668,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             _messenger.Unsubscribe<RefreshJobsMessage, RefreshJobsPayload>(this, RefreshJobsMessage.MessageId);
             _messenger.Subscribe<RefreshJobsMessage, RefreshJobsPayload>(this, RefreshJobsMessage.MessageId, UpdateJobList);
 
-            _mobileDataService.SentEventSink(EventSinks.SppmobileMainPage);
+            _mobileDataService.SentEventSink(EventSinks.AppOpen);
         }
 
         public override void Cleanup()
@@ -780,7 +779,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             {
                 _logger.LogDebug("Checking for Documents");
                 SetBusy(CheckingForDocumentsMessage);
-                await ScanOrChangeSettings();
+                status = await ScanOrChangeSettings();
             }
             catch (CommunicationsException e)
             {
@@ -803,7 +802,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             catch (Exception exception)
             {
                 _logger.LogWarning("Exception: " + exception.Message);
-                status = _stringService.GetString("Main_GeneralError", InternalErrorCodes.Id110);
+                status = _stringService.GetString("Main_GeneralError", InternalErrorCodes.GetJobOrScanError);
             }
             finally
             {
@@ -891,7 +890,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
         private void OnShowPrivacyModal()
         {
             ShowPrivacyModal = false;
-            Device.BeginInvokeOnMainThread(async () => 
+            MainThread.BeginInvokeOnMainThread(async () => 
             {
                 _serverSettings.PrivacyConfirmVersion = BuildVersion;
             });
@@ -912,7 +911,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
                 {
                     this.SetBusy(CheckingForDocumentsMessage);
                     // In case something has changed or we need the camera
-                    await this.ScanOrChangeSettings(true);
+                    status = await this.ScanOrChangeSettings(true);
                 }
                 // Keeps the progress message visible for at least half a second before the status
                 // is cleared.
@@ -934,7 +933,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             }
             catch (ErrorResponseException error)
             {
-                string errStatus = _stringService.GetString("Main_GeneralError", InternalErrorCodes.Id109);
+                string errStatus = _stringService.GetString("Main_GeneralError", InternalErrorCodes.HttpErrorOnGetJobOrScan);
                 // A server error body takes precedence. If there is none, a message containing
                 // "BadRequest" maps to BadRequestError. Anything else keeps the generic coded
                 // error.
@@ -950,7 +949,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             }
             catch (Exception ex)
             {
-                var errorStatus = _stringService.GetString("Main_GeneralError", InternalErrorCodes.Id110);
+                var errorStatus = _stringService.GetString("Main_GeneralError", InternalErrorCodes.GetJobOrScanError);
                 if (ex.Message != null && ex.Message.Contains("BadRequest"))
                 {
                     errorStatus = BadRequestError;
@@ -1011,7 +1010,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
                     return;
                 }
 
-                if (Device.RuntimePlatform == "iOS")
+                if (DeviceInfo.Platform == DevicePlatform.iOS)
                 {
                     await _navigator.PushAsync<iOSInstructionViewModel>(model =>
                     {
@@ -1019,7 +1018,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
                         model.ShowResetButton = false;
                     }, animated: true);
                 }
-                else if (Device.RuntimePlatform == "Android")
+                else if (DeviceInfo.Platform == DevicePlatform.Android)
                 {
                     await _navigator.PushModalAsync<DroidHelpViewModel>(model =>
                     {
@@ -1033,7 +1032,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             }
             catch (Exception e)
             {
-                status = _stringService.GetString("Main_GeneralError", InternalErrorCodes.Id113);
+                status = _stringService.GetString("Main_GeneralError", InternalErrorCodes.MobilePrintInstructionError);
                 _logger.LogError(e, e.Message);
             }
             finally
@@ -1118,7 +1117,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
                         jobStatus = await _mobileDataService.ReleaseAllJobsStatusAsync(jobRelease.Id);
                         switch (jobStatus.Status)
                         {
-                            case SecureJobReleaseStatusEnum.InProgress:
+                            case SecureJobReleaseStatusEnum.Releasing:
                                 _logger.LogDebug($"{jobStatus.Progress.Released}/{jobStatus.Progress.Total} documents released to printer");
                                 break;
                             case SecureJobReleaseStatusEnum.Error:
@@ -1128,7 +1127,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
                                 _logger.LogWarning($"{jobStatus.Progress.Released}/{jobStatus.Progress.Total} Error:  {status}");
                                 done = true;
                                 break;
-                            case SecureJobReleaseStatusEnum.Done:
+                            case SecureJobReleaseStatusEnum.Released:
                                 _logger.LogDebug("All documents releaed to printer");
                                 // We are done.
                                 done = true;
@@ -1177,7 +1176,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             }
             catch (ErrorResponseException error)
             {
-                string errStatus = _stringService.GetString("Main_GeneralError", InternalErrorCodes.Id112);
+                string errStatus = _stringService.GetString("Main_GeneralError", InternalErrorCodes.HttpErrorOnRelease);
                 if (error.Body != null)
                 {
                     errStatus = AdminModeEnabled ? error.Body.AdminMessage : error.Body.UserMessage;
@@ -1190,7 +1189,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             }
             catch (Exception ex)
             {
-                var errorStatus = _stringService.GetString("Main_GeneralError", InternalErrorCodes.Id111);
+                var errorStatus = _stringService.GetString("Main_GeneralError", InternalErrorCodes.ReleaseError);
                 if (ex.Message != null && ex.Message.Contains("BadRequest"))
                 {
                     errorStatus = BadRequestError;

@@ -6,7 +6,9 @@ using Evritro.Mobile.Forms.Core.ViewModels;
 using Evritro.Mobile.ServiceProxy.Interfaces;
 using Evritro.Mobile.SppMobile.Interfaces;
 using Microsoft.Maui.ApplicationModel;
+using System.Threading.Tasks;
 using System.Windows.Input;
+using Xamarin.CommunityToolkit.ObjectModel;
 using Command = Microsoft.Maui.Controls.Command;
 using Microsoft.Maui;
 

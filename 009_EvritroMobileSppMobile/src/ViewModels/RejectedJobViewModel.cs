@@ -9,6 +9,7 @@ using Evritro.Mobile.ServiceProxy.Models;
 using System.Windows.Input;
 using Evritro.Mobile.SppMobile.Interfaces;
 using System.Threading.Tasks;
+using Xamarin.CommunityToolkit.ObjectModel;
 namespace Evritro.Mobile.SppMobile.ViewModels
 {
     /// <summary>

@@ -8,9 +8,8 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Xamarin.CommunityToolkit.Helpers;
-using Xamarin.Essentials.Interfaces;
-using Xamarin.Forms;
+using Microsoft.Maui.Devices;
+using Microsoft.Maui.Controls;
 
 namespace Evritro.Mobile.SppMobile.ViewModels
 {
@@ -116,7 +115,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
         /// </summary>
         async Task AppStateChanged(ApplicationStateChangedMessage message)
         {
-            if (message.State != ApplicationState.Background) return;
+            if (message.State != ApplicationState.Sleeping) return;
 
             // Scanning is stopped before the pop, so the camera is released even if closing the
             // modal fails.

@@ -7,9 +7,8 @@ using Evritro.Mobile.SppMobile.Messages;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Xamarin.CommunityToolkit.Helpers;
-using Xamarin.Essentials.Interfaces;
-using Xamarin.Forms;
+using Microsoft.Maui.Devices;
+using Microsoft.Maui.Controls;
 
 namespace Evritro.Mobile.SppMobile.ViewModels
 {
@@ -151,7 +150,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
 
         async Task AppStateChanged(ApplicationStateChangedMessage message)
         {
-            if (message.State != ApplicationState.Background) return;
+            if (message.State != ApplicationState.Sleeping) return;
 
             // Also closes the guard in DoneScanning, so a scan arriving while backgrounding sends
             // nothing.

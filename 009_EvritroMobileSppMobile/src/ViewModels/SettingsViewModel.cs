@@ -6,8 +6,7 @@ using Evritro.Mobile.SppMobile.Interfaces;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Xamarin.CommunityToolkit.Helpers;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace Evritro.Mobile.SppMobile.ViewModels
 {

@@ -8,8 +8,8 @@ using Evritro.Mobile.Forms.Core.Interfaces;
 using Evritro.Mobile.Forms.Core.ViewModels;
 using Evritro.Mobile.ServiceProxy.Interfaces;
 using Evritro.Mobile.SppMobile.Interfaces;
-using Xamarin.Essentials;
-using Xamarin.Forms;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Controls;
 
 
 namespace Evritro.Mobile.SppMobile.ViewModels

@@ -21,8 +21,9 @@ using Evritro.Mobile.SppMobile.Messages;
 using Evritro.Mobile.SppMobile.Models;
 using Evritro.Mobile.SppMobile.Services;
 using Xamarin.CommunityToolkit.ObjectModel;
-using Xamarin.Essentials;
-using Xamarin.Forms;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Devices;
+using Microsoft.Maui.Controls;
 
 namespace Evritro.Mobile.SppMobile.ViewModels
 {
@@ -135,7 +136,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             }
         }
 
-        public bool ShowSettingButton => Device.RuntimePlatform == Device.Android;
+        public bool ShowSettingButton => DeviceInfo.Platform == DevicePlatform.Android;
 
         public StatusIndicator Status
         {
@@ -253,12 +254,11 @@ namespace Evritro.Mobile.SppMobile.ViewModels
 
                 // A null selection is replaced by the environment whose code appears before the
                 // first colon of the e-mail entry, if there is one; unlike OnLogin this match also
-                // accepts public environments. This dereferences EmailAddress, so a null address
-                // here throws.
+                // accepts public environments. With no address yet the selection stays null.
                 if (value == null)
                 {
-                    var emailAddressSplit = EmailAddress.SplitOnFirstOccurence(':');
-                    if (emailAddressSplit.Length > 1)
+                    var emailAddressSplit = EmailAddress?.SplitOnFirstOccurence(':');
+                    if (emailAddressSplit?.Length > 1)
                     {
                         value = CloudEnvironments.FirstOrDefault(e => StringComparer.OrdinalIgnoreCase.Equals(emailAddressSplit[0], e.Code));
                     }
@@ -540,7 +540,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             catch (Exception e)
             {
                 _logger.LogError(e, "User authentication failure: {Message}", e.Message);
-                Status.SetError(_localeService.GetString("Unregistered_GeneralError", InternalErrorCodes.UnhandledWhileScanningAndRegistering));
+                Status.SetError(_localeService.GetString("Unregistered_GeneralError", InternalErrorCodes.RegistrationOnScanError));
             }
         }
 
@@ -581,7 +581,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             }
             catch (Exception)
             {
-                Status.SetError(_localeService.GetString("Unregistered_GeneralError", InternalErrorCodes.UnhandledWhileScanningAndRegistering));
+                Status.SetError(_localeService.GetString("Unregistered_GeneralError", InternalErrorCodes.RegistrationOnScanError));
             }
             finally
             {
@@ -635,7 +635,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             catch (Exception e)
             {
                 _logger.LogWarning(e, "Unhandled exception occurred.");
-                Status.SetError(_localeService.GetString("Unregistered_GeneralError", InternalErrorCodes.UnableToDecodeScannedQrCode));
+                Status.SetError(_localeService.GetString("Unregistered_GeneralError", InternalErrorCodes.RegistrationOnScanError));
             }
             finally
             {
@@ -682,7 +682,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
                 // gives a connection error code instead of a failed registration.
                 if (!await _statusService.ServicesConnectionCheck($"{serverUrl.TrimEnd('/')}/status-check"))
                 {
-                    Status.SetError(_localeService.GetString("Unregistered_GeneralError", InternalErrorCodes.ServiceConnectionProblem));
+                    Status.SetError(_localeService.GetString("Unregistered_GeneralError", InternalErrorCodes.HealthCheckError));
                     return;
                 }
 
@@ -768,7 +768,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             catch (Exception e)
             {
                 _logger.LogWarning(e, "Unhandled exception occurred.");
-                Status.SetError(_localeService.GetString("Unregistered_GeneralError", InternalErrorCodes.UnableToDecodeScannedQrCode));
+                Status.SetError(_localeService.GetString("Unregistered_GeneralError", InternalErrorCodes.RegistrationOnScanError));
             }
             finally
             {
@@ -811,7 +811,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
         {
             ShowPrivacyModal = false;
 
-            Device.BeginInvokeOnMainThread(async () =>
+            MainThread.BeginInvokeOnMainThread(async () =>
             {
                 // Recording the current build version keeps the notice hidden until the next
                 // build.

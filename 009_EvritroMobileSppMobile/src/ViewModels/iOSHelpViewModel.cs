@@ -11,8 +11,9 @@ using Evritro.Mobile.ServiceProxy.Extensions;
 using Evritro.Mobile.ServiceProxy.Models;
 using Evritro.Mobile.SppMobile.Models;
 using Evritro.Mobile.SppMobile.Templates;
-using Xamarin.Essentials;
-using Xamarin.Forms;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.ApplicationModel.DataTransfer;
+using Microsoft.Maui.Controls;
 using ILocalize = Evritro.Mobile.SppMobile.Interfaces.ILocalize;
 using IMessengerService = Evritro.Mobile.Forms.Core.Interfaces.IMessengerService;
 using IRegistrationService = Evritro.Mobile.SppMobile.Interfaces.IRegistrationService;
@@ -465,7 +466,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
                 // Any other failure is logged and reported as a lost server connection. This
                 // includes a failure thrown while writing to Items.
                 _logger.LogError(ex, ex.Message);
-                error = _localizeService.GetString("Main_GeneralError", InternalErrorCodes.ServerConnectionLost);
+                error = _localizeService.GetString("Main_GeneralError", InternalErrorCodes.RetrieveAppCodeError);
             }
             finally
             {
@@ -517,7 +518,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             catch (Exception ex)
             {
                 _logger.LogError(ex, ex.Message);
-                error = _localizeService.GetString("Main_GeneralError", InternalErrorCodes.ServerConnectionLost);
+                error = _localizeService.GetString("Main_GeneralError", InternalErrorCodes.RetrieveAppCodeError);
             }
             finally
             {

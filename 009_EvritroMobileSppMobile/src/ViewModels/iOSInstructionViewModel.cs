@@ -10,8 +10,10 @@ using Evritro.Mobile.ServiceProxy.Exceptions;
 using Evritro.Mobile.ServiceProxy.Extensions;
 using Evritro.Mobile.ServiceProxy.Interfaces;
 using Evritro.Mobile.ServiceProxy.Models;
-using Xamarin.Essentials;
-using Xamarin.Forms;
+using Evritro.Mobile.SppMobile.Interfaces;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.ApplicationModel.DataTransfer;
+using Microsoft.Maui.Controls;
 using ILocalize = Evritro.Mobile.SppMobile.Interfaces.ILocalize;
 using IMessengerService = Evritro.Mobile.Forms.Core.Interfaces.IMessengerService;
 using IRegistrationService = Evritro.Mobile.SppMobile.Interfaces.IRegistrationService;
@@ -421,7 +423,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
                 // Any other failure is logged and reported as a lost server connection.
                 _logger.LogError(ex, ex.Message);
                 error = _localizeService
-                    .GetString("Main_GeneralError", InternalErrorCodes.ServerConnectionLost);
+                    .GetString("Main_GeneralError", InternalErrorCodes.RetrieveAppCodeError);
             }
             finally
             {

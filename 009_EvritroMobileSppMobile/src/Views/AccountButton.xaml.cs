@@ -1,8 +1,9 @@
 using System;
 using System.Windows.Input;
 using Evritro.Mobile.SppMobile.Models;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace Evritro.Mobile.SppMobile.Views
 {
@@ -57,12 +58,12 @@ namespace Evritro.Mobile.SppMobile.Views
                     // With no limit there is no ratio to judge, so the balance stays black. Above
                     // 1 the limit is exceeded, above 0.7 it is near, and otherwise it is green.
                     if (userAccount.SoftLimit == null)
-                        control.Balance.TextColor = Color.Black;
+                        control.Balance.TextColor = Colors.Black;
                     else if (userBalance > 1)
-                        control.Balance.TextColor = Color.Red;
+                        control.Balance.TextColor = Colors.Red;
                     else if (userBalance > 0.7M)
-                        control.Balance.TextColor = Color.Orange;
-                    else control.Balance.TextColor = Color.Green;
+                        control.Balance.TextColor = Colors.Orange;
+                    else control.Balance.TextColor = Colors.Green;
 
                     control.BalanceDescription.Text = " points used";
                 }
@@ -116,8 +117,8 @@ namespace Evritro.Mobile.SppMobile.Views
         public static readonly BindableProperty TextColorProperty = BindableProperty.Create(
             nameof(TextColor),
             typeof(Color),
-            typeof(Evritro.Mobile.Forms.Core.Views.CustomImageButton),
-            Color.Black,
+            typeof(AccountButton),
+            Colors.Black,
             BindingMode.OneWay);
 
         public Color TextColor

@@ -1,3 +1,5 @@
+using System;
+using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using Evritro.Mobile.Forms.Core.Attributes;
 using Evritro.Mobile.SppMobile.Models;
@@ -19,7 +21,7 @@ namespace Evritro.Mobile.SppMobile.Views
         /// </summary>
         private void OnButtonClicked(object sender, EventArgs e)
         {
-            ((AccountViewModel)BindingContext).OnCloseAccounts();
+            ((AccountViewModel)BindingContext).CloseAccountsCommand.Execute(null);
         }
         
         private void OnItemSelected(object sender, SelectionChangedEventArgs e)
@@ -31,11 +33,11 @@ namespace Evritro.Mobile.SppMobile.Views
                 return;
             }
             // Restricted accounts stay listed, but tapping one never changes the active account.
-            if (((UserAccount)e.CurrentSelection[0]).Restricted)
+            if (((UserAccount)e.CurrentSelection[0]).Restricted == true)
             {
                 return;
             }
-            ((AccountViewModel) BindingContext).SelectionChangedCommand((UserAccount)e.CurrentSelection[0]).ConfigureAwait(false);  
+            ((AccountViewModel) BindingContext).ItemSelectedCommand.Execute((UserAccount)e.CurrentSelection[0]);  
         }
     }
 }

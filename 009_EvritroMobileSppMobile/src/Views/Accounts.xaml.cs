@@ -1,8 +1,7 @@
 using System;
 using System.Windows.Input;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
-using Essential.Interfaces;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
 using Evritro.Mobile.SppMobile.Models;
 
 namespace Evritro.Mobile.SppMobile.Views
@@ -54,8 +53,8 @@ namespace Evritro.Mobile.SppMobile.Views
             {
                 var view = (Accounts)bindable;
                 var value = (AccountModal)newVal;
-                // Expects a non-null model. A new list replaces the old items outright.
-                view.AccountList.ItemsSource = value.Accounts;
+                // A new list replaces the old items outright; no model clears the list.
+                view.AccountList.ItemsSource = value?.Accounts;
                 // Each new list starts with no row selected, so the first tap on any row raises
                 // SelectionChanged.
                 view.AccountList.SelectedItem = null;
@@ -80,10 +79,10 @@ namespace Evritro.Mobile.SppMobile.Views
         }
 
         public static readonly BindableProperty IsBusyProperty = BindableProperty.Create(
-            "IsBusyProperty",
+            "IsBusy",
             typeof(bool),
             typeof(Accounts),
-            null,
+            false,
             BindingMode.OneWay,
             propertyChanged: (bindable, oldVal, newVal) =>
             {
@@ -101,15 +100,15 @@ namespace Evritro.Mobile.SppMobile.Views
                 view.AccountList.IsEnabled = !busy;
             });
 
-        public string IsBusy
+        public bool IsBusy
         {
             get
             {
-                return (string)GetValue(IsBusyProperty);
+                return (bool)GetValue(IsBusyProperty);
             }
             set
             {
-                if (string.Equals(IsBusy, value, StringComparison.Ordinal))
+                if (IsBusy == value)
                 {
                     return;
                 }
@@ -120,7 +119,7 @@ namespace Evritro.Mobile.SppMobile.Views
         }
 
         public static readonly BindableProperty TitleProperty = BindableProperty.Create(
-            "TitleProperty",
+            "Title",
             typeof(string),
             typeof(Accounts),
             null,
@@ -276,7 +275,7 @@ namespace Evritro.Mobile.SppMobile.Views
         }
 
         public static readonly BindableProperty IsRefreshingProperty = BindableProperty.Create(
-            "IsRefresh",
+            "IsRefreshing",
             typeof(bool),
             typeof(Accounts),
             false,
@@ -366,7 +365,7 @@ namespace Evritro.Mobile.SppMobile.Views
 
             // Only single selection is used, so the first item is the one tapped. Items in the
             // list are expected to be UserAccount.
-            SelectionChangedCommand.Execute((UserAccount)e.CurrentSelection[0]);
+            SelectionChangedCommand?.Execute((UserAccount)e.CurrentSelection[0]);
         }
     }
 }

@@ -3,7 +3,9 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
 using Evritro.Mobile.SppMobile.Extensions;
 using System;
-using Xamarin.Forms;
+using Microsoft.Maui;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Controls;
 using ZXing;
 using ZXing.Mobile;
 using ZXing.Net.Mobile.Forms;
@@ -314,6 +316,14 @@ namespace Evritro.Mobile.SppMobile.Views
         {
             base.OnSizeChanged(sender, e);
 
+            // A later size change (rotation) builds the controls again, so the previous ones
+            // leave the grid and the old scanner is unhooked; otherwise both would report a scan.
+            if (_barcodeScanner != null)
+            {
+                _barcodeScanner.OnScanResult -= OnScanned;
+                _mainLayout.Children.Clear();
+            }
+
             // Controls are built here rather than in the constructor because the top label's font
             // size reads Content's Width and Height, which are only meaningful once the page has
             // been sized.
@@ -326,17 +336,17 @@ namespace Evritro.Mobile.SppMobile.Views
 
             _bottomLayout = CreateBottomLayout();
             
-            _mainLayout.Children.Add(_topLayout, column: 1, row: 1);
+            _mainLayout.Add(_topLayout, column: 1, row: 1);
             // The scanner spans columns 0 to 3 (all three columns) in row 2 only, giving the
             // preview the full width of the 7-star row.
-            _mainLayout.Children.Add(_barcodeScanner, 0, 3, 2, 3);
-            _mainLayout.Children.Add(_bottomLayout, column: 1, row: 3);
+            _mainLayout.AddWithSpan(_barcodeScanner, row: 2, column: 0, rowSpan: 1, columnSpan: 3);
+            _mainLayout.Add(_bottomLayout, column: 1, row: 3);
             // Added after the scanner so it is drawn over the preview in the same cell.
-            _mainLayout.Children.Add(_reticle, column: 1, row: 2);
+            _mainLayout.Add(_reticle, column: 1, row: 2);
 
             // When the logo's size changes, the grid is laid out again so the rows around it are
             // recalculated.
-            _logo.SizeChanged += (s2, e1) => _mainLayout.ForceLayout();
+            _logo.SizeChanged += (s2, e1) => ((IView)_mainLayout).InvalidateMeasure();
 
         }
 
@@ -349,7 +359,7 @@ namespace Evritro.Mobile.SppMobile.Views
         /// </summary>
         private void OnScanned(Result result)
         {
-            Device.BeginInvokeOnMainThread(async () =>
+            MainThread.BeginInvokeOnMainThread(async () =>
             {
                 _barcodeScanner.IsAnalyzing = false;
                 await OnScanResult(result);
@@ -361,10 +371,11 @@ namespace Evritro.Mobile.SppMobile.Views
         {
             base.Cleanup();
             _logger.LogDebug("Cleanup in RegistrationPage");
-            // Unhooking the handler stops the scanner from calling back into this page. This
-            // assumes the controls have already been created, and after this call _barcodeScanner
-            // is null.
-            _barcodeScanner.OnScanResult -= OnScanned;
+            // Unhooking the handler stops the scanner from calling back into this page. There is
+            // no scanner when the page was never sized, and after this call _barcodeScanner is
+            // null.
+            if (_barcodeScanner != null)
+                _barcodeScanner.OnScanResult -= OnScanned;
             _barcodeScanner = null;
             
         }

@@ -1,5 +1,6 @@
 using System;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Devices;
 using Evritro.Mobile.Forms.Core.Views;
 
 namespace Evritro.Mobile.SppMobile.Views
@@ -106,7 +107,7 @@ namespace Evritro.Mobile.SppMobile.Views
             // from size is recomputed on each event.
             SizeChanged += InitializeExtents;
         }
-        private readonly double _spaceFactor = Device.RuntimePlatform == Device.iOS ? 0 : 10;
+        private readonly double _spaceFactor = DeviceInfo.Platform == DevicePlatform.iOS ? 0 : 10;
 
         #region Private Methods
 

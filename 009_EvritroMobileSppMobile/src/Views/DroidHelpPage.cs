@@ -1,5 +1,7 @@
 using System;
-using Xamarin.Forms;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
 using Evritro.Mobile.Forms.Core.Attributes;
 using Evritro.Mobile.Forms.Core.Views;
 using Evritro.Mobile.SppMobile.Extensions;
@@ -25,7 +27,7 @@ namespace Evritro.Mobile.SppMobile.Views
         {
             // Title, texts and command come from the binding context, so each bound name must
             // exist on it.
-            SetBinding( TitleProperty, "Title" );
+            this.SetBinding( TitleProperty, "Title" );
             SetDynamicResource( BackgroundColorProperty, "MainAppColor" );
 
             var mainStack = new StackLayout
@@ -194,7 +196,7 @@ namespace Evritro.Mobile.SppMobile.Views
                     HorizontalOptions = LayoutOptions.Center,
                     VerticalOptions = LayoutOptions.Center,
                     Padding = new Thickness( 3 ),
-                    BackgroundColor = Color.White
+                    BackgroundColor = Colors.White
                 };
             layout.Children.Add( image );
 
@@ -219,6 +221,11 @@ namespace Evritro.Mobile.SppMobile.Views
             // a width of 450 gives 200 and a width of 900 gives 300.
             _okButton.WidthRequest = Math.Max( 200, Content.Width / 3 );
             _okButton.FontSize = NormalFontSize;
+
+            // The steps and the button join the grid on the first size change only; later ones
+            // (rotation) just resize them.
+            if( _okButton.Parent != null )
+                return;
 
             var stack1 = CreateInstructionStack( _instructions1, _instructionImage1, Content );
             // Spacing is 3% of the stack's current height.

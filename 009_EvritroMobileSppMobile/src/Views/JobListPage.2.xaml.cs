@@ -1,8 +1,16 @@
-using Xamarin.Forms;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Internals;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Layouts;
 using Evritro.Mobile.Forms.Core.Views;
 
 namespace Evritro.Mobile.SppMobile.Views {
     public partial class JobListPage : BaseSppPage {
+        private CollectionView JobList;
+        private ActivityIndicator ActivityIndicator;
+        private Accounts Accounts;
+
         [System.CodeDom.Compiler.GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
         private void InitializeComponent() {
             var jobList = new CollectionView();
@@ -11,26 +19,30 @@ namespace Evritro.Mobile.SppMobile.Views {
             JobList = jobList;
             ActivityIndicator = activityIndicator;
             this.Accounts = accounts;
+            // The row template and the swipe delete find the list by this name.
+            INameScope nameScope = new NameScope();
+            NameScope.SetNameScope(this, nameScope);
+            nameScope.RegisterName("JobList", jobList);
 
-            SetBinding(Page.TitleProperty, "PageTitle");
+            this.SetBinding(Page.TitleProperty, "PageTitle");
 
             var root = new AbsoluteLayout {
                 Margin = new Thickness(0d),
-                BackgroundColor = Color.White
+                BackgroundColor = Colors.White
             };
 
             var grid = new Grid {
                 Padding = new Thickness(0d, 0d, 0d, 0d),
-                BackgroundColor = Color.White
+                BackgroundColor = Colors.White
             };
-            AbsoluteLayout.SetLayoutBounds(grid, new Rectangle(0d, 0d, 1d, 1d));
+            AbsoluteLayout.SetLayoutBounds(grid, new Rect(0d, 0d, 1d, 1d));
             AbsoluteLayout.SetLayoutFlags(grid, AbsoluteLayoutFlags.All);
             grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
             grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 
             var listArea = new StackLayout {
                 Orientation = StackOrientation.Vertical,
-                BackgroundColor = Color.White
+                BackgroundColor = Colors.White
             };
             Grid.SetRow(listArea, 0);
 
@@ -43,7 +55,7 @@ namespace Evritro.Mobile.SppMobile.Views {
             refreshView.SetBinding(RefreshView.CommandProperty, "RefreshCommand");
 
             jobList.SelectionMode = SelectionMode.Multiple;
-            jobList.BackgroundColor = Color.White;
+            jobList.BackgroundColor = Colors.White;
             jobList.SetBinding(ItemsView.ItemsSourceProperty, "Items", BindingMode.OneWay);
             jobList.SelectionChanged += OnItemSelected;
             jobList.VerticalOptions = LayoutOptions.FillAndExpand;
@@ -60,7 +72,7 @@ namespace Evritro.Mobile.SppMobile.Views {
             emptyLayout.Children.Add(emptyText);
             jobList.EmptyView = new ContentView { Content = emptyLayout };
 
-            jobList.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            jobList.ItemTemplate = new DataTemplate(() => new l { parentValues = new object[] { jobList, refreshView, listArea, grid, root, this } }.LoadDataTemplate());
 
             refreshView.Content = jobList;
             listArea.Children.Add(refreshView);
@@ -125,20 +137,20 @@ namespace Evritro.Mobile.SppMobile.Views {
             var selectAllButton = new CustomImageButton();
             selectAllButton.SetBinding(CustomImageButton.TextProperty, "SelectAllButtonText");
             selectAllButton.Style = FindStaticStyle("SelectAllButton");
-            selectAllButton.SetBinding(CustomImageButton.IsEnabledProperty, "IsSelectAllButtonEnabled");
+            selectAllButton.SetBinding(CustomImageButton.IsEnabledProperty, "IsSelectAllButtonEnabled", BindingMode.OneWay);
             selectAllButton.SetBinding(CustomImageButton.CommandProperty, "SelectAllCommand");
             leftButtons.Children.Add(selectAllButton);
 
             var deleteButton = new CustomImageButton();
             deleteButton.SetBinding(CustomImageButton.TextProperty, "DeleteButtonText");
-            deleteButton.SetBinding(CustomImageButton.IsEnabledProperty, "IsButtonEnabled");
+            deleteButton.SetBinding(CustomImageButton.IsEnabledProperty, "IsButtonEnabled", BindingMode.OneWay);
             deleteButton.Style = FindStaticStyle("BinButton");
             deleteButton.SetBinding(CustomImageButton.CommandProperty, "DeleteCommand");
             leftButtons.Children.Add(deleteButton);
 
             var accountButton = new CustomImageButton();
             accountButton.SetBinding(CustomImageButton.TextProperty, "AccountButtonText");
-            accountButton.SetBinding(CustomImageButton.IsEnabledProperty, "IsButtonEnabled");
+            accountButton.SetBinding(CustomImageButton.IsEnabledProperty, "IsButtonEnabled", BindingMode.OneWay);
             accountButton.SetBinding(VisualElement.IsVisibleProperty, "HasAccounts");
             accountButton.Style = FindStaticStyle("AccountButton");
             accountButton.SetBinding(CustomImageButton.CommandProperty, "ShowAccountsCommand");
@@ -153,7 +165,7 @@ namespace Evritro.Mobile.SppMobile.Views {
 
             var printButton = new CustomImageButton();
             printButton.SetBinding(CustomImageButton.TextProperty, "PrintAllButtonText");
-            printButton.SetBinding(CustomImageButton.IsEnabledProperty, "IsButtonEnabled");
+            printButton.SetBinding(CustomImageButton.IsEnabledProperty, "IsButtonEnabled", BindingMode.OneWay);
             printButton.Style = FindStaticStyle("PrintButton");
             printButton.SetBinding(CustomImageButton.CommandProperty, "ReleaseCommand");
             rightButtons.Children.Add(printButton);
@@ -163,16 +175,16 @@ namespace Evritro.Mobile.SppMobile.Views {
             grid.Children.Add(actionArea);
             root.Children.Add(grid);
 
-            AbsoluteLayout.SetLayoutBounds(activityIndicator, new Rectangle(0d, 0d, 1d, 1d));
+            AbsoluteLayout.SetLayoutBounds(activityIndicator, new Rect(0d, 0d, 1d, 1d));
             AbsoluteLayout.SetLayoutFlags(activityIndicator, AbsoluteLayoutFlags.All);
             activityIndicator.Scale = 2d;
             activityIndicator.VerticalOptions = LayoutOptions.Center;
-            activityIndicator.Color = Color.Black;
+            activityIndicator.Color = Colors.Black;
             activityIndicator.SetBinding(VisualElement.IsVisibleProperty, "IsBusy");
             activityIndicator.SetBinding(ActivityIndicator.IsRunningProperty, "IsBusy");
             root.Children.Add(activityIndicator);
 
-            AbsoluteLayout.SetLayoutBounds(accounts, new Rectangle(0d, 0d, 1d, 1d));
+            AbsoluteLayout.SetLayoutBounds(accounts, new Rect(0d, 0d, 1d, 1d));
             AbsoluteLayout.SetLayoutFlags(accounts, AbsoluteLayoutFlags.All);
             accounts.SetValue(Accounts.TitleProperty, "Change account for selected jobs");
             accounts.SetBinding(VisualElement.IsVisibleProperty, "ShowAccountModal");

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using Evritro.Mobile.ServiceProxy.Models;
-using Evritro.Mobile.SppMobile.Views.BaseViews;
-using Evritro.Mobile.SppMobile.Views.Interfaces;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
 namespace Evritro.Mobile.SppMobile.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]

@@ -1,12 +1,21 @@
 using System;
 using Evritro.Mobile.SppMobile.ViewModels;
-using Xamarin.Forms;
-using Xamarin.Forms.Internals;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Internals;
+using Microsoft.Maui.Graphics;
+using RelativeLayout = Microsoft.Maui.Controls.Compatibility.RelativeLayout;
 
 namespace Evritro.Mobile.SppMobile.Views {
     public partial class JobListPage : BaseSppPage {
 
         private sealed partial class l {
+
+            /// <summary>
+            /// The elements enclosing the template, innermost first and the page last; resources
+            /// and names are looked up through them.
+            /// </summary>
+            internal object[] parentValues;
 
             /// <summary>
             /// Builds one job row: a SwipeView whose right-side swipe reveals a delete action and
@@ -22,7 +31,7 @@ namespace Evritro.Mobile.SppMobile.Views {
                 trashGlyph.SetDynamicResource(FontImageSource.FontFamilyProperty, "IcoMoonFontFamily");
                 trashGlyph.Size = 30d;
                 trashGlyph.SetDynamicResource(FontImageSource.GlyphProperty, "Trash");
-                trashGlyph.Color = Color.White;
+                trashGlyph.Color = Colors.White;
 
                 var trashImage = new Image {
                     HorizontalOptions = LayoutOptions.Center,
@@ -44,7 +53,7 @@ namespace Evritro.Mobile.SppMobile.Views {
                 // so the command learns which job to delete.
                 deleteItem.SetBinding(SwipeItemView.CommandProperty, new Binding("BindingContext.DeleteSingleJobCommand", source: FindReference("JobList")));
                 deleteItem.SetBinding(SwipeItemView.CommandParameterProperty, new Binding("."));
-                deleteItem.BackgroundColor = Color.DarkRed;
+                deleteItem.BackgroundColor = Colors.DarkRed;
                 deleteItem.Content = trashLayout;
 
                 var swipeItems = new SwipeItems();
@@ -93,7 +102,7 @@ namespace Evritro.Mobile.SppMobile.Views {
                 Grid.SetColumn(docIconLayout, 1);
                 var docIcon = new Image();
                 docIcon.SetBinding(VisualElement.StyleProperty, SelectionBinding("SelectJobListDocIcon:JobListDocIcon"));
-                docIconLayout.Children.Add(docIcon);
+                ((Microsoft.Maui.Controls.Compatibility.Layout<View>)docIconLayout).Children.Add(docIcon);
                 jobGrid.Children.Add(docIconLayout);
 
                 var detailsGrid = new Grid { RowSpacing = 0d };
@@ -271,7 +280,7 @@ namespace Evritro.Mobile.SppMobile.Views {
                 // about 0.902.
                 var separator = new BoxView {
                     HeightRequest = 2d,
-                    Color = new Color(0.9019607901573181, 0.9019607901573181, 0.9019607901573181, 1d),
+                    Color = new Color(0.9019607901573181f, 0.9019607901573181f, 0.9019607901573181f, 1f),
                     Margin = new Thickness(0d)
                 };
                 contentLayout.Children.Add(separator);
@@ -301,7 +310,7 @@ namespace Evritro.Mobile.SppMobile.Views {
 
             private static VisualState WhiteBackgroundState(string name) {
                 var state = new VisualState { Name = name };
-                state.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.White });
+                state.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Colors.White });
                 return state;
             }
 

@@ -1,19 +1,21 @@
 using System;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 using Evritro.Mobile.Forms.Core.Attributes;
 using Evritro.Mobile.SppMobile.ViewModels;
-using Xamarin.Essentials;
-using Xamarin.CommunityToolkit.Extensions;
-using Xamarin.Forms.Xaml;
-using Evritro.Mobile.SppMobile.Controls;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Controls.Xaml;
 using Evritro.Mobile.SppMobile.Models;
 
 namespace Evritro.Mobile.SppMobile.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [ViewAttribute]
     public partial class MainPage : BaseSppPage
     {
+        private ActivityIndicator BusyActivityIndicator;
+        private Image BtnIcon;
+        private Label Version;
+        private PrivacyDialogWrapper CustomPopupWrapper;
+        private Accounts Accounts;
+
         /// <summary>
         /// Every binding here uses a bare property name, so it resolves against whatever
         /// BindingContext the page receives. The names must match MainViewModel properties, and
@@ -67,7 +69,7 @@ namespace Evritro.Mobile.SppMobile.Views
             jobListIndicator.SetBinding(ActivityIndicator.IsRunningProperty, nameof(MainViewModel.IsBusy));
 
             var activeAccountLabel = new Label();
-            activeAccountLabel.SetBinding(Label.TextProperty, nameof(MainViewModel.ActiveAccount));
+            activeAccountLabel.SetBinding(Label.TextProperty, $"{nameof(MainViewModel.ActiveAccount)}.{nameof(UserAccount.AccountName)}");
             var accountsIndicator = new ActivityIndicator();
             accountsIndicator.SetBinding(ActivityIndicator.IsRunningProperty, nameof(MainViewModel.IsLoadingAccounts));
             var accountFrame = new Frame
@@ -124,11 +126,20 @@ namespace Evritro.Mobile.SppMobile.Views
             // only while ShowPrivacyModal is true.
             this.CustomPopupWrapper = new PrivacyDialogWrapper();
             this.CustomPopupWrapper.SetBinding(VisualElement.IsVisibleProperty, nameof(MainViewModel.ShowPrivacyModal));
-            this.CustomPopupWrapper.SetBinding(PrivacyDialogWrapper.PrivacyModalProperty, nameof(MainViewModel.PrivacyModalValue));
-            this.CustomPopupWrapper.SetBinding(PrivacyDialogWrapper.CloseCommandProperty, nameof(MainViewModel.CloseModalCommand));
+            this.CustomPopupWrapper.SetBinding(PrivacyDialogWrapper.PrivacyModalValueProperty, nameof(MainViewModel.PrivacyModalValue));
+            this.CustomPopupWrapper.SetBinding(PrivacyDialogWrapper.PrivacyCommandProperty, nameof(MainViewModel.CloseModalCommand));
 
-            this.Accounts = new Controls.Accounts();
+            this.Accounts = new Accounts();
             this.Accounts.SetBinding(VisualElement.IsVisibleProperty, nameof(MainViewModel.ShowAccountModal));
+            // The overlay gets its accounts, state and commands as on the job list page, so it can
+            // be filled, refreshed, picked from and closed.
+            this.Accounts.SetBinding(Accounts.AccountDetailsProperty, nameof(MainViewModel.AccountModalValue));
+            this.Accounts.SetBinding(Accounts.IsRefreshingProperty, nameof(MainViewModel.IsRefreshingAccounts));
+            this.Accounts.SetBinding(Accounts.IsLoadingProperty, nameof(MainViewModel.IsLoadingAccounts));
+            this.Accounts.SetBinding(Accounts.ErrorMessageProperty, nameof(MainViewModel.AccountError));
+            this.Accounts.SetBinding(Accounts.SelectionChangedCommandProperty, nameof(MainViewModel.ItemSelectedCommand));
+            this.Accounts.SetBinding(Accounts.RefreshCommandProperty, nameof(MainViewModel.RefreshAccountCommand));
+            this.Accounts.SetBinding(Accounts.CloseCommandProperty, nameof(MainViewModel.CloseAccountsCommand));
 
             // Children added to a Grid with no row or column set all sit in cell 0,0, so later
             // children draw on top of earlier ones. The privacy dialog and the accounts overlay

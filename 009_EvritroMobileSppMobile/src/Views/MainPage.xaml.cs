@@ -1,11 +1,10 @@
 using Evritro.Mobile.Forms.Core.Attributes;
 using System;
 using System.Linq;
-using Xamarin.CommunityToolkit;
-using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.PlatformConfiguration;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace Evritro.Mobile.SppMobile.Views
 {
@@ -16,7 +15,8 @@ namespace Evritro.Mobile.SppMobile.Views
 	{
 		public MainPage()
 		{
-			InitializeComponent();
+			// There is no MainPage.xaml: BuildLayout (MainPage.2.xaml.cs) builds the page in code.
+			BuildLayout();
 			NavigationPage.SetHasNavigationBar(this, false);
 
 			PropertyChanged += (sender, args) =>
@@ -24,7 +24,7 @@ namespace Evritro.Mobile.SppMobile.Views
 				// PropertyChanged fires for every page property, so only safe-area updates go on
 				// to touch the shared resource.
 				if (args.PropertyName != "SafeAreaInsets") return;
-				var insets = Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SafeAreaInsets(On<iOS>());
+				var insets = Microsoft.Maui.Controls.PlatformConfiguration.iOSSpecific.Page.SafeAreaInsets(On<iOS>());
 				if (Application.Current.Resources["SafeAreaInsets"] is Thickness)
 				{
 					var existing = (Thickness)Application.Current.Resources["SafeAreaInsets"];

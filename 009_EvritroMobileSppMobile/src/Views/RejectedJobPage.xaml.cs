@@ -1,4 +1,5 @@
 using Microsoft.Extensions.Logging;
+using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using Evritro.Mobile.Forms.Core.Attributes;
 using Evritro.Mobile.Forms.Core.Interfaces;

@@ -3,7 +3,7 @@ using Evritro.Mobile.SppMobile.ViewModels;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
 using ZXing;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace Evritro.Mobile.SppMobile.Views
 {

@@ -3,7 +3,10 @@ using Evritro.Mobile.SppMobile.ViewModels;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
 using ZXing;
-using Xamarin.Forms;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Devices;
+using Microsoft.Maui.Graphics;
 
 namespace Evritro.Mobile.SppMobile.Views
 {
@@ -30,14 +33,14 @@ namespace Evritro.Mobile.SppMobile.Views
 
         /// <summary>
         /// The back menu pads by 5% of the content width, so it is built only once a size is known.
-        /// Each size change adds another back menu to the grid.
+        /// Each size change builds it again, into the grid that the base has just rebuilt.
         /// </summary>
         protected override void OnSizeChanged(object sender, System.EventArgs e)
         {
             base.OnSizeChanged(sender, e);
             _topMenuLayout = CreateBackMenu();
             // Spans grid columns 0 to 2 in the first row, over the top area.
-            _mainLayout.Children.Add(_topMenuLayout, 0, 3, 0, 1);
+            _mainLayout.AddWithSpan(_topMenuLayout, row: 0, column: 0, rowSpan: 1, columnSpan: 3);
         }
 
         /// <summary>
@@ -88,7 +91,7 @@ namespace Evritro.Mobile.SppMobile.Views
 
             var icon = new FontImageSource
             {
-                Color = Color.White,
+                Color = Colors.White,
                 Size = 80
             };
 
@@ -104,39 +107,41 @@ namespace Evritro.Mobile.SppMobile.Views
 
             var label = new Label
             {
-                BackgroundColor = Color.White,
-                TextColor = Color.DimGray,
+                BackgroundColor = Colors.White,
+                TextColor = Colors.DimGray,
                 VerticalOptions = LayoutOptions.Fill,
                 HorizontalOptions = LayoutOptions.Fill,
                 VerticalTextAlignment = TextAlignment.Center,
                 HorizontalTextAlignment = TextAlignment.Center,
-                FontSize = Xamarin.Forms.Device.GetNamedSize(NamedSize.Caption, typeof(Label)),
+                FontSize = Device.GetNamedSize(NamedSize.Caption, typeof(Label)),
                 MinimumHeightRequest = 30,
                 MinimumWidthRequest = 30
             };
 
             var labelFrame = new Frame
             {
-                BorderColor = Color.DimGray,
+                BorderColor = Colors.DimGray,
                 HasShadow = false,
-                Padding = Xamarin.Forms.Device.RuntimePlatform == "iOS" ? new Thickness(11,7,11,7) : new Thickness(10,5,10,5),
+                Padding = DeviceInfo.Platform == DevicePlatform.iOS ? new Thickness(11,7,11,7) : new Thickness(10,5,10,5),
                 CornerRadius = (float) 14,
                 Content = label,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 MinimumHeightRequest = 30,
                 MinimumWidthRequest = 30,
-                BackgroundColor = Color.White
+                BackgroundColor = Colors.White
             };
 
-            // The bound MainAppColor replaces the white background set in the initializer.
-            label.SetBinding(Label.BackgroundColorProperty, "MainAppColor");
+            // The MainAppColor resource replaces the white background set in the initializer.
+            label.SetDynamicResource(Label.BackgroundColorProperty, "MainAppColor");
             label.SetBinding(Label.TextProperty, new Binding("JobCount"));
 
             // The icon sits 10 down and the count frame 40 across at the top, so the count
             // overlaps the icon's upper right.
-            badgeLayout.Children.Add(iconImage, new Point(0,10));
-            badgeLayout.Children.Add(labelFrame, new Point(40,0));
+            badgeLayout.Add(iconImage);
+            badgeLayout.SetLayoutBounds(iconImage, new Rect(0, 10, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
+            badgeLayout.Add(labelFrame);
+            badgeLayout.SetLayoutBounds(labelFrame, new Rect(40, 0, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 
             return badgeLayout;
         }

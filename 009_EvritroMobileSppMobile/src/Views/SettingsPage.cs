@@ -1,6 +1,10 @@
 using Evritro.Mobile.Forms.Core.Attributes;
 using Evritro.Mobile.Forms.Core.Views;
-using Xamarin.Forms;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Devices;
+using Microsoft.Maui.Graphics;
+using RelativeLayout = Microsoft.Maui.Controls.Compatibility.RelativeLayout;
 
 namespace Evritro.Mobile.SppMobile.Views
 {
@@ -10,7 +14,7 @@ namespace Evritro.Mobile.SppMobile.Views
         /// <summary>
         /// Spacing trimmed from Spacing(): nothing on iOS, 10 elsewhere.
         /// </summary>
-        readonly double spacing = Xamarin.Forms.Device.RuntimePlatform == "iOS" ? 0 : 10;
+        readonly double spacing = DeviceInfo.Platform == DevicePlatform.iOS ? 0 : 10;
         /// <summary>
         /// Converts points to units at the fixed resolution, e.g. 10 pt gives 160 * 10 / 72, about
         /// 22.2.
@@ -25,8 +29,8 @@ namespace Evritro.Mobile.SppMobile.Views
 
         public SettingsPage()
         {
-            SetBinding(TitleProperty, "Title");
-            BackgroundColor = Color.White;
+            this.SetBinding(TitleProperty, "Title");
+            BackgroundColor = Colors.White;
 
             var titleLabel = new Label
             {

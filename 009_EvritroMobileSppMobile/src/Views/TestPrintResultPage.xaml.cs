@@ -1,6 +1,6 @@
 using Evritro.Mobile.Forms.Core.Attributes;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace Evritro.Mobile.SppMobile.Views {
     [XamlCompilation(XamlCompilationOptions.Compile)]

@@ -4,10 +4,11 @@ using Flurl.Util;
 using Evritro.Mobile.Forms.Core.Attributes;
 using Evritro.Mobile.SppMobile.ViewModels;
 using Evritro.Mobile.SppMobile.Views;
-using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.Xaml;
-using iOSSpecific = Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.PlatformConfiguration;
+using Microsoft.Maui.Controls.Xaml;
+using iOSSpecific = Microsoft.Maui.Controls.PlatformConfiguration.iOSSpecific;
 
 namespace Evritro.Mobile.SppMobile.Views
 {

@@ -1,6 +1,7 @@
 using Evritro.Mobile.Forms.Core.Attributes;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace Evritro.Mobile.SppMobile.Views
 {
@@ -11,7 +12,7 @@ namespace Evritro.Mobile.SppMobile.Views
         public iOSHelpPage()
         {
             InitializeComponent();
-            SetBinding(TitleProperty, "Title");
+            this.SetBinding(TitleProperty, "Title");
             SetDynamicResource(BackgroundColorProperty, "MainAppColor");
         }
 

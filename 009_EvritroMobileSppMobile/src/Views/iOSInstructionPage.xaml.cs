@@ -1,8 +1,8 @@
 using Evritro.Mobile.Forms.Core;
 using Evritro.Mobile.Forms.Core.Attributes;
-using Xamarin.Essentials;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
 using Evritro.Mobile.Forms.Core.Extensions;
 
 namespace Evritro.Mobile.SppMobile.Views

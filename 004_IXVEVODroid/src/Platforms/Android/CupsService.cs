@@ -11,10 +11,7 @@ using Evritro.Mobile.Forms.Core.Extensions;
 using Evritro.Mobile.Forms.Core.Interfaces;
 using Evritro.Mobile.ServiceProxy.Cloud;
 using Evritro.Mobile.ServiceProxy.Extensions;
-using Evritro.Mobile.SppMobile.Document;
 using Evritro.Mobile.SppMobile.Extensions;
-using Evritro.Mobile.SppMobile.Platforms.Droid;
-using Evritro.Mobile.SppMobile.Providers;
 
 using SppMobile.Common.Android.Platforms.Android.Notifications;
 using SppMobile.Common.Platforms.Droid;

@@ -20,7 +20,6 @@ using Evritro.Mobile.SppMobile;
 using Evritro.Mobile.SppMobile.Interfaces;
 using Evritro.Mobile.SppMobile.Services;
 using Evritro.Printing.Ipp;
-using SppMobile.Common.Extensions;
 using Stream = System.IO.Stream;
 
 namespace SppMobile.Common.Platforms.Droid
@@ -55,7 +54,6 @@ namespace SppMobile.Common.Platforms.Droid
         protected virtual void ConfigServices(HostBuilderContext ctx, IServiceCollection services)
         {
             services.ConfigDroidCommon();
-            services.ConfigureServiceProxy();
 
             services.AddSingleton<IRegistrationService, RegistrationService>();
 
@@ -319,7 +317,7 @@ namespace SppMobile.Common.Platforms.Droid
                 _logger.LogError(e, $"Failed to get job state for job {jobId}");
                 _jobs.Remove(printJob);
 
-                if (e.StatusCode == IStatusCode.ClientErrorNotFound)
+                if (e.StatusCode == IppStatusCode.ClientErrorNotFound)
                 {
                     printJob.Complete();
                     return _jobs.ContainsKey(printJob);

@@ -2,13 +2,11 @@ using Android.PrintServices;
 using Android.Print;
 using Android.Widget;
 using Microsoft.Extensions.Logging;
-using Evritro.Mobile.SppMobile.Constant;
 using Evritro.Printing.Ipp.Attribute;
 using Evritro.Printing.Ipp;
 using MonkeyCache;
 using Evritro.Mobile.ServiceProxy.Interfaces;
 using Evritro.Mobile.ServiceProxy.Extensions;
-using SppMobile.Common.Services.Printing;
 using Evritro.Mobile.ServiceProxy.Models;
 namespace SppMobile.Common.Platforms.Droid;
 

@@ -4,19 +4,20 @@ using Evritro.Mobile.ServiceProxy.Models;
 using Evritro.Mobile.ServiceProxy.Services;
 using System;
 using System.Globalization;
+using ISecureStorage = Evritro.Mobile.Forms.Core.Interfaces.ISecureStorage;
 
 namespace SppMobile.Common.Android.Platforms.Android;
 
 /// <summary>
-/// Copies legacy values into IMobileSecureStorage once. It then clears the legacy store and sets
+/// Copies legacy values into ISecureStorage once. It then clears the legacy store and sets
 /// BypassStoreMigration so later runs skip it.
 /// </summary>
 public class SecureStoreMigration : ISecureStorageMigration
 {
-    private IMobileSecureStorage _mobileSecureStorage;
+    private ISecureStorage _mobileSecureStorage;
     private ITokenStorage _tokenStorage;
 
-    public SecureStoreMigration(IMobileSecureStorage mobileSecureStorage, ITokenStorage tokenStorage)
+    public SecureStoreMigration(ISecureStorage mobileSecureStorage, ITokenStorage tokenStorage)
     {
         _mobileSecureStorage = mobileSecureStorage;
         _tokenStorage = tokenStorage;

@@ -1,0 +1,11 @@
+namespace Evritro.Mobile.SppMobile
+{
+    /// <summary>
+    /// Application life-cycle states sent with the ApplicationStateChangedMessage.
+    /// </summary>
+    public enum ApplicationState
+    {
+        Sleeping,
+        Resuming
+    }
+}

@@ -1,0 +1,9 @@
+namespace Evritro.Mobile.SppMobile.Interfaces
+{
+    /// <summary>
+    /// The platform's authentication controller (iOS).
+    /// </summary>
+    public interface IAuthenticationController
+    {
+    }
+}
