@@ -120,11 +120,15 @@ namespace Microsoft.Maui.Controls.Compatibility.Hosting
     public static class AppHostBuilderExtensions
     {
         /// <summary>
-        /// Registers the Xamarin.Forms compatibility renderers; the app uses none, so there is
-        /// nothing to add.
+        /// Turns on the legacy layouts (RelativeLayout and its constraints) that the app's pages
+        /// build; MAUI keeps the switch internal. The app uses no compatibility renderers.
         /// </summary>
         public static MauiAppBuilder UseMauiCompatibility(this MauiAppBuilder builder)
         {
+            typeof(Microsoft.Maui.Controls.Application).Assembly
+                .GetType("Microsoft.Maui.Controls.Hosting.CompatibilityCheck")!
+                .GetMethod("UseCompatibility", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)!
+                .Invoke(null, null);
             return builder;
         }
     }

@@ -77,6 +77,7 @@ namespace Launcher
             while (true)
             {
                 loop.RunUntilQuiet(TimeSpan.FromMilliseconds(800), TimeSpan.FromSeconds(30));
+                if (screen.LayOut()) loop.RunUntilQuiet(TimeSpan.FromMilliseconds(300), TimeSpan.FromSeconds(30));
                 output.Write(screen.Render());
                 output.Flush();
                 var line = commands.Next();

@@ -34,6 +34,19 @@ namespace Launcher
             }
         }
 
+        /// <summary>
+        /// Gives the top page the screen's size when it has none yet, as the platform does when it
+        /// shows a page; true when it did.
+        /// </summary>
+        public bool LayOut()
+        {
+            var page = Window?.Navigation.ModalStack.LastOrDefault() ?? Window?.Page;
+            if (page == null || page.Width > 0) return false;
+            page.Layout(new Rect(0, 0, 393, 851));
+            if (TopPage is Page top && top != page && top.Width <= 0) top.Layout(new Rect(0, 0, 393, 851));
+            return true;
+        }
+
         public Task<bool> ShowAlert(Page page, AlertArguments alert)
         {
             var dialog = new Dialog(alert.Title, alert.Message, new[] { alert.Accept, alert.Cancel }.Where(b => b != null).ToArray());
