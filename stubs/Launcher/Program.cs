@@ -80,11 +80,14 @@ namespace Launcher
                 if (screen.LayOut()) loop.RunUntilQuiet(TimeSpan.FromMilliseconds(300), TimeSpan.FromSeconds(30));
                 output.Write(screen.Render());
                 output.Flush();
-                var line = commands.Next();
+                var line = activity.IsFinishing ? null : commands.Next();
                 if (line == null || line.Trim() == "quit")
                 {
+                    // The user closes the app: its activity goes away.
                     Instrumentation.CallActivityOnPause(activity);
                     ((IWindow)window).Stopped();
+                    if (!activity.IsFinishing) activity.Finish();
+                    Instrumentation.CallActivityOnDestroy(activity);
                     loop.RunUntilQuiet(TimeSpan.FromMilliseconds(300), TimeSpan.FromSeconds(5));
                     return 0;
                 }

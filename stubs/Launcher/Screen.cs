@@ -185,8 +185,8 @@ namespace Launcher
                 var line = new StringBuilder();
                 if (row != null)
                 {
-                    row.Parent = owner;
                     row.BindingContext = item;
+                    row.Parent = owner;
                     Walk(row, line, "");
                 }
 
