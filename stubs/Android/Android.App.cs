@@ -172,6 +172,17 @@ namespace Android.App
             }
         }
 
+        /// <summary>
+        /// The newest activity of the type in the task that is not finishing, or null.
+        /// </summary>
+        internal static Activity Running(Type type)
+        {
+            lock (_task)
+            {
+                return _task.FindLast(a => a.GetType() == type && !a.IsFinishing);
+            }
+        }
+
         internal void PerformCreate(Bundle icicle) => OnCreate(icicle);
 
         internal void PerformResume() => OnResume();
@@ -255,6 +266,25 @@ namespace Android.App
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
         {
             return new PendingIntent(intent, flags);
+        }
+
+        /// <summary>
+        /// Starts the intent as the system does when the user opens a notification: a SingleTop
+        /// intent goes to the running activity of its type through OnNewIntent; otherwise a new
+        /// activity is created with the intent.
+        /// </summary>
+        public void Send()
+        {
+            var running = Activity.Running(Intent.ComponentType);
+            if (running != null && Intent.Flags.HasFlag(ActivityFlags.SingleTop))
+            {
+                Instrumentation.CallActivityOnNewIntent(running, Intent);
+                return;
+            }
+
+            var activity = (Activity)Activator.CreateInstance(Intent.ComponentType);
+            activity.Intent = Intent;
+            Instrumentation.CallActivityOnCreate(activity, null);
         }
     }
 

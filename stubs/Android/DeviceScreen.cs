@@ -1,5 +1,5 @@
 // Stands in for the Android host: the device's screen outside the app's own pages (toasts,
-// notifications, dialogs, print spooler messages). Each item is written to the console with a
+// notifications, dialogs, print spooler messages). Each item is written (to the console, or where the host says) with a
 // "[device <kind>]" prefix, kept in Items and raised through Shown for the launcher to read.
 using System;
 using System.Collections.Generic;
@@ -15,6 +15,11 @@ namespace Android.Host.Stubs
     public static class DeviceScreen
     {
         private static readonly List<DeviceScreenItem> _items = new List<DeviceScreenItem>();
+
+        /// <summary>
+        /// Where the items are written; the host may point it at its own output.
+        /// </summary>
+        public static Action<string> Print { get; set; } = Console.WriteLine;
 
         /// <summary>
         /// Raised after an item is shown.
@@ -43,7 +48,7 @@ namespace Android.Host.Stubs
                 _items.Add(item);
             }
 
-            Console.WriteLine($"[device {kind}] {text}");
+            Print($"[device {kind}] {text}");
             Shown?.Invoke(item);
         }
     }

@@ -47,15 +47,29 @@ namespace Microsoft.Maui
 namespace Microsoft.Maui.Authentication
 {
     /// <summary>
-    /// Receives the browser's redirect at the end of a web sign-in and finishes.
+    /// Receives the browser's redirect at the end of a web sign-in, hands it to the web
+    /// authenticator that waits for it, and finishes.
     /// </summary>
     public abstract class WebAuthenticatorCallbackActivity : Activity
     {
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            (WebAuthenticator.Default as global::Android.Host.Stubs.IWebAuthenticatorCallback)?.OnResumeCallback(Intent);
             Finish();
         }
+    }
+}
+
+namespace Android.Host.Stubs
+{
+    /// <summary>
+    /// The Android member of MAUI's IPlatformWebAuthenticatorCallback, which the net10.0 interface
+    /// lacks: the web authenticator takes the redirect intent that its callback activity received.
+    /// </summary>
+    public interface IWebAuthenticatorCallback
+    {
+        bool OnResumeCallback(Intent intent);
     }
 }
 

@@ -26,7 +26,7 @@ namespace Launcher
     /// The device's platform services, installed into MAUI Essentials at start.
     /// </summary>
     public sealed class PlatformServices : IPreferences, ISecureStorage, IAppInfo, IDeviceInfo, IDeviceDisplay,
-        IConnectivity, IClipboard, IBrowser, ILauncher, IVersionTracking, IVibration, IFileSystem, IWebAuthenticator
+        IConnectivity, IClipboard, IBrowser, ILauncher, IVersionTracking, IVibration, IFileSystem, IWebAuthenticator, Android.Host.Stubs.IWebAuthenticatorCallback
     {
         private readonly string _dataDirectory;
         private readonly Assembly _app;
@@ -36,6 +36,7 @@ namespace Launcher
         private List<string> _versions;
         private List<string> _builds;
         private bool _firstLaunchEver;
+        private TaskCompletionSource<WebAuthenticatorResult> _callback;
 
         public PlatformServices(string dataDirectory, Assembly app)
         {
@@ -161,9 +162,14 @@ namespace Launcher
 
         // Network, clipboard, browser, launcher, vibration
 
-        public NetworkAccess NetworkAccess => NetworkAccess.Internet;
+        /// <summary>
+        /// False while the device is in airplane mode (the launcher's network command).
+        /// </summary>
+        public bool NetworkOn { get; set; } = true;
 
-        public IEnumerable<ConnectionProfile> ConnectionProfiles => new[] { ConnectionProfile.WiFi };
+        public NetworkAccess NetworkAccess => NetworkOn ? NetworkAccess.Internet : NetworkAccess.None;
+
+        public IEnumerable<ConnectionProfile> ConnectionProfiles => NetworkOn ? new[] { ConnectionProfile.WiFi } : Array.Empty<ConnectionProfile>();
 
         public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged { add { } remove { } }
 
@@ -285,13 +291,17 @@ namespace Launcher
                 Print("[browser] opens " + address);
                 if (address.ToString().StartsWith(options.CallbackUrl.ToString(), StringComparison.OrdinalIgnoreCase))
                 {
+                    // The callback activity hands the address back through OnResumeCallback.
+                    var callback = _callback = new TaskCompletionSource<WebAuthenticatorResult>();
                     DeliverCallback?.Invoke(address);
-                    return new WebAuthenticatorResult(address);
+                    return callback.Task.IsCompleted ? callback.Task.Result : throw new TaskCanceledException("No activity of the app took the callback address.");
                 }
 
                 using var response = await browser.GetAsync(address, token);
                 if (response.Headers.Location == null)
                 {
+                    // The browser shows the page the sign-in service answered with; the user closes it.
+                    Print("[browser] shows " + await response.Content.ReadAsStringAsync(token));
                     throw new TaskCanceledException("The sign-in page answered " + (int)response.StatusCode + " without sending the browser back to the app.");
                 }
 
@@ -300,6 +310,9 @@ namespace Launcher
 
             throw new TaskCanceledException("The sign-in did not come back to the app.");
         }
+
+        public bool OnResumeCallback(Android.Content.Intent intent) =>
+            _callback?.TrySetResult(new WebAuthenticatorResult(new Uri(intent.Data.ToString()))) == true;
 
         /// <summary>
         /// A small key-value file, written on each change.

@@ -22,7 +22,7 @@ namespace Launcher
 {
     public static class Program
     {
-        public const string Help = "commands: tap <text> | type <entry> = <text> | pick <picker> = <item> | scan <code> | back | sleep | resume | wait [seconds] | screen | quit";
+        public const string Help = "commands: tap <text> | swipe <row> | pull | type <entry> = <text> | pick <picker> = <item> | scan <code> | back | sleep | resume | wait [seconds] | network off|on | print <file> | cancel print | push <title>|<text> | push token | open notification | screen | quit";
 
         public static int Main(string[] args)
         {
@@ -40,6 +40,7 @@ namespace Launcher
             DispatcherProvider.SetCurrent(loop);
             var platform = new PlatformServices(dataDirectory, typeof(MainApplication).Assembly) { Print = output.WriteLine };
             platform.Install();
+            Android.Host.Stubs.DeviceScreen.Print = output.WriteLine;
             typeof(Microsoft.Maui.ApplicationModel.MainThread)
                 .GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)!
                 .Invoke(null, new object[] { (Func<bool>)(() => !loop.IsDispatchRequired), (Action<Action>)(a => loop.Dispatch(a)) });
@@ -73,6 +74,16 @@ namespace Launcher
             ((IWindow)window).Resumed();
             Instrumentation.CallActivityOnResume(activity);
 
+            // The browser's redirect to the app's callback address starts the app's callback
+            // activity with that address, as Android does; then the app's activity is back on top.
+            platform.DeliverCallback = uri =>
+            {
+                var callback = new Evritro.Mobile.SppMobile.Droid.Common.WebAuthenticationCallbackActivity { Intent = new Android.Content.Intent().SetData(Android.Net.Uri.Parse(uri.ToString())) };
+                Instrumentation.CallActivityOnCreate(callback, null);
+                Instrumentation.CallActivityOnDestroy(callback);
+                Instrumentation.CallActivityOnResume(activity);
+            };
+
             using var commands = new BlockingCommands(input);
             while (true)
             {
@@ -89,6 +100,9 @@ namespace Launcher
                     if (!activity.IsFinishing) activity.Finish();
                     Instrumentation.CallActivityOnDestroy(activity);
                     loop.RunUntilQuiet(TimeSpan.FromMilliseconds(300), TimeSpan.FromSeconds(5));
+                    // Then its process ends, and its message subscribers with it (the messenger is
+                    // process-wide, and a test process runs the app more than once).
+                    CommunityToolkit.Mvvm.Messaging.WeakReferenceMessenger.Default.Reset();
                     return 0;
                 }
 
@@ -105,6 +119,8 @@ namespace Launcher
             var done = verb switch
             {
                 "tap" => screen.Tap(rest),
+                "swipe" => screen.Swipe(rest),
+                "pull" => screen.Pull(),
                 "type" => screen.Type(left, right),
                 "pick" => screen.Pick(left, right),
                 "scan" => ZXingScannerView.DeliverScannedText(rest),
@@ -112,6 +128,11 @@ namespace Launcher
                 "sleep" => Lifecycle(window, activity, false),
                 "resume" => Lifecycle(window, activity, true),
                 "wait" => Wait(loop, rest),
+                "network" => Network(rest),
+                "print" => PrintFramework.Print(rest, output),
+                "cancel" => rest == "print" && PrintFramework.Cancel(output),
+                "push" => Push(rest, output),
+                "open" => rest == "notification" && OpenNotification(),
                 "screen" => true,
                 _ => false,
             };
@@ -143,6 +164,48 @@ namespace Launcher
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// Airplane mode off or on: the device reports no connection while it is on.
+        /// </summary>
+        private static bool Network(string state)
+        {
+            if (state != "on" && state != "off") return false;
+            ((PlatformServices)Microsoft.Maui.Networking.Connectivity.Current).NetworkOn = state == "on";
+            return true;
+        }
+
+        /// <summary>
+        /// The push service hands the app's messaging service a message ("title | text", with a new
+        /// NotificationId in its data) or a new token ("token"), as Firebase does.
+        /// </summary>
+        private static bool Push(string message, TextWriter output)
+        {
+            var service = new IXVEVO.Droid.Platforms.Android.NotificationService();
+            service.OnCreate();
+            var id = Guid.NewGuid().ToString("N");
+            output.WriteLine((message == "token" ? "[push] new token " : "[push] message ") + id);
+            if (message == "token")
+            {
+                service.OnNewToken(id);
+                return true;
+            }
+
+            var parts = message.Split('|', 2);
+            var data = new System.Collections.Generic.Dictionary<string, string> { ["title"] = parts[0].Trim(), ["body"] = parts.Length > 1 ? parts[1].Trim() : "", ["NotificationId"] = id };
+            service.OnMessageReceived(new Firebase.Messaging.RemoteMessage(data));
+            return true;
+        }
+
+        /// <summary>
+        /// The user opens the newest notification: the system sends its content intent.
+        /// </summary>
+        private static bool OpenNotification()
+        {
+            var notification = Android.Host.Stubs.DeviceScreen.Items.LastOrDefault(i => i.Kind == "notification")?.Source as Notification;
+            notification?.ContentIntent?.Send();
+            return notification != null;
         }
 
         private static bool Wait(MainThread loop, string seconds)

@@ -21,6 +21,11 @@ namespace Launcher
         private readonly List<(string Text, Action Act)> _taps = new List<(string, Action)>();
         private readonly List<(string Text, InputView Input)> _inputs = new List<(string, InputView)>();
         private readonly List<(string Text, Picker Picker)> _pickers = new List<(string, Picker)>();
+        private readonly List<(string Text, SwipeView Row)> _swipes = new List<(string, SwipeView)>();
+        private readonly List<RefreshView> _refreshes = new List<RefreshView>();
+
+        // The Android dialogs shown before this screen was made belong to an earlier run.
+        private readonly int _firstDeviceItem = Android.Host.Stubs.DeviceScreen.Items.Count;
 
         public Window Window { get; set; }
 
@@ -77,6 +82,8 @@ namespace Launcher
             _taps.Clear();
             _inputs.Clear();
             _pickers.Clear();
+            _swipes.Clear();
+            _refreshes.Clear();
             var text = new StringBuilder();
             var page = TopPage;
             text.AppendLine("==== " + (page?.Title is { Length: > 0 } title ? title : page?.GetType().Name ?? "(no page)") + " ====");
@@ -93,6 +100,17 @@ namespace Launcher
                 if (dialog.Message != null) text.AppendLine("  " + dialog.Message);
                 if (dialog.Prompt) text.AppendLine("  <answer: " + dialog.Typed + ">");
                 text.AppendLine("  " + string.Join("  ", dialog.Choices.Select(c => "[" + c + "]")));
+            }
+
+            if (AndroidDialog() is Android.App.AlertDialog alert)
+            {
+                // The app's Android dialog covers the page: only its check boxes and buttons take taps.
+                _taps.Clear();
+                text.AppendLine("  ---- " + alert.Title + " ----");
+                if (alert.Message != null) text.AppendLine("  " + alert.Message);
+                foreach (var check in Views(alert.View).OfType<Android.Widget.CompoundButton>()) Tappable(text, "  ", (check.Checked ? "(x) " : "( ) ") + check.Text, () => check.PerformClick());
+                var ok = alert.GetButton((int)Android.Content.DialogButtonType.Positive);
+                if (ok != null) Tappable(text, "  ", ok.Text, () => ok.PerformClick());
             }
 
             return text.ToString();
@@ -114,7 +132,7 @@ namespace Launcher
                         // A span with its own tap recognizer is a link: it is shown and tapped on its own.
                         labelText = string.Concat(label.FormattedText.Spans.Select(span => TapOf(label, span.GestureRecognizers) is Action tapSpan
                             ? Tappable(null, "", span.Text, tapSpan)
-                            : span.Text));
+                            : span.Text + Signal(span.TextColor)));
                     }
 
                     if (string.IsNullOrWhiteSpace(labelText)) return;
@@ -123,7 +141,7 @@ namespace Launcher
                     else text.AppendLine(indent + labelText);
                     return;
                 case Button button:
-                    Tappable(text, indent, button.Text ?? button.ImageSource?.ToString(), () => button.SendClicked());
+                    Tappable(text, indent, button.Text ?? button.ImageSource?.ToString() ?? button.AutomationId, () => button.SendClicked());
                     return;
                 case ImageButton imageButton:
                     Tappable(text, indent, imageButton.AutomationId ?? imageButton.Source?.ToString(), () => ((IButtonController)imageButton).SendClicked());
@@ -136,7 +154,9 @@ namespace Launcher
                 case Picker picker:
                     var pickerName = picker.Title ?? picker.AutomationId ?? "picker";
                     _pickers.Add((pickerName, picker));
-                    text.AppendLine(indent + "{" + pickerName + ": " + picker.SelectedItem + " | " + string.Join(", ", picker.Items) + "}");
+                    // The chosen item is shown as the list shows it (its display binding).
+                    var chosen = picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : picker.SelectedItem;
+                    text.AppendLine(indent + "{" + pickerName + ": " + chosen + " | " + string.Join(", ", picker.Items) + "}");
                     return;
                 case Switch toggle:
                     Tappable(text, indent, (toggle.IsToggled ? "(on) " : "(off) ") + (toggle.AutomationId ?? "switch"), () => toggle.IsToggled = !toggle.IsToggled);
@@ -155,21 +175,29 @@ namespace Launcher
                     return;
             }
 
+            if (element is RefreshView { IsEnabled: true } refresh) _refreshes.Add(refresh);
             var tap = element is View view ? TapOf(view) : null;
             if (tap != null)
             {
                 var inner = new StringBuilder();
                 foreach (var child in Children(element)) Walk(child, inner, "");
                 var lines = inner.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
-                if (lines.Length > 0)
+                if (lines.Length > 0 || element.AutomationId != null)
                 {
-                    Tappable(text, indent, string.Join(" ", lines), tap);
+                    // A tappable view without text (an icon) is known by its AutomationId.
+                    Tappable(text, indent, lines.Length > 0 ? string.Join(" ", lines) : element.AutomationId, tap);
                     return;
                 }
             }
 
             foreach (var child in Children(element)) Walk(child, text, indent);
         }
+
+        /// <summary>
+        /// Text in a traffic-light colour (a balance against its limit) says its colour.
+        /// </summary>
+        private static string Signal(Color color) =>
+            color == null ? "" : color.Equals(Colors.Green) ? " (green)" : color.Equals(Colors.Orange) ? " (orange)" : color.Equals(Colors.Red) ? " (red)" : "";
 
         private static IEnumerable<Element> Children(Element element) =>
             ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>();
@@ -193,6 +221,7 @@ namespace Launcher
                 var rowText = string.Join(" | ", line.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries));
                 var at = index;
                 Tappable(text, indent + "- ", rowText.Length > 0 ? rowText : item?.ToString(), () => tap(item, at));
+                if (row is SwipeView swipe) _swipes.Add((rowText, swipe));
                 index++;
             }
         }
@@ -284,10 +313,51 @@ namespace Launcher
         }
 
         /// <summary>
+        /// Swipes the list row whose text matches and takes the action it reveals (a row's swipe
+        /// item), as a user does.
+        /// </summary>
+        public bool Swipe(string what)
+        {
+            var row = Match(_swipes.Select(s => (s.Text, s.Row)), what);
+            var item = row?.RightItems.Concat(row.LeftItems).FirstOrDefault(i => i.IsVisible);
+            item?.OnInvoked();
+            return item != null;
+        }
+
+        /// <summary>
+        /// Pulls down the list on top to refresh it; false when no list there refreshes.
+        /// </summary>
+        public bool Pull()
+        {
+            var refresh = _refreshes.LastOrDefault();
+            if (refresh == null) return false;
+            refresh.IsRefreshing = true;
+            return true;
+        }
+
+        /// <summary>
+        /// The Android dialog the app shows on top, if one is still open.
+        /// </summary>
+        private Android.App.AlertDialog AndroidDialog() =>
+            Android.Host.Stubs.DeviceScreen.Items.Skip(_firstDeviceItem).Select(i => i.Source).OfType<Android.App.AlertDialog>().LastOrDefault(d => d.IsShowing);
+
+        private static IEnumerable<Android.Views.View> Views(Android.Views.View view) =>
+            view is Android.Views.ViewGroup group
+                ? Enumerable.Range(0, group.ChildCount).SelectMany(i => Views(group.GetChildAt(i)))
+                : view == null ? Enumerable.Empty<Android.Views.View>() : new[] { view };
+
+        /// <summary>
         /// Back closes an open dialog with its cancel choice; false when there is none.
         /// </summary>
         public bool CloseDialog()
         {
+            if (AndroidDialog() is Android.App.AlertDialog alert)
+            {
+                // Back cancels the Android dialog without pressing its buttons.
+                alert.Dismiss();
+                return true;
+            }
+
             var dialog = _dialogs.FirstOrDefault();
             if (dialog == null) return false;
             _dialogs.Remove(dialog);

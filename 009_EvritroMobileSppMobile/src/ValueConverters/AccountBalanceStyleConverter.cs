@@ -19,7 +19,7 @@ namespace Evritro.Mobile.SppMobile.ValueConverters
             try
             {
                 var balance = value[0] is null ? decimal.Zero : (decimal)value[0];
-                var limit = (decimal?)value[1];
+                var limit = (int?)value[1];
                 var userLimits = (bool)(value[2] != null ? (bool)value[2] : false);
 
                 if (limit is null)

@@ -496,6 +496,8 @@ namespace Evritro.Mobile.SppMobile.ViewModels
 
         public bool ShowSettingButton => DeviceInfo.Platform == DevicePlatform.Android;
 
+        public string LogoutButtonTitle => _stringService.GetString("Dialog_Title_Logout_Confirmation");
+
         public bool ButtonEnabled => !IsBusy;
 
         /// <summary>

@@ -24,6 +24,7 @@ namespace Evritro.Mobile.SppMobile.Views
         private void BuildLayout()
         {
             var resetButton = new Button();
+            resetButton.SetBinding(Button.TextProperty, nameof(MainViewModel.LogoutButtonTitle));
             resetButton.SetBinding(VisualElement.IsEnabledProperty, nameof(MainViewModel.ButtonEnabled));
             resetButton.SetBinding(Button.CommandProperty, nameof(MainViewModel.ResetApplicationCommand));
 
@@ -42,6 +43,7 @@ namespace Evritro.Mobile.SppMobile.Views
             // through this gesture recognizer. Its IsEnabled binding to ButtonEnabled is what
             // blocks taps while the other buttons are disabled.
             this.BtnIcon.GestureRecognizers.Add(settingsTap);
+            this.BtnIcon.AutomationId = "Settings";
 
             var jobCountLabel = new Label();
             jobCountLabel.SetBinding(Label.TextProperty, nameof(MainViewModel.TotalJobCount));
@@ -109,6 +111,7 @@ namespace Evritro.Mobile.SppMobile.Views
 
             var helpButton = new Button();
             helpButton.SetBinding(Button.CommandProperty, nameof(MainViewModel.HelpCommand));
+            helpButton.AutomationId = "Help";
             var printWithMobileLabel = new Label();
             printWithMobileLabel.SetBinding(Label.TextProperty, nameof(MainViewModel.PrintWithMobileText));
             var mobilePrintLayout = new StackLayout

@@ -73,6 +73,7 @@ namespace Evritro.Mobile.SppMobile.Views
             // Tapping the icon runs the binding context's BackCommand.
             backCommand.SetBinding(TapGestureRecognizer.CommandProperty, "BackCommand");
             backMenuIcon.GestureRecognizers.Add(backCommand);
+            backMenuIcon.AutomationId = "Back";
             backMenu.Children.Add(backMenuIcon);
 
             // The view model decides through IsTopMenuVisible whether the back menu shows.

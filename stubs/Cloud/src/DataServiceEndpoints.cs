@@ -104,7 +104,7 @@ public static class DataServiceEndpoints
             var job = user.Jobs.FirstOrDefault(j => j.Id == id && (j.State == IppJobState.Held || j.State == IppJobState.Aborted));
             if (job == null)
             {
-                return Results.NotFound();
+                return Results.NotFound(new { Status = 404, UserMessage = "The document is no longer waiting.", AdminMessage = $"Job {id} is not held for {user.Email}." });
             }
 
             job.State = IppJobState.Canceled;

@@ -1,6 +1,7 @@
 // Stand-in for the vendor cloud's identity service: the token endpoint (registration code exchange
 // and refresh), revocation, the application password (PIN) calls, and a plain OpenID Connect
-// sign-in (discovery, keys, authorize, userinfo) that signs in the user its login_hint names.
+// sign-in (discovery, keys, authorize, userinfo) that signs in the user its login_hint names, if
+// the customer has that user (one the registration desk issued codes for, or a PC printed for).
 // Paths are those the app builds: {login host}/{customerId or common}/connect/..., and
 // {identity host}/{customerId or common}/users/application-passwords/mobile.
 using System.Security.Cryptography;
@@ -46,7 +47,8 @@ public static class IdentityEndpoints
             });
         });
 
-        // No sign-in page: the user named by login_hint is signed in and sent back with a code.
+        // No sign-in page: the user named by login_hint, when the customer has that user, is
+        // signed in and sent back with a code.
         app.MapGet("/{tenant}/connect/authorize", (HttpRequest request) =>
         {
             var query = request.Query;
@@ -65,7 +67,12 @@ public static class IdentityEndpoints
             string code;
             lock (state.Sync)
             {
-                state.GetOrAddUser(email.Trim());
+                // Only the customer's users sign in; anyone else gets the sign-in page's error.
+                if (state.FindUser(email.Trim()) == null)
+                {
+                    return Results.Text($"Sign-in failed: there is no account for {email.Trim()}.", statusCode: StatusCodes.Status403Forbidden);
+                }
+
                 code = state.IssueAuthorizationCode(new AuthorizationGrant(email.Trim(), DateTime.UtcNow.AddMinutes(5), redirectUri, query["code_challenge"], query["nonce"]));
             }
 

@@ -200,7 +200,8 @@ public static class IppEndpoints
 
     /// <summary>
     /// The job's IPP state follows the held job: held until released (completed), deleted or
-    /// cancelled (canceled), or rejected (aborted).
+    /// cancelled (canceled), or rejected (aborted); a released job names the printer it was
+    /// released to.
     /// </summary>
     private static IEnumerable<IppAttribute> JobAttributes(CloudState state, HeldJob job)
     {
@@ -220,6 +221,6 @@ public static class IppEndpoints
             new IppAttribute(group, IppAttributeTag.NameWithoutLanguage, "job-originating-user-name", job.Owner.Email),
             new IppAttribute(group, IppAttributeTag.Enum, "job-state", (int)job.State),
             new IppAttribute(group, IppAttributeTag.Keyword, "job-state-reasons", reason)
-        };
+        }.Concat(job.ReleasedAt == null ? Array.Empty<IppAttribute>() : new[] { new IppAttribute(group, IppAttributeTag.NameWithoutLanguage, "output-device-assigned", job.ReleasedAt) });
     }
 }

@@ -1,24 +1,19 @@
 using Android.OS;
 using Evritro.Mobile.Forms.Core.Interfaces;
+using Evritro.Mobile.SppMobile.Services;
 
 namespace SppMobile.Common.Platforms.Droid
 {
     /// <summary>
-    /// Android application settings.
+    /// Android application settings; the stored ones (theme, administrator mode, timeout) are
+    /// kept in the preferences by <see cref="BaseSettings"/>.
     /// </summary>
-    public class ApplicationSettings : IApplicationSettings
+    public class ApplicationSettings : BaseSettings, IApplicationSettings
     {
         /// <summary>
         /// Android doesn't need to open settings.
         /// </summary>
         public bool CanOpenSettings => false;
-        /// <summary>
-        /// Gets or sets the theme content.
-        /// </summary>
-        /// <value>
-        /// The theme content.
-        /// </value>
-        public string ThemeContent { get; set; }
 
         /// <summary>
         /// Gets the platform version.
@@ -40,7 +35,7 @@ namespace SppMobile.Common.Platforms.Droid
         /// Initializes a new instance of the <see cref="ApplicationSettings"/> class.
         /// </summary>
         /// <param name="preferences">The preferences.</param>
-        public ApplicationSettings(IPreferences preferences)
+        public ApplicationSettings(IPreferences preferences) : base(preferences)
         {
         }
 
@@ -50,28 +45,5 @@ namespace SppMobile.Common.Platforms.Droid
         public void OpenSettings()
         {
         } 
-
-        /// <summary>
-        /// Gets or sets a value indicating whether [administrator mode enabled].
-        /// </summary>
-        /// <value>
-        ///   <c>true</c> if [administrator mode enabled]; otherwise, <c>false</c>.
-        /// </value>
-        public bool AdminModeEnabled { get; set; }
-
-        /// <summary>
-        /// Gets or sets the timeout.
-        /// </summary>
-        /// <value>
-        /// The timeout.
-        /// </value>
-        public int Timeout { get; set; }
-        /// <summary>
-        /// Gets or sets the theme tag.
-        /// </summary>
-        /// <value>
-        /// The theme tag.
-        /// </value>
-        public string ThemeTag { get; set; }
     }
 }

@@ -80,7 +80,7 @@ namespace SppMobile.Common.Platforms.Droid
             _application.StartApplication();
 
             base.OnCreate(savedInstanceState);
-            InitNotification();
+            InitNotification(isRegistered);
         }
 
         protected override void OnResume()
@@ -138,7 +138,7 @@ namespace SppMobile.Common.Platforms.Droid
             return result;
         }
 
-        private async Task InitNotification()
+        private async Task InitNotification(bool isRegistered)
         {
             try
             {
@@ -171,6 +171,13 @@ namespace SppMobile.Common.Platforms.Droid
                 {
                     token = await GetFirebaseTokenAsync();
                     Preferences.Set("DeviceToken", token);
+                }
+
+                // A registered device sends its info with the push token to the data service.
+                if (isRegistered)
+                {
+                    IServiceProvider container = IPlatformApplication.Current?.Services!;
+                    await container.GetRequiredService<IMobileDataService>().AddUserDeviceInfoAsync(container.GetRequiredService<IDeviceInfoManager>().GetUserDeviceInfo());
                 }
             }
             catch

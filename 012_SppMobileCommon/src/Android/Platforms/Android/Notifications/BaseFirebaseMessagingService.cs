@@ -5,6 +5,10 @@ using Android.OS;
 using Android.Util;
 using AndroidX.Core.App;
 using Firebase.Messaging;
+using Evritro.Mobile.Forms.Core.Interfaces;
+using Evritro.Mobile.ServiceProxy.Interfaces;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Maui;
 using Microsoft.Maui.Storage;
 
 namespace SppMobile.Common.Android.Platforms.Android.Notifications;
@@ -30,6 +34,9 @@ public class BaseFirebaseMessagingService : FirebaseMessagingService
         base.OnNewToken(token);
         // Read back by DeviceInfoManager as UserDeviceInfo.Token.
         Preferences.Set("DeviceToken", token);
+        // The data service gets the renewed token with the device's info.
+        var services = IPlatformApplication.Current?.Services;
+        services?.GetRequiredService<IMobileDataService>().UpdateUserDeviceInfoAsync(services.GetRequiredService<IDeviceInfoManager>().GetUserDeviceInfo());
     }
 
     private void ShowNotification(RemoteMessage message, Intent intent)
@@ -54,6 +61,11 @@ public class BaseFirebaseMessagingService : FirebaseMessagingService
         }
 
         intent.AddFlags(ActivityFlags.SingleTop | ActivityFlags.ClearTop);
+        // The data entries go with the intent, so the activity can read the NotificationId.
+        foreach (var entry in message.Data)
+        {
+            intent.PutExtra(entry.Key, entry.Value);
+        }
 
         // With a fixed request code and UpdateCurrent, each new notification overwrites the extras
         // of the previous pending intent.
