@@ -331,7 +331,8 @@ namespace Launcher
         {
             var refresh = _refreshes.LastOrDefault();
             if (refresh == null) return false;
-            refresh.IsRefreshing = true;
+            // As the platform does: the pull keeps the bindings of IsRefreshing.
+            ((IRefreshView)refresh).IsRefreshing = true;
             return true;
         }
 

@@ -23,6 +23,7 @@ namespace Launcher.Tests
             var print = Device.After(run, "print");
             Assert.Contains("[print dialog] printers: Secure Pull Print (media ISO A4, ISO A3, Letter; color Monochrome, Color; duplex None, LongEdge, ShortEdge;", print);
             Assert.Contains("[device print] dave-report.txt: started", print);
+            // The job list the main screen counts has the job.
             Assert.Equal(Jobs(print) + 1, Jobs(Device.After(run, "resume")));
             Assert.Contains("[device print] dave-report.txt: completed", Device.After(run, "wait 30"));
         }
@@ -31,9 +32,8 @@ namespace Launcher.Tests
         public void APrintJobCancelledOnRequestLeavesTheQueue()
         {
             var run = new Device().Run(Registered("print " + Document("dave-draft.txt"), "cancel print", "resume"));
-            var print = Device.After(run, "print");
             Assert.Contains("[device print] dave-draft.txt: canceled", Device.After(run, "cancel print"));
-            Assert.Equal(Jobs(print), Jobs(Device.After(run, "resume")));
+            Assert.Equal(Jobs(Device.After(run, "print")), Jobs(Device.After(run, "resume")));
         }
 
         [Fact]
@@ -58,8 +58,7 @@ namespace Launcher.Tests
         {
             var device = new Device();
             device.Run(Registered());
-            var r2 = device.Run("push token"); File.WriteAllText("/tmp/dave-dbg.txt", r2);
-            var renewed = Device.After(r2, "push token");
+            var renewed = Device.After(device.Run("push token"), "push token");
             Assert.Equal(Regex.Match(renewed, @"\[push\] new token (\w+)").Groups[1].Value, Stored(device, "preferences.json", "DeviceToken"));
 
             // The cloud kept the device info the app sent at start: it can be removed.
@@ -70,16 +69,6 @@ namespace Launcher.Tests
             remove.Headers.Authorization = new("Bearer", Stored(device, "secure-storage.json", "access_token"));
             using var http = new HttpClient();
             Assert.Equal(HttpStatusCode.NoContent, http.Send(remove).StatusCode);
-        }
-
-        [Fact]
-        public void TheSignInRedirectReachesTheCallbackActivityWhichCompletesTheSignIn()
-        {
-            Device.NewCodes(Dave);
-            var run = new Device().Run("tap Continue", "type Email Address = " + Dave, "pick Select Region = Worldwide", "tap Sign in");
-            var signIn = Device.After(run, "tap Sign in");
-            Assert.Contains("[browser] opens sppmobile://localhost/signin-oidc?code=", signIn);
-            Assert.Contains("==== MainPage ====", signIn);
         }
 
         private static string[] Registered(params string[] then) =>

@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Net.Http.Json;
 using System.Text;
+using System.Text.Json.Nodes;
 using System.Threading;
 using Evritro.Printing.Ipp;
 using Evritro.Printing.Ipp.Attribute;
@@ -83,16 +86,19 @@ namespace Launcher.Tests
             var user = NewUser();
             Submit(user, "flyer.txt");
             Submit(user, "poster.txt");
-            var device = new Device();
-            var run = device.Run(Registered(user, "tap Personal", "pull", "tap Marketing", "tap Document list", "tap poster", "tap Account", "tap Marketing"));
+            var other = OtherDevice(user);
+            var run = Run(new Device(), () => Activate(other, "Personal"), Registered(user,
+                "tap Document list", "tap poster", "tap Account", "tap Marketing | 250", "back",
+                "tap Marketing", "!another device makes Personal active", "pull", "tap Marketing |"));
 
-            var accounts = Device.After(run, "pull");
-            Assert.Contains("- [Personal | 5 (orange) / 5]", accounts);
-            Assert.Contains("- [Marketing | 250 (orange) / 250]", accounts);
-            var list = Device.After(run, "tap Marketing");
+            var list = Device.After(run, "tap Marketing | 250");
             Assert.Contains("- [poster.txt | Marketing", list);
             Assert.Contains("- [flyer.txt | Personal", list);
-            Assert.Contains("[Marketing]", device.Run("wait 1"));
+            Assert.Contains("[Marketing]", Device.After(run, "back"));
+            var accounts = Device.After(run, "pull");
+            Assert.Contains("- [Personal | 5 (orange) / 5]\n  - [Marketing | 250 (orange) / 250]", accounts);
+            Assert.Contains("[Marketing]", Device.After(run, "tap Marketing |"));
+            Assert.Equal("Marketing", (string)Accounts(other)["activeAccount"]["accountName"]);
         }
 
         [Fact]
@@ -118,7 +124,7 @@ namespace Launcher.Tests
         /// A fresh install registered for the user with a version-4 code, its first notice closed.
         /// </summary>
         private static string[] Registered(string user, params string[] commands) =>
-            new[] { "tap Continue", "tap Scan code", "scan " + Device.NewCodes(user)["version4"], "tap Close" }.Concat(commands).ToArray();
+            new[] { "tap Continue", "tap Scan code", "scan " + Device.NewCodes(user)["version4"], "wait 2", "tap Close" }.Concat(commands).ToArray();
 
         /// <summary>
         /// Runs the app as Device.Run does; at a line "!..." the test does what happens elsewhere
@@ -150,6 +156,24 @@ namespace Launcher.Tests
         /// The printer a released job went to, as the queue says.
         /// </summary>
         private static string ReleasedAt(string user, int job) => Attribute<Text>(Ipp(IppOperation.GetJobAttributes, user, JobId(job)), "output-device-assigned")?.Value;
+
+        /// <summary>
+        /// Another device of the user at the mobile data service, with the token a version-1 code carries.
+        /// </summary>
+        private static HttpClient OtherDevice(string user)
+        {
+            var http = new HttpClient { BaseAddress = new Uri(Device.Server + "/SecurePullPrintMobileDataService/") };
+            http.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", ((string)Device.NewCodes(user)["version1"]).Split('|')[1]);
+            return http;
+        }
+
+        private static JsonNode Accounts(HttpClient device) => JsonNode.Parse(device.GetStringAsync("accounts").Result);
+
+        private static void Activate(HttpClient device, string account)
+        {
+            var id = Accounts(device)["accounts"].AsArray().First(a => (string)a["accountName"] == account)["id"];
+            device.PostAsync("accounts/active", JsonContent.Create(new { accountId = (string)id })).Result.EnsureSuccessStatusCode();
+        }
 
         private static IppAttribute JobId(int job) => new IppAttribute(IppAttributeTag.Operation, IppAttributeTag.Integer, "job-id", job);
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text.Json.Nodes;
@@ -21,17 +20,6 @@ namespace Launcher.Tests
         private const string Bob = "bob@example.com";
 
         private static string ScanV4(string email = Bob) => "scan " + Device.NewCodes(email)["version4"];
-
-        [Fact]
-        public void Debug()
-        {
-            var log = new StringWriter();
-            Console.SetOut(log);
-            new Device().Run("tap Continue", "tap Scan code", "scan " + Device.NewCodes(Bob)["version1"], "tap OK");
-            log.WriteLine("######## SECOND");
-            var run = new Device().Run("tap Continue", "tap Scan code", ScanV4(), "wait 2");
-            File.WriteAllText("/tmp/bob-debug.txt", run + "\n\n" + log);
-        }
 
         [Fact]
         public void AVersion4CodeRegistersWithTheServerAndOpensTheMainScreen()
@@ -99,7 +87,7 @@ namespace Launcher.Tests
         public void TheMainScreenCountsTheWaitingJobsOnOpenAndOnResume()
         {
             var device = new Device();
-            var run = Typed(device, "tap Continue", "tap Scan code", ScanV4("bob2@example.com"), "wait 2", "sleep", PcSendsTwoJobs("bob2@example.com"), "resume", "wait 1");
+            var run = Typed(device, "tap Continue", "tap Scan code", ScanV4("bob2@example.com"), "wait 2", "tap Close", "sleep", PcSendsTwoJobs("bob2@example.com"), "resume", "wait 1");
             var opened = Jobs(Device.After(run, "wait 2"));
             var resumed = Device.After(run, "wait 1");
             Assert.Equal(opened + 2, Jobs(resumed));

@@ -394,6 +394,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
                 OnPropertyChanged(nameof(IsButtonEnabled));
                 OnPropertyChanged(nameof(IsSelectAllButtonEnabled));
                 OnPropertyChanged(nameof(IsRefreshButtonEnabled));
+                ((AsyncCommand)RefreshCommand).ChangeCanExecute();
             }
         }
 
@@ -605,10 +606,11 @@ namespace Evritro.Mobile.SppMobile.ViewModels
         /// </summary>
         private async Task RefreshData()
         {
-            IsRefreshing = true;
             // Refreshing and busy are cleared only at the end of the method; on an exception,
-            // ExecuteWithErrorHandling clears them.
+            // ExecuteWithErrorHandling clears them. Busy comes first: it disables the list's pull
+            // to refresh, which would otherwise run this refresh a second time.
             IsBusy = true;
+            IsRefreshing = true;
 
             var response = await _mobileDataService.GetJobsAsync();
 

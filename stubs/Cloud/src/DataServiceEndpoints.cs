@@ -59,7 +59,7 @@ public static class DataServiceEndpoints
             var jobs = user.Jobs
                 .Where(j => j.State == IppJobState.Held || (includeRejectedJobs == true && j.State == IppJobState.Aborted))
                 .OrderByDescending(j => j.SubmittedTime)
-                .Select(j => JobView(state, j))
+                .Select(j => JobView(state, j, state.HoldsSiteKey(Authentication.BearerToken(context))))
                 .ToList();
             return Results.Json(new PagedQueryResponse<object>(jobs, jobs.Count));
         }));
@@ -236,13 +236,13 @@ public static class DataServiceEndpoints
     /// <summary>
     /// 008's Job: 006's fields plus the job state and the charged account's figures.
     /// </summary>
-    private static object JobView(CloudState state, HeldJob job)
+    private static object JobView(CloudState state, HeldJob job, bool encryptName)
     {
         var account = job.Owner.Accounts.FirstOrDefault(a => a.Id == job.AccountId);
         return new
         {
             Identifier = job.Id,
-            DocumentName = state.EncryptDocumentName(job.Name),
+            DocumentName = encryptName ? state.EncryptDocumentName(job.Name) : job.Name,
             job.SubmittedTime,
             job.TotalPages,
             AccountId = job.AccountId ?? Guid.Empty,

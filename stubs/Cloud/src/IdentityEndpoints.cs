@@ -92,6 +92,7 @@ public static class IdentityEndpoints
             {
                 string email;
                 string nonce = null;
+                bool siteKey;
                 switch (form["grant_type"].ToString())
                 {
                     // The app asks for the custom grant type, but its library sends the standard one.
@@ -107,8 +108,10 @@ public static class IdentityEndpoints
 
                         email = grant.Email;
                         nonce = grant.Nonce;
+                        siteKey = grant.SiteKey;
                         break;
                     case "refresh_token":
+                        siteKey = state.HoldsSiteKey(form["refresh_token"]);
                         email = state.RedeemRefreshToken(form["refresh_token"]);
                         if (email == null)
                         {
@@ -120,7 +123,7 @@ public static class IdentityEndpoints
                         return Results.BadRequest(new { error = "unsupported_grant_type" });
                 }
 
-                var (accessToken, refreshToken) = state.IssueTokens(email);
+                var (accessToken, refreshToken) = state.IssueTokens(email, siteKey);
                 return Results.Json(new Dictionary<string, object>
                 {
                     ["access_token"] = accessToken,
