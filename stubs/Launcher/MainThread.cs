@@ -12,6 +12,8 @@ namespace Launcher
         private readonly BlockingCollection<Action> _queue = new BlockingCollection<Action>();
         private Thread _thread;
 
+        public Action<string> Print { get; set; } = Console.WriteLine;
+
         public IDispatcher GetForCurrentThread() => this;
 
         public bool IsDispatchRequired => Thread.CurrentThread != _thread;
@@ -88,7 +90,7 @@ namespace Launcher
                 }
                 catch (Exception ex)
                 {
-                    Console.WriteLine("[device] the app threw: " + ex);
+                    Print("[device] the app threw: " + ex);
                 }
             }
         }

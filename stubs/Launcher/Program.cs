@@ -29,13 +29,17 @@ namespace Launcher
             var data = args.SkipWhile(a => a != "--data").Skip(1).FirstOrDefault()
                 ?? Environment.GetEnvironmentVariable("LAUNCHER_DATA")
                 ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ixvevo-droid");
-            return Run(data, Console.In, Console.Out);
+            // On Android the app's console output (its console logger) goes to logcat: here, to standard
+            // error; the screens and the device's lines keep standard output.
+            var screen = Console.Out;
+            Console.SetOut(Console.Error);
+            return Run(data, Console.In, screen);
         }
 
         public static int Run(string dataDirectory, TextReader input, TextWriter output)
         {
             if (Environment.GetEnvironmentVariable("LAUNCHER_TRACE") != null) AppDomain.CurrentDomain.FirstChanceException += (_, e) => output.WriteLine("[trace] " + e.Exception.GetType().Name + ": " + e.Exception.Message);
-            var loop = new MainThread();
+            var loop = new MainThread { Print = output.WriteLine };
             loop.Attach();
             DispatcherProvider.SetCurrent(loop);
             var platform = new PlatformServices(dataDirectory, typeof(MainApplication).Assembly) { Print = output.WriteLine };

@@ -463,8 +463,8 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             }
             catch (Exception ex)
             {
-                // Any other failure is logged and reported as a lost server connection. This
-                // includes a failure thrown while writing to Items.
+                // Any other failure is logged and reported as a general error with the
+                // RetrieveAppCodeError code. This includes a failure thrown while writing to Items.
                 _logger.LogError(ex, ex.Message);
                 error = _localizeService.GetString("Main_GeneralError", InternalErrorCodes.RetrieveAppCodeError);
             }

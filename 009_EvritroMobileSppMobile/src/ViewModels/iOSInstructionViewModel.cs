@@ -420,7 +420,8 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             }
             catch (Exception ex)
             {
-                // Any other failure is logged and reported as a lost server connection.
+                // Any other failure is logged and reported as a general error with the
+                // RetrieveAppCodeError code.
                 _logger.LogError(ex, ex.Message);
                 error = _localizeService
                     .GetString("Main_GeneralError", InternalErrorCodes.RetrieveAppCodeError);
