@@ -266,7 +266,11 @@ namespace System
 		/// <returns>An int.</returns>
 		public static int CountSet<T>(this T value) where T : struct
 		{
-			return GetEnumerator<T>().Count(flag => value.IsSet(flag));
+			return GetEnumerator<T>().Count(flag =>
+			{
+				var bits = Convert.ToInt64(flag);
+				return bits != 0 && (bits & (bits - 1)) == 0 && value.IsSet(flag);
+			});
 		}
 
 		/// <summary>
