@@ -83,6 +83,8 @@ public partial class App
         }
         catch (Exception ex)
         {
+            System.Diagnostics.Debug.WriteLine(ex);
+            throw;
         }
     }
 
