@@ -208,6 +208,7 @@ namespace Evritro.Mobile.ServiceProxy.Extensions
         public static bool IsUnAuthorizedException(this Printing.Ipp.IppResponseException responseException)
         {
             return (int)responseException.StatusCode == 1025 ||
+                   (int)responseException.StatusCode == 1026 ||
                    (int)responseException.StatusCode == 1027;
         }
     }
