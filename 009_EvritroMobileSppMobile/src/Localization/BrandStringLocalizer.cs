@@ -62,10 +62,12 @@ namespace Evritro.Mobile.SppMobile.Localization
             if (generalLocalizedString.ResourceNotFound)
             {
                 var originalCultureInfo = CultureInfo.CurrentCulture;
+                var originalUICultureInfo = CultureInfo.CurrentUICulture;
                 SetCurrentThreadCulture(_localizeOptions.DefaultCultureInfo);
 
                 generalLocalizedString = base[name];
-                SetCurrentThreadCulture(originalCultureInfo);
+                CultureInfo.CurrentCulture = originalCultureInfo;
+                CultureInfo.CurrentUICulture = originalUICultureInfo;
             }
 
             return generalLocalizedString;
