@@ -149,14 +149,14 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             }
         }
 
-        private void Ok()
+        private async void Ok()
         {
             IsBusy = true;
             try
             {
-             // The returned task is not awaited. Only exceptions thrown synchronously reach the
-             // catch below, and IsBusy is reset before the pop finishes.
-             _navigator.PopModalAsync(true);
+             // The returned task is awaited, so its exceptions reach the catch below, and IsBusy
+             // is reset only after the pop finishes.
+             await _navigator.PopModalAsync(true);
             }
             catch (Exception e)
             {
