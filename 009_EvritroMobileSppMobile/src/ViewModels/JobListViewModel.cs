@@ -872,11 +872,13 @@ namespace Evritro.Mobile.SppMobile.ViewModels
 
                 if (apiResponse.Body != null)
                 {
-                    // A response body overrides the general message; admin mode shows the admin
-                    // text instead of the user text.
-                    error = _settings.AdminModeEnabled
+                    // A non-empty response body message overrides the general message; admin mode
+                    // shows the admin text instead of the user text.
+                    var bodyMessage = _settings.AdminModeEnabled
                         ? apiResponse.Body.AdminMessage
                         : apiResponse.Body.UserMessage;
+                    if (!string.IsNullOrEmpty(bodyMessage))
+                        error = bodyMessage;
                 }
                 else if (apiResponse.Message != null && apiResponse.Message.Contains("BadRequest"))
                 {
