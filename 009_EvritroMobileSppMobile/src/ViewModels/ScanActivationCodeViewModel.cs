@@ -93,6 +93,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
         {
             try
             {
+                if (!IsScanning) return;
                 IsScanning = false;
 
                 _vibrator.Vibrate(TimeSpan.FromMilliseconds(100));
