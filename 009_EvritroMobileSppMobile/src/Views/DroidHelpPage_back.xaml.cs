@@ -21,6 +21,7 @@ public class DroidHelpPage_back : BaseSppPage
     private readonly Image _instructionImage2;
     private readonly Grid _mainLayout;
     private readonly AnimatedButton _okButton;
+    private bool _instructionsAdded;
 
     public DroidHelpPage_back()
     {
@@ -73,8 +74,8 @@ public class DroidHelpPage_back : BaseSppPage
         _okButton = CreateOkButton();
 
 
-        _mainLayout.AddLogicalChild(_welcomeText);
-        _mainLayout.AddLogicalChild(activityIndicator);
+        _mainLayout.Add(_welcomeText, 1, 0);
+        _mainLayout.Add(activityIndicator, 1, 1);
 
         pageLayout.Children.Add(_mainLayout);
 
@@ -209,17 +210,19 @@ public class DroidHelpPage_back : BaseSppPage
         _okButton.WidthRequest = Math.Max(200, Content.Width / 3);
         _okButton.FontSize = NormalFontSize;
 
+        if (_instructionsAdded)
+            return;
+        _instructionsAdded = true;
+
         StackLayout stack1 = CreateInstructionStack(_instructions1, _instructionImage1, Content);
         // Spacing depends on the stack's Height at the moment of the call.
         stack1.Spacing = StackSpacing(stack1);
 
         StackLayout stack2 = CreateInstructionStack(_instructions2, _instructionImage2, Content);
         stack2.Spacing = StackSpacing(stack2);
-        _mainLayout.AddLogicalChild(_instructions1);
-        _mainLayout.AddLogicalChild(stack1);
-        _mainLayout.AddLogicalChild(_instructions2);
-        _mainLayout.AddLogicalChild(stack2);
-        _mainLayout.AddLogicalChild(_okButton);
+        _mainLayout.AddWithSpan(stack1, 2, 1, 2);
+        _mainLayout.AddWithSpan(stack2, 5, 1, 2);
+        _mainLayout.Add(_okButton, 1, 7);
     }
 
     /// <summary>
