@@ -4,6 +4,7 @@ using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Graphics;
+using Constraint = Microsoft.Maui.Controls.Compatibility.Constraint;
 using RelativeLayout = Microsoft.Maui.Controls.Compatibility.RelativeLayout;
 
 namespace Evritro.Mobile.SppMobile.Views
@@ -52,9 +53,27 @@ namespace Evritro.Mobile.SppMobile.Views
             doneButton.SetBinding(Button.TextProperty, "DoneCommandTitle");
             doneButton.SetBinding(Button.CommandProperty, "DoneCommand");
 
-            // Content is an empty RelativeLayout; the labels, button and admin controls built here
-            // are not added to it.
+            // Content is a RelativeLayout holding the title, the admin controls and the done button,
+            // stacked top to bottom.
             var mainLayout = new RelativeLayout();
+            var adminModeLabel = CreateAdminModeLabel();
+            var adminModeSwitch = CreateAdminModeSwitch();
+            var adminModeNote = CreateAdminModeNote();
+            mainLayout.Children.Add(titleLabel,
+                Constraint.RelativeToParent(p => XCentered(p, titleLabel)),
+                Constraint.RelativeToParent(p => Spacing(p)));
+            mainLayout.Children.Add(adminModeLabel,
+                Constraint.RelativeToParent(p => XCentered(p, adminModeLabel)),
+                Constraint.RelativeToView(titleLabel, (p, v) => v.Y + v.Height + Spacing(p)));
+            mainLayout.Children.Add(adminModeSwitch,
+                Constraint.RelativeToParent(p => XCentered(p, adminModeSwitch)),
+                Constraint.RelativeToView(adminModeLabel, (p, v) => v.Y + v.Height + Spacing(p)));
+            mainLayout.Children.Add(adminModeNote,
+                Constraint.RelativeToParent(p => XCentered(p, adminModeNote)),
+                Constraint.RelativeToView(adminModeSwitch, (p, v) => v.Y + v.Height + Spacing(p)));
+            mainLayout.Children.Add(doneButton,
+                Constraint.RelativeToParent(p => XCentered(p, doneButton)),
+                Constraint.RelativeToView(adminModeNote, (p, v) => v.Y + v.Height + Spacing(p)));
             Content = mainLayout;
         }
 
