@@ -32,6 +32,7 @@ namespace Evritro.Mobile.SppMobile.Views
             InitializeComponent();
              
             NavigationPage.SetHasNavigationBar(this, false);
+            var applied = default(Thickness);
             PropertyChanged += (sender, args) =>
             {
                 if (args.PropertyName != nameof(iOSSpecific.Page.SafeAreaInsets))
@@ -42,17 +43,19 @@ namespace Evritro.Mobile.SppMobile.Views
                 // Only the page's own safe-area insets reach this line; every other property
                 // change returns above.
                 var thickness = iOSSpecific.Page.SafeAreaInsets(On<iOS>());
+                var own = thickness;
 
                 // Merges with any insets already in the shared resource. Top and bottom take the
                 // larger value, left and right are added. For example, existing top 20 and page
                 // top 44 give 44.
                 if (Application.Current.Resources["SafeAreaInsets"] is Thickness insets)
                 {
-                    thickness.Left += insets.Left;
+                    thickness.Left += insets.Left - applied.Left;
                     thickness.Top = Math.Max(thickness.Top, insets.Top);
                     thickness.Bottom = Math.Max(thickness.Bottom, insets.Bottom);
-                    thickness.Right += insets.Right;
+                    thickness.Right += insets.Right - applied.Right;
                 }
+                applied = own;
 
                 // Every element using SafeAreaInsets as a DynamicResource, such as this page's
                 // padding, picks up the new value.
