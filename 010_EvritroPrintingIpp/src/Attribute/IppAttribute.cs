@@ -53,7 +53,7 @@ namespace Evritro.Printing.Ipp.Attribute
             GroupTag = other.GroupTag;
             Tag = other.Tag;
             _values = other._values.Select(a => a.Clone() as IIppAttributeValue).ToArray();
-            Source = other.Source;
+            Source = IppAttributeSource.InMemory;
             Is1SetOf = other.Is1SetOf;
         }
 
