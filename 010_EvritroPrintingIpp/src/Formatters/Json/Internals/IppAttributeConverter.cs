@@ -88,9 +88,12 @@ namespace Evritro.Printing.Ipp.Formatters.Json.Internals
                         break;
                     case UnknownAttributeTag p:
                         // A no-value tag writes nothing, so it adds no element to an array; a lone
-                        // no-value value leaves its property name without a value.
+                        // no-value value is written as null so its property name still has a value.
                         if (p.Tag == IppAttributeTag.NoValue)
+                        {
+                            if (!(attribute.ValueCount() > 1 || attribute.Is1SetOf)) writer.WriteNull();
                             continue;
+                        }
                         writer.WriteValue(p.ToString().ToLiteral(false));
                         break;
                     case Collection p:
