@@ -110,6 +110,11 @@ namespace Evritro.Printing.Ipp.Formatters.Protocol
 					groupTag      = tag;
 					lastAttribute = null;
 					tag = (IppAttributeTag)await reader.ReadByteAsync(cancellationToken);
+					if(tag.IsGroup())
+					{
+						collection.Add(new IppAttribute(groupTag));
+						continue;
+					}
 				}
 
 				if(tag == IppAttributeTag.MemberAttrName)
