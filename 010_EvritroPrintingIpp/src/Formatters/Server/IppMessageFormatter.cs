@@ -68,8 +68,8 @@ namespace Evritro.Printing.Ipp.Formatters.Server
                 }
 
 
-                // A comment ends the skip loop without reading on, so after a comment the token
-                // starts at the byte that ended it (the newline or end of stream).
+                // A comment is skipped up to its newline, and the skip loop then carries on with
+                // the following bytes.
                 if (b == '#')
                 {
                     while ((b = await ReadByteAsync(streamContext, cancellationToken)) != -1)
@@ -81,7 +81,7 @@ namespace Evritro.Printing.Ipp.Formatters.Server
                         streamContext.LineNumber++;
                     }
 
-                    break;
+                    continue;
                 }
 
                 break;
@@ -101,7 +101,7 @@ namespace Evritro.Printing.Ipp.Formatters.Server
 
                 // An unquoted token ends at whitespace, a quoted one at its matching quote. The
                 // closing quote is consumed and not pushed back.
-                if (b == quote || (quote == 0 && char.IsWhiteSpace((char)b)))
+                if (b == quote || (quote == 0 && b < 0x80 && char.IsWhiteSpace((char)b)))
                     break;
 
                 if (quote == 0)
@@ -151,14 +151,14 @@ namespace Evritro.Printing.Ipp.Formatters.Server
                         streamContext.LineNumber++;
                 }
 
-                // Each byte is cast straight to char, so multi-byte UTF-8 text is stored as
-                // separate Latin-1 characters and is not decoded.
+                // Each byte is cast straight to char here; the collected bytes are decoded as
+                // UTF-8 when the token is returned.
                 stringBuilder.Append((char)b);
             } while ((b = await ReadByteAsync(streamContext, cancellationToken)) != -1);
 
             // An empty quoted token ends on its closing quote (b != -1) and returns "". An
             // unterminated empty quote at end of stream returns null.
-            return stringBuilder.Length > 0 ? stringBuilder.ToString() : (b != -1 ? "" : null);
+            return stringBuilder.Length > 0 ? Encoding.UTF8.GetString(Encoding.Latin1.GetBytes(stringBuilder.ToString())) : (b != -1 ? "" : null);
         }
 
         /// <summary>
