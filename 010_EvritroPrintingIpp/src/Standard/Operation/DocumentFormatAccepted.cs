@@ -34,8 +34,8 @@ namespace Evritro.Printing.Ipp.Standard.Operation
         /// <param name="attribute"></param>
         private DocumentFormatAccepted(IppAttribute attribute)
         {
-            // Null is rejected here; the IppAttribute operator of this class does not check for
-            // null, so a null attribute throws.
+            // Null is rejected here; the IppAttribute operator of this class maps a null
+            // attribute to null before reaching this constructor.
             _attribute = attribute ?? throw new ArgumentNullException(nameof(attribute));
             // Reads keep only Mimetype values; writes use Set, unlike the TrySet used by the
             // printer-description wrappers.
@@ -77,7 +77,7 @@ namespace Evritro.Printing.Ipp.Standard.Operation
         /// </summary>
         /// <param name="attribute"></param>
         public static implicit operator DocumentFormatAccepted(IppAttribute attribute) =>
-            new DocumentFormatAccepted(attribute);
+            attribute == null ? null : new DocumentFormatAccepted(attribute);
 
         /// <summary>
         /// 
