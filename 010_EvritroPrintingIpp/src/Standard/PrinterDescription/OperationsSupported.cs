@@ -25,10 +25,9 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
                 var result = (_attribute?.Values.OfType<Evritro.Printing.Ipp.Attribute.Value.Enum>() ?? new Evritro.Printing.Ipp.Attribute.Value.Enum[0])
                     .Select(v => (IppOperation)v.Value)
                     .ToArray();
-                // Duplicates are removed, and an attribute with no enum values reads as null, not
-                // an empty array, so Supported, IsSupported and enumeration need at least one
-                // value.
-                return result.Length > 0 ? result.Distinct().ToArray() : null;
+                // Duplicates are removed, and an attribute with no enum values reads as an empty
+                // array.
+                return result.Distinct().ToArray();
             }, v => _attribute.TrySet(out var attr, ToEnums(v)));
         }
 
@@ -48,7 +47,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         }
 
         /// <summary>
-        /// Throws when no operations are stored, because Supported is then null.
+        /// Returns false when no operations are stored.
         /// </summary>
         public bool IsSupported(IppOperation operation)
         {
