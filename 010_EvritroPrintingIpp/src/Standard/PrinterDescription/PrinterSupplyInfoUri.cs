@@ -63,7 +63,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
             AttributeName,
             IppAttributeTag.Unsupported,
             IppAttributeTag.Uri
-        ).SetGroupTag(IppAttributeTag.DelimiterOtherThanEndOfAttributes);
+        ).SetGroupTag(IppAttributeTag.PrinterAttributes);
 
         /// <summary>
         /// A null attribute is not mapped to null here. It throws from the constructor.
