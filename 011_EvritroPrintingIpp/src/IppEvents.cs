@@ -181,7 +181,7 @@ namespace Evritro.Printing.Ipp
         /// <summary>
         /// Notify when a Printer-Resource's 'resource-state' value changes.
         /// </summary>
-        [Name("resource-changed")]
+        [Name("resource-state-changed")]
         ResourceStateChanged = 0x02000000,
         #endregion
 
