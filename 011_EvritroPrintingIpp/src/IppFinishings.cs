@@ -728,7 +728,7 @@ namespace Evritro.Printing.Ipp
 		/// against each other. This is also known as saddle fold.
 		/// </summary>
 		[Name("cups-fold-parallel")]
-        [PpdKeyword("Letter")]
+        [PpdKeyword("Parallel")]
         CupsFoldParallel = unchecked(0x40000000 | 0x061),
 
 		/// <summary>
@@ -750,7 +750,7 @@ namespace Evritro.Printing.Ipp
 		/// Fold the sheet in a zig-zag fashion.
 		/// </summary>
 		[Name("cups-fold-z")]
-        [PpdKeyword("EngineeringZ")]
+        [PpdKeyword("ZFold")]
         CupsFoldZ = unchecked(0x40000000 | 0x64),
 	}
 }
