@@ -203,6 +203,7 @@ namespace SppMobile.Common.Platforms.Droid
             catch (Exception e)
             {
                 _logger.LogError(e, "Failed to submit print job.");
+                printJob.Fail(e.Message);
             }
             finally
             {
@@ -306,6 +307,9 @@ namespace SppMobile.Common.Platforms.Droid
                         printJob.Cancel();
                         break;
                     case IppJobState.Aborted:
+                        _jobs.Remove(printJob);
+                        printJob.Fail("Print job aborted.");
+                        break;
                     case IppJobState.Completed:
                         _jobs.Remove(printJob);
                         printJob.Complete();
