@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -287,8 +288,8 @@ namespace SppMobile.Common.Platforms.Droid
         }
 
         /// <summary>
-        /// Builds the IPP attributes for a job submission. Margins are sent in mils exactly as
-        /// Android supplies them.
+        /// Builds the IPP attributes for a job submission. Margins are converted from Android's
+        /// mils to the hundredths of a millimetre that IPP expects.
         /// </summary>
         public static IList<IppAttribute> GetPrintJobAttributes(this PrintJobInfo printJobInfo, string? jobName)
         {
@@ -312,10 +313,10 @@ namespace SppMobile.Common.Platforms.Droid
             var memberAttributes = new IIppAttributeValue[]
             {
                 new MemberName(IppAttributeTag.JobTemplate, "media-size-name", new Keyword(attributes.GetMediaSize().Id)),
-                new MemberName(IppAttributeTag.JobTemplate, "media-right-margin", new Integer(attributes.MinMargins.RightMils)),
-                new MemberName(IppAttributeTag.JobTemplate, "media-left-margin", new Integer(attributes.MinMargins.LeftMils)),
-                new MemberName(IppAttributeTag.JobTemplate, "media-top-margin", new Integer(attributes.MinMargins.TopMils)),
-                new MemberName(IppAttributeTag.JobTemplate, "media-bottom-margin", new Integer(attributes.MinMargins.BottomMils)),
+                new MemberName(IppAttributeTag.JobTemplate, "media-right-margin", new Integer((int)Math.Round(attributes.MinMargins.RightMils * 100.0 / MM_IN_MILS))),
+                new MemberName(IppAttributeTag.JobTemplate, "media-left-margin", new Integer((int)Math.Round(attributes.MinMargins.LeftMils * 100.0 / MM_IN_MILS))),
+                new MemberName(IppAttributeTag.JobTemplate, "media-top-margin", new Integer((int)Math.Round(attributes.MinMargins.TopMils * 100.0 / MM_IN_MILS))),
+                new MemberName(IppAttributeTag.JobTemplate, "media-bottom-margin", new Integer((int)Math.Round(attributes.MinMargins.BottomMils * 100.0 / MM_IN_MILS))),
             };
 
             var jobAttributes = new List<IppAttribute>()
@@ -376,10 +377,10 @@ namespace SppMobile.Common.Platforms.Droid
                 //Break down HumanReadableName
                 try
                 {
-                    // float.Parse follows the current culture. A parse failure falls into the
+                    // float.Parse uses the invariant culture. A parse failure falls into the
                     // empty catch and the method returns null.
-                    float widthInMils = float.Parse(match.Groups[2].Value);
-                    float heightInMils = float.Parse(match.Groups[3].Value);
+                    float widthInMils = float.Parse(match.Groups[2].Value, CultureInfo.InvariantCulture);
+                    float heightInMils = float.Parse(match.Groups[3].Value, CultureInfo.InvariantCulture);
                     var suffix = match.Groups[4].Value;
 
                     switch (suffix)
