@@ -241,12 +241,18 @@ public class CupsPrinterDiscoverySession : PrinterDiscoverySession
         {
             var cts = new CancellationTokenSource();
             // The token is registered while attributes are being fetched so
-            // OnStopPrinterStateTracking can cancel them. The entry is removed only when the call
-            // succeeds. If it throws, the entry stays, and a cancelled entry makes later tracking
-            // requests for this printer return early.
+            // OnStopPrinterStateTracking can cancel them. The entry is removed once the call
+            // completes, whether it succeeds or throws.
             _ippPrintersStateTracking[printerId] = cts;
-            IppAttributeCollection attributes = await _ippService.GetPrinterAttributesAsync(new Uri(local), cts.Token);
-            _ippPrintersStateTracking.Remove(printerId);
+            IppAttributeCollection attributes;
+            try
+            {
+                attributes = await _ippService.GetPrinterAttributesAsync(new Uri(local), cts.Token);
+            }
+            finally
+            {
+                _ippPrintersStateTracking.Remove(printerId);
+            }
             printer = attributes.ToPrinterAttributes();
             if (printer != null)
             {
