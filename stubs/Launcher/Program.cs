@@ -9,6 +9,7 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
+using Android.Content;
 using Android.Runtime;
 using IXVEVO.Droid;
 using Microsoft.Extensions.DependencyInjection;
@@ -65,8 +66,8 @@ namespace Launcher
 
             var context = new MauiContext(new DeviceServices(application.Services, screen));
 
-            // Android starts the launcher activity, which creates the app's window.
-            var activity = new MainActivity();
+            // Android starts the launcher activity with its launch intent, which creates the app's window.
+            var activity = new MainActivity { Intent = new Intent(application, typeof(MainActivity)) };
             Instrumentation.CallActivityOnCreate(activity, null);
             var window = (Window)application.Application.CreateWindow(new ActivationState(context));
             screen.Window = window;

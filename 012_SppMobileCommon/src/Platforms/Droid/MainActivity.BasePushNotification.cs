@@ -50,6 +50,7 @@ namespace SppMobile.Common.Platforms.Droid
         {
             if (!IsTaskRoot)
             {
+                base.OnCreate(savedInstanceState);
                 Finish();
                 return;
             }
@@ -78,6 +79,7 @@ namespace SppMobile.Common.Platforms.Droid
             bool isRegistered = regService.IsRegistered;
 
             _application.StartApplication();
+            HandleIntent(Intent);
 
             base.OnCreate(savedInstanceState);
             InitNotification(isRegistered);
@@ -146,23 +148,25 @@ namespace SppMobile.Common.Platforms.Droid
 
                 if (OperatingSystem.IsOSPlatformVersionAtLeast("android", 26))
                 {
-                    if (await Permissions.CheckStatusAsync<Permissions.PostNotifications>() != PermissionStatus.Granted)
+                    var status = await Permissions.CheckStatusAsync<Permissions.PostNotifications>();
+                    if (status != PermissionStatus.Granted)
                     {
-                        if (await Permissions.RequestAsync<Permissions.PostNotifications>() == PermissionStatus.Granted)
+                        status = await Permissions.RequestAsync<Permissions.PostNotifications>();
+                    }
+                    if (status == PermissionStatus.Granted)
+                    {
+                        string notificationChannelId = "print_notification_channel_id";
+                        string name = "Print Notification";
+                        string description = "Default channel for print job notifications";
+                        var importance = NotificationImportance.High;
+                        var channel = new NotificationChannel(notificationChannelId, name, importance)
                         {
-                            string notificationChannelId = "print_notification_channel_id";
-                            string name = "Print Notification";
-                            string description = "Default channel for print job notifications";
-                            var importance = NotificationImportance.High;
-                            var channel = new NotificationChannel(notificationChannelId, name, importance)
-                            {
-                                Description = description
-                            };
+                            Description = description
+                        };
 
-                            // Register the channel with the system; you can't change the importance or other notification behaviors after this.
-                            var notificationManager = (NotificationManager)GetSystemService(NotificationService);
-                            notificationManager.CreateNotificationChannel(channel);
-                        }
+                        // Register the channel with the system; you can't change the importance or other notification behaviors after this.
+                        var notificationManager = (NotificationManager)GetSystemService(NotificationService);
+                        notificationManager.CreateNotificationChannel(channel);
                     }
                 }
 
