@@ -936,12 +936,14 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             catch (ErrorResponseException error)
             {
                 string errStatus = _stringService.GetString("Main_GeneralError", InternalErrorCodes.HttpErrorOnGetJobOrScan);
-                // A server error body takes precedence. If there is none, a message containing
-                // "BadRequest" maps to BadRequestError. Anything else keeps the generic coded
-                // error.
+                // A server error body's non-empty message takes precedence. If there is no body, a
+                // message containing "BadRequest" maps to BadRequestError. Anything else keeps the
+                // generic coded error.
                 if (error.Body != null)
                 {
-                    errStatus = AdminModeEnabled ? error.Body.AdminMessage : error.Body.UserMessage;
+                    var bodyMessage = AdminModeEnabled ? error.Body.AdminMessage : error.Body.UserMessage;
+                    if (!string.IsNullOrEmpty(bodyMessage))
+                        errStatus = bodyMessage;
                 }
                 else if (error.Message != null && error.Message.Contains("BadRequest"))
                 {
@@ -1181,7 +1183,9 @@ namespace Evritro.Mobile.SppMobile.ViewModels
                 string errStatus = _stringService.GetString("Main_GeneralError", InternalErrorCodes.HttpErrorOnRelease);
                 if (error.Body != null)
                 {
-                    errStatus = AdminModeEnabled ? error.Body.AdminMessage : error.Body.UserMessage;
+                    var bodyMessage = AdminModeEnabled ? error.Body.AdminMessage : error.Body.UserMessage;
+                    if (!string.IsNullOrEmpty(bodyMessage))
+                        errStatus = bodyMessage;
                 }
                 else if (error.Message != null && error.Message.Contains("BadRequest"))
                 {
