@@ -29,6 +29,14 @@ namespace Launcher.Tests
         }
 
         [Fact]
+        public void APrintJobItsAccountCannotPayForFailsWhenReleased()
+        {
+            // 102 pages at the stand-in's 60 lines a page cost more than the Personal account holds.
+            var run = new Device().Run(Registered("print " + Document("dave-poster.txt", 6100), "resume", "tap Close", "tap Print all", "scan PRINTER-7", "wait 30"));
+            Assert.Contains("[device print] dave-poster.txt: failed", Device.After(run, "wait 30"));
+        }
+
+        [Fact]
         public void APrintJobCancelledOnRequestLeavesTheQueue()
         {
             var run = new Device().Run(Registered("print " + Document("dave-draft.txt"), "cancel print", "resume"));
@@ -76,10 +84,10 @@ namespace Launcher.Tests
 
         private static int Jobs(string screen) => int.Parse(Regex.Match(screen, @"\n  (\d+)\n  Documents?\n").Groups[1].Value);
 
-        private static string Document(string name)
+        private static string Document(string name, int lines = 1)
         {
             var path = Path.Combine(Path.GetTempPath(), name);
-            File.WriteAllText(path, "Printed from another app\n");
+            File.WriteAllText(path, string.Concat(Enumerable.Repeat("Printed from another app\n", lines)));
             return path;
         }
 
