@@ -207,9 +207,9 @@ namespace Evritro.Mobile.ServiceProxy.Extensions
 
         public static bool IsUnAuthorizedException(this Printing.Ipp.IppResponseException responseException)
         {
-            return (int)responseException.StatusCode == 1025 ||
-                   (int)responseException.StatusCode == 1026 ||
-                   (int)responseException.StatusCode == 1027;
+            return responseException.StatusCode == IppStatusCode.ClientErrorForbidden ||
+                   responseException.StatusCode == IppStatusCode.ClientErrorNotAuthenticated ||
+                   responseException.StatusCode == IppStatusCode.ClientErrorNotAuthorized;
         }
     }
 }
