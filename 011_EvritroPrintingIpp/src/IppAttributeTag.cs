@@ -49,8 +49,6 @@ namespace Evritro.Printing.Ipp
         PrinterAttributesTag = Printer,
         /// <summary>Printer Attributes</summary>
         PrinterGroup = Printer,
-        /// <summary>Printer Attributes</summary>
-        DelimiterOtherThanEndOfAttributes = Printer,
         /// <summary>Unsupported Attributes</summary>
         UnsupportedGroup = 0x05,
 

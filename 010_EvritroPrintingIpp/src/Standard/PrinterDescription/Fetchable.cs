@@ -28,7 +28,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         public Fetchable(bool value) :
             this(
                 new MemberName(
-                    IppAttributeTag.DelimiterOtherThanEndOfAttributes,
+                    IppAttributeTag.PrinterAttributes,
                     "fetchable", 
                     new Boolean(value)
                 )

@@ -12,7 +12,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
     /// </summary>
     public class PrintJobDisposition
     {
-        public static readonly PrintJobDisposition DefaultInstance = new Collection(IppAttributeTag.DelimiterOtherThanEndOfAttributes, "print-job-disposition");
+        public static readonly PrintJobDisposition DefaultInstance = new Collection(IppAttributeTag.PrinterAttributes, "print-job-disposition");
 
         public const string AttributeName = "print-job-disposition";
         private readonly Collection _collection;
@@ -29,7 +29,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         public PrintJobDisposition(SaveDisposition saveDisposition) :
             this(
                 new Collection(
-                    IppAttributeTag.DelimiterOtherThanEndOfAttributes,
+                    IppAttributeTag.PrinterAttributes,
                     "print-job-disposition"
                 )
                 .Add(
@@ -57,7 +57,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
             AttributeName,
             IppAttributeTag.Unsupported,
             IppAttributeTag.BeginCollection
-        )?.SetGroupTag(IppAttributeTag.DelimiterOtherThanEndOfAttributes) as Collection;
+        )?.SetGroupTag(IppAttributeTag.PrinterAttributes) as Collection;
 
         public static implicit operator PrintJobDisposition(Collection collection) => collection == null ? null : new PrintJobDisposition(collection);
 

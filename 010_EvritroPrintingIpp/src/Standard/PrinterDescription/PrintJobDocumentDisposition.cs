@@ -13,7 +13,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
     public class PrintJobDocumentDisposition
     {
         public const string AttributeName = "print-job-document-disposition";
-        public static readonly PrintJobDocumentDisposition DefaultInstance = new Collection(IppAttributeTag.DelimiterOtherThanEndOfAttributes, "print-job-document-disposition");
+        public static readonly PrintJobDocumentDisposition DefaultInstance = new Collection(IppAttributeTag.PrinterAttributes, "print-job-document-disposition");
         private readonly Collection _collection;
 
         private PrintJobDocumentDisposition(Collection collection)
@@ -31,7 +31,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         public PrintJobDocumentDisposition(SaveDisposition saveDisposition = null, SaveInfo saveInfo = null) :
             this(
                 new Collection(
-                    IppAttributeTag.DelimiterOtherThanEndOfAttributes,
+                    IppAttributeTag.PrinterAttributes,
                     "print-job-document-disposition"
                 )
                 .Add(
@@ -67,7 +67,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
             AttributeName,
             IppAttributeTag.Unsupported,
             IppAttributeTag.BeginCollection
-        )?.SetGroupTag(IppAttributeTag.DelimiterOtherThanEndOfAttributes) as Collection;
+        )?.SetGroupTag(IppAttributeTag.PrinterAttributes) as Collection;
 
         public static implicit operator PrintJobDocumentDisposition(Collection collection) => collection == null ? null : new PrintJobDocumentDisposition(collection);
 

@@ -29,7 +29,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         public PrinterMakeAndModel(string value) :
             this(
                 new IppAttribute(
-                    IppAttributeTag.DelimiterOtherThanEndOfAttributes,
+                    IppAttributeTag.PrinterAttributes,
                     IppAttributeTag.TextWithoutLanguage,
                     AttributeName,
                     new string[] { value }
@@ -58,7 +58,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         /// </summary>
         public static implicit operator PrinterMakeAndModel(IppAttributeCollection collection) => (PrinterMakeAndModel)collection.FindAttribute(
             AttributeName,
-            IppAttributeTag.DelimiterOtherThanEndOfAttributes,
+            IppAttributeTag.PrinterAttributes,
             IppAttributeTag.Unsupported
         );
 

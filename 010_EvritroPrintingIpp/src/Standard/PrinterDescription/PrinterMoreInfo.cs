@@ -32,7 +32,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         public PrinterMoreInfo(Uri[] value) :
             this(
                 new IppAttribute(
-                    IppAttributeTag.DelimiterOtherThanEndOfAttributes,
+                    IppAttributeTag.PrinterAttributes,
                     IppAttributeTag.Uri,
                     AttributeName,
                     value
@@ -62,7 +62,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
             AttributeName,
             IppAttributeTag.Unsupported,
             IppAttributeTag.Uri
-        ).SetGroupTag(IppAttributeTag.DelimiterOtherThanEndOfAttributes);
+        ).SetGroupTag(IppAttributeTag.PrinterAttributes);
 
         /// <summary>
         /// There is no null guard, so a null attribute throws ArgumentNullException from the

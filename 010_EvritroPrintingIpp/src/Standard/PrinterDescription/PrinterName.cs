@@ -29,7 +29,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         public PrinterName(string value) :
             this(
                 new IppAttribute(
-                    IppAttributeTag.DelimiterOtherThanEndOfAttributes,
+                    IppAttributeTag.PrinterAttributes,
                     IppAttributeTag.NameWithoutLanguage,
                     AttributeName,
                     new string[] { value }
@@ -58,7 +58,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         /// </summary>
         public static implicit operator PrinterName(IppAttributeCollection collection) => (PrinterName)collection.FindAttribute(
             AttributeName,
-            IppAttributeTag.DelimiterOtherThanEndOfAttributes,
+            IppAttributeTag.PrinterAttributes,
             IppAttributeTag.Unsupported
         );
 

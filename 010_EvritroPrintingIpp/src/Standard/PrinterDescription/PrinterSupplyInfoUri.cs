@@ -33,7 +33,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         public PrinterSupplyInfoUri(Uri[] value) :
             this(
                 new IppAttribute(
-                    IppAttributeTag.DelimiterOtherThanEndOfAttributes,
+                    IppAttributeTag.PrinterAttributes,
                     IppAttributeTag.Uri,
                     AttributeName,
                     value

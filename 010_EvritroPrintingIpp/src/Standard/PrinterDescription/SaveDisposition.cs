@@ -28,7 +28,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         public SaveDisposition(string value) :
             this(
                 new MemberName(
-                    IppAttributeTag.DelimiterOtherThanEndOfAttributes,
+                    IppAttributeTag.PrinterAttributes,
                     "save-disposition",
                     new Keyword(value)
                 )

@@ -18,7 +18,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
             _member = member;
             // An empty member gets an empty collection, so each getter below can add its own
             // member with its default.
-            if (_member.ValueCount() == 0) _member.Set(new Collection(IppAttributeTag.DelimiterOtherThanEndOfAttributes));
+            if (_member.ValueCount() == 0) _member.Set(new Collection(IppAttributeTag.PrinterAttributes));
             // The setter does nothing, so this wrapper is read-only.
             _property = new IppAttributeProperty<Collection>(
                 () => _member.GetValueAt<Collection>(0),
@@ -29,9 +29,9 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         public SaveInfo(SaveLocation location = null, SaveName name = null, Fetchable fetchable = null) :
             this(
                 new MemberName(
-                    IppAttributeTag.DelimiterOtherThanEndOfAttributes,
+                    IppAttributeTag.PrinterAttributes,
                     "save-info",
-                    new Collection(IppAttributeTag.DelimiterOtherThanEndOfAttributes)
+                    new Collection(IppAttributeTag.PrinterAttributes)
                     .Add(
                         (MemberName)location,
                         (MemberName)name,

@@ -32,7 +32,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         public SaveLocation(string value) :
             this(
                 new MemberName(
-                    IppAttributeTag.DelimiterOtherThanEndOfAttributes,
+                    IppAttributeTag.PrinterAttributes,
                     "save-location", 
                     new Uri(value)
                 )

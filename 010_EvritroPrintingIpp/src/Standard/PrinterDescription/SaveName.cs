@@ -31,7 +31,7 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         public SaveName(string value) :
             this(
                 new MemberName(
-                    IppAttributeTag.DelimiterOtherThanEndOfAttributes,
+                    IppAttributeTag.PrinterAttributes,
                     "save-name", 
                     new Name(value)
                 )
