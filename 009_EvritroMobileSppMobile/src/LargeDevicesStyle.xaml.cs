@@ -14,7 +14,7 @@ public partial class LargeDevicesStyle : ResourceDictionary
 
 	/// <summary>
 	/// Code-behind for a resource dictionary; there is no XAML file, the styles are built in code
-	/// by InitializeComponent in LargeDevicesStyle.2.xaml.cs.
+	/// by InitializeComponent in LargeDevicesStyle.Styles.cs.
 	/// </summary>
 	public LargeDevicesStyle()
 	{

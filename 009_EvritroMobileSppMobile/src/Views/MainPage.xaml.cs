@@ -15,7 +15,7 @@ namespace Evritro.Mobile.SppMobile.Views
 	{
 		public MainPage()
 		{
-			// There is no MainPage.xaml: BuildLayout (MainPage.2.xaml.cs) builds the page in code.
+			// There is no MainPage.xaml: BuildLayout (MainPage.Layout.cs) builds the page in code.
 			BuildLayout();
 			NavigationPage.SetHasNavigationBar(this, false);
 
