@@ -1,5 +1,5 @@
-// Stands in for the Android host: the AndroidX libraries that 004_IXVEVODroid and
-// 012_SppMobileCommon use (activity back handling, AppCompat activity, notification compat). A
+// Stands in for the Android host: the AndroidX libraries that IXVEVO.Droid and
+// SppMobile.Common.Droid use (activity back handling, AppCompat activity, notification compat). A
 // posted notification is shown on the device stand-in's screen.
 using System;
 using Android.App;

@@ -1,5 +1,5 @@
 // Stands in for the Android host: the Java.* part of Mono.Android (java.lang, java.io, java.net,
-// java.security) that 004_IXVEVODroid and 012_SppMobileCommon use. The key store and the ciphers
+// java.security) that IXVEVO.Droid and SppMobile.Common.Droid use. The key store and the ciphers
 // are in Javax.Crypto.cs.
 using System;
 using System.Collections.Generic;

@@ -15,7 +15,7 @@ set -euo pipefail
 here="$(cd "$(dirname "$0")" && pwd)"
 state="${CLOUD_STUB_STATE:-${XDG_STATE_HOME:-$HOME/.local/state}/cloud-stub}"
 server="${CLOUD_STUB_SERVER:-https://api.insights.partner.example}"
-# api and login host of each environment in 008 CloudEnvironments.HpInsights (the list 004 registers).
+# api and login host of each environment in Evritro.Mobile.ServiceProxy CloudEnvironments.HpInsights (the list IXVEVO.Droid registers).
 names=(
     api.insights.partner.example login.insights.partner.example
     api-eu.insights.partner.example login-eu.insights.partner.example

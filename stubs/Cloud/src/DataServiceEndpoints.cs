@@ -1,7 +1,7 @@
 // Stand-in for the vendor cloud's mobile data service ({server}/SecurePullPrintMobileDataService):
 // the version-4 registration call, customer settings and theme, the user's held jobs, release to a
 // scanned printer and its progress, delete, billing accounts, telemetry, the status check and the
-// user's devices. Bodies are 006's models (or 008's Job shape, which adds fields).
+// user's devices. Bodies are Evritro.Mps.SecurePullPrint.MobileApplication.DataService's models (or Evritro.Mobile.ServiceProxy's Job shape, which adds fields).
 using System.Text.Json.Nodes;
 using Evritro.Mps.SecurePullPrint.MobileApplication.DataService;
 using Evritro.Mps.SecurePullPrint.MobileApplication.DataService.Models;
@@ -234,7 +234,7 @@ public static class DataServiceEndpoints
         release.Entries.Where(e => e.ReleaseStatus == JobReleaseStatus.Success).Select(e => e.Identifier).ToArray();
 
     /// <summary>
-    /// 008's Job: 006's fields plus the job state and the charged account's figures.
+    /// Evritro.Mobile.ServiceProxy's Job: Evritro.Mps.SecurePullPrint.MobileApplication.DataService's fields plus the job state and the charged account's figures.
     /// </summary>
     private static object JobView(CloudState state, HeldJob job, bool encryptName)
     {

@@ -2,7 +2,7 @@
 // customer's cloud print queue, found with CUPS-Get-Printers, described by Get-Printer-Attributes,
 // and fed by Print-Job (from a PC, or from the app's own print service), whose jobs are held in
 // the sender's queue until released; Get-Job-Attributes and Cancel-Job follow them. Messages are
-// read and written with 010's binary formatters.
+// read and written with Evritro.Printing.Ipp's binary formatters.
 using System.Text.RegularExpressions;
 using Evritro.Printing.Ipp;
 using Evritro.Printing.Ipp.Attribute;

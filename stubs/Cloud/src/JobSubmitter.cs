@@ -1,5 +1,5 @@
 // Stand-in for a PC's print client: sends one document to the cloud print queue with IPP
-// Print-Job, in the name of the given user, through 010's IppClient, and prints the job id.
+// Print-Job, in the name of the given user, through Evritro.Printing.Ipp's IppClient, and prints the job id.
 // Usage: Cloud.Stub --submit <file> <user> [queue-uri]; the queue defaults to the one that
 // appsettings.json describes.
 using Evritro.Printing.Ipp;

@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.CommunityToolkit's AsyncCommand and AsyncCommand<T>
 // (Xamarin.CommunityToolkit.ObjectModel), which no registry serves. The work is handed on to
-// CommunityToolkit.Mvvm's AsyncRelayCommand; only the members 009 calls are here.
+// CommunityToolkit.Mvvm's AsyncRelayCommand; only the members Evritro.Mobile.SppMobile calls are here.
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;

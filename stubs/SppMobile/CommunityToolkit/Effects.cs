@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.CommunityToolkit's IconTintColorEffect and TouchEffect
 // (Xamarin.CommunityToolkit.Effects, XAML namespace http://xamarin.com/schemas/2020/toolkit),
-// which no registry serves. Only the attached properties 009's XAML sets are here.
+// which no registry serves. Only the attached properties Evritro.Mobile.SppMobile's XAML sets are here.
 using System.Windows.Input;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;

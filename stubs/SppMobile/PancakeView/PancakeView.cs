@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Forms.PancakeView's PancakeView, which no registry serves: a MAUI Border
-// whose rounded corners follow CornerRadius, the only PancakeView property 009 sets.
+// whose rounded corners follow CornerRadius, the only PancakeView property Evritro.Mobile.SppMobile sets.
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Shapes;

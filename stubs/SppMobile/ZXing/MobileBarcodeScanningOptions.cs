@@ -1,5 +1,5 @@
 // Stand-in for ZXing.Net.Mobile's MobileBarcodeScanningOptions (namespace ZXing.Mobile), which no
-// registry serves. Only the options 009 sets are here.
+// registry serves. Only the options Evritro.Mobile.SppMobile sets are here.
 using System.Collections.Generic;
 
 namespace ZXing.Mobile
