@@ -98,7 +98,7 @@ public partial class App
         {
             // The version is joined with the build, e.g. version "2.3" and build "45" give
             // "2.3.45".
-            string currentVersionIdentifier = string.Format($"{VersionTracking.CurrentVersion}.{VersionTracking.CurrentBuild}");
+            string currentVersionIdentifier = $"{VersionTracking.CurrentVersion}.{VersionTracking.CurrentBuild}";
             return _brandingService.EnabledPrivacyDialog && _serverSettings.PrivacyConfirmVersion != currentVersionIdentifier;
         }
     }

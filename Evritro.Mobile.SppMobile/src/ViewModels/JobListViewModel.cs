@@ -857,14 +857,12 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             }
             catch (UnauthorizedException)
             {
-                // The error code is passed to GetString, not to string.Format, so Format receives
-                // the resulting text alone.
-                error = string.Format(_stringService.GetString("Main_AuthenticationError", InternalErrorCodes.Unauthorized));
+                error = _stringService.GetString("Main_AuthenticationError", InternalErrorCodes.Unauthorized);
             }
             catch (CommunicationsException e)
             {
                 _logger.LogWarning("Communications exception: " + e.InnerException?.Message);
-                error = string.Format(_stringService.GetString("Main_CommunicationsError", InternalErrorCodes.Communication));
+                error = _stringService.GetString("Main_CommunicationsError", InternalErrorCodes.Communication);
             }
             catch (ErrorResponseException apiResponse)
             {
