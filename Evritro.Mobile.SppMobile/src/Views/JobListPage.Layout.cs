@@ -72,7 +72,7 @@ namespace Evritro.Mobile.SppMobile.Views {
             emptyLayout.Children.Add(emptyText);
             jobList.EmptyView = new ContentView { Content = emptyLayout };
 
-            jobList.ItemTemplate = new DataTemplate(() => new l { parentValues = new object[] { jobList, refreshView, listArea, grid, root, this } }.LoadDataTemplate());
+            jobList.ItemTemplate = new DataTemplate(() => new JobRowTemplate { parentValues = new object[] { jobList, refreshView, listArea, grid, root, this } }.LoadDataTemplate());
 
             refreshView.Content = jobList;
             listArea.Children.Add(refreshView);

@@ -9,7 +9,7 @@ using RelativeLayout = Microsoft.Maui.Controls.Compatibility.RelativeLayout;
 namespace Evritro.Mobile.SppMobile.Views {
     public partial class JobListPage : BaseSppPage {
 
-        private sealed partial class l {
+        private sealed partial class JobRowTemplate {
 
             /// <summary>
             /// The elements enclosing the template, innermost first and the page last; resources
