@@ -141,18 +141,13 @@ public class IppService : BaseDataService, IIppService
                 r.Attributes.CopyAttributesFrom(jobAttributes, groupTag: IppAttributeTag.JobAttributes, add: (r, i) => r.Add(i));
             });
 
-        // Every retry sends this same stream; a seekable stream is rewound to its starting
-        // position before each attempt.
+        // Every retry sends this same stream; the request writer puts a seekable stream back
+        // where it started, also after a send that failed part way.
         requestMsg.Data = documentStream;
-        var documentStartPosition = documentStream.CanSeek ? documentStream.Position : 0L;
         // A failed print can be retried after the printer has already accepted the job, which may
         // print the job twice.
         return ExecuteWithRetryAsync(async () =>
         {
-            if (documentStream.CanSeek)
-            {
-                documentStream.Position = documentStartPosition;
-            }
             var response =
                 await IppClient.PostAsync(printerUri, requestMsg, _authorizationProvider, cancellationToken: cancellationToken);
             if (response.IsSuccessStatusCode)

@@ -176,11 +176,17 @@ namespace Evritro.Printing.Ipp.Formatters.Protocol
 			if(message.Data != null)
 			{
 				// The document stays open and, where it can seek, goes back to where it started,
-				// so a retried request sends it again.
+				// also when the send fails part way, so a retried request sends it again whole.
 				var position = message.Data.CanSeek ? message.Data.Position : 0;
-				await message.Data.CopyToAsync(stream);
-				if(message.Data.CanSeek)
-					message.Data.Position = position;
+				try
+				{
+					await message.Data.CopyToAsync(stream);
+				}
+				finally
+				{
+					if(message.Data.CanSeek)
+						message.Data.Position = position;
+				}
 			}
 		}
 
