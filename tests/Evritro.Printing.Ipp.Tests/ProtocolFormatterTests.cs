@@ -11,6 +11,7 @@ using Evritro.Printing.Ipp.Extensions;
 using Evritro.Printing.Ipp.Formatters.Protocol;
 using Evritro.Printing.Ipp.Message;
 using Evritro.Printing.Ipp.Standard.Operation;
+using Evritro.Printing.Ipp.Standard.PrinterDescription;
 using Evritro.Printing.Ipp.Standard.PrinterStatus;
 
 namespace Evritro.Printing.Ipp.Tests
@@ -58,7 +59,8 @@ namespace Evritro.Printing.Ipp.Tests
             var response = IppRequestMessage.Create(CompatibilityVersion.CompatibilityVersion11, IppOperation.GetPrinterAttributes, 7).CreateResponse()
                 .AddString(IppAttributeTag.Printer, "printer-uri-supported", IppAttributeTag.Uri, "ipps://printer.example/ipp/print", "ipp://printer.example/ipp/print")
                 .AddString(IppAttributeTag.Printer, "uri-security-supported", IppAttributeTag.Keyword, "tls", "none")
-                .AddEnum(IppAttributeTag.Printer, "printer-state", (int)IppPrinterState.Stopped);
+                .AddEnum(IppAttributeTag.Printer, "printer-state", (int)IppPrinterState.Stopped)
+                .AddInteger(IppAttributeTag.Printer, "printer-id", 5);
             response.Attributes.Add(new Collection(IppAttributeTag.Printer, "media-col-default",
                 new MemberName(IppAttributeTag.Printer, "media-size-name", new Keyword("iso_a4_210x297mm")),
                 new MemberName(IppAttributeTag.Printer, "media-top-margin", new Integer(423))));
@@ -74,6 +76,9 @@ namespace Evritro.Printing.Ipp.Tests
             Assert.Equal(new[] { "ipps://printer.example/ipp/print", "ipp://printer.example/ipp/print" },
                 read.Attributes.GetPrinterUriSupported().Supported.Select(u => u.ToString()));
             Assert.Equal(IppPrinterState.Stopped, read.Attributes.GetPrinterState().State);
+            // Reading the printer's id leaves it in the printer group.
+            Assert.Equal(5, read.Attributes.GetPrinterId().Id);
+            Assert.NotNull(read.Attributes.FindAttribute("printer-id", IppAttributeTag.Printer));
             var media = Assert.IsType<Collection>(read.Attributes.FindAttribute("media-col-default", IppAttributeTag.Printer));
             var members = media.Values.OfType<MemberName>().ToArray();
             Assert.Equal(new[] { "media-size-name", "media-top-margin" }, members.Select(m => m.Name));

@@ -30,10 +30,10 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
         }
 
         /// <summary>
-        /// The attribute is created in the job-attribute group, not the printer group.
+        /// The attribute is created in the printer-attribute group.
         /// </summary>
         public PrinterId(int value) :
-            this(new IppAttribute(IppAttributeTag.JobAttributes, IppAttributeTag.Integer, AttributeName, value))
+            this(new IppAttribute(IppAttributeTag.PrinterAttributes, IppAttributeTag.Integer, AttributeName, value))
         {
         }
         
@@ -52,9 +52,9 @@ namespace Evritro.Printing.Ipp.Standard.PrinterDescription
 
         public static implicit operator PrinterId(IppAttributeCollection collection)
         {
-            // Finds or adds the attribute and sets the job-attribute group tag; an added empty one
+            // Finds or adds the attribute and sets the printer-attribute group tag; an added empty one
             // gets a random id from the constructor.
-            return (PrinterId) collection.FindAttributeOrAdd(AttributeName, IppAttributeTag.Unsupported, IppAttributeTag.Integer).SetGroupTag(IppAttributeTag.JobAttributes);
+            return (PrinterId) collection.FindAttributeOrAdd(AttributeName, IppAttributeTag.Unsupported, IppAttributeTag.Integer).SetGroupTag(IppAttributeTag.PrinterAttributes);
         }
 
         public static implicit operator PrinterId(IppAttribute attribute)
