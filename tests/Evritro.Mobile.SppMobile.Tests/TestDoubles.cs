@@ -141,7 +141,8 @@ namespace Evritro.Mobile.SppMobile.Tests
         public Task DeleteJobs(IEnumerable<JobItem> jobs) => throw new NotImplementedException();
         public Task<bool> ServiceConnectionCheck() => throw new NotImplementedException();
         public Task<AccountsResponse> GetAccountsAsync() => throw new NotImplementedException();
-        public Task<Account> SetActiveAccountsAsync(ChangeActiveAccountRequest request) => throw new NotImplementedException();
+        // The service's answer when the server did not take the change.
+        public Task<Account> SetActiveAccountsAsync(ChangeActiveAccountRequest request) => Task.FromResult<Account>(null);
         public Task<ChangeAccountResponse> ChangeJobAccountAsync(ChangeAccountRequest request) => throw new NotImplementedException();
         public Task AddUserDeviceInfoAsync(UserDeviceInfo userDeviceInfo) => throw new NotImplementedException();
         public Task RemoveUserDeviceInfoAsync(UserDeviceInfo userDeviceInfo) => throw new NotImplementedException();

@@ -254,13 +254,22 @@ namespace Evritro.Mobile.SppMobile.ViewModels
             // already active account just closes the list. selectedItem must not be null.
             if (ActiveAccount?.Id != selectedItem.Id)
             {
+                var previousAccount = this.ActiveAccount;
                 this.ActiveAccount = selectedItem;
                 var setAccountRequest = new ChangeActiveAccountRequest
                 {
                     AccountId = this.ActiveAccount?.Id ?? Guid.Empty,
                 };
-                await _mobileDataService.SetActiveAccountsAsync(setAccountRequest);
-                ResetAccountListSelection(selectedItem);
+                // The service answers null when the change failed; the confirmed account stays.
+                if (await _mobileDataService.SetActiveAccountsAsync(setAccountRequest) == null)
+                {
+                    this.ActiveAccount = previousAccount;
+                    AccountError = _stringService.GetString("Main_GeneralError");
+                }
+                else
+                {
+                    ResetAccountListSelection(selectedItem);
+                }
             }
 
             // A new AccountModal instance is assigned so the Equals guard in the setter lets

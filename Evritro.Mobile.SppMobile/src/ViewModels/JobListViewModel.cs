@@ -808,6 +808,7 @@ namespace Evritro.Mobile.SppMobile.ViewModels
                 // selected account is different from active account
                 if (ActiveAccount?.Id != selectedItem.Id)
                 {
+                    var previousAccount = ActiveAccount;
                     ActiveAccount = selectedItem;
 
                     // inform the service of the change for future polls
@@ -816,10 +817,17 @@ namespace Evritro.Mobile.SppMobile.ViewModels
                         AccountId = ActiveAccount?.Id ?? Guid.Empty
                     };
 
-                    await _mobileDataService.SetActiveAccountsAsync(activeAccountRequest);
-
-                    // now reset the selection state in the drop down
-                    ResetAccountListSelection(selectedItem);
+                    // The service answers null when the change failed; the confirmed account stays.
+                    if (await _mobileDataService.SetActiveAccountsAsync(activeAccountRequest) == null)
+                    {
+                        ActiveAccount = previousAccount;
+                        AccountError = "Get Account Error";
+                    }
+                    else
+                    {
+                        // now reset the selection state in the drop down
+                        ResetAccountListSelection(selectedItem);
+                    }
                 }
 
                 // Reset the value to trigger viewmodel update
