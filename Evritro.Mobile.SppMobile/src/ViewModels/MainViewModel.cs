@@ -857,8 +857,8 @@ namespace Evritro.Mobile.SppMobile.ViewModels
                 else
                 {
                     // Without camera permission the main button becomes the settings button.
-                    // OnRefresh checks this text to decide whether to skip the job check on the
-                    // next tap.
+                    // OnRefresh checks this text: where the platform can open its settings, the
+                    // next tap opens them.
                     ButtonText = SettingsButtonTitle;
                     status = NeedCameraMessage;
                 }
@@ -904,10 +904,12 @@ namespace Evritro.Mobile.SppMobile.ViewModels
 
             try
             {
-                // Only check settings/jobs if we're not in the middle of a scan -> open settings dialog situation.
-                if(this.ButtonText == SettingsButtonTitle)
+                // In the scan -> open settings dialog situation the button opens the settings where the
+                // platform can; elsewhere (Android) the tap checks the jobs and asks for the camera again.
+                if(this.ButtonText == SettingsButtonTitle && _settings.CanOpenSettings)
                 {
                     ProgressMessage = CheckingForDocumentsMessage;
+                    _settings.OpenSettings();
                 }
                 else
                 {
